@@ -1,0 +1,141 @@
+namespace Common.Forms
+{
+    partial class UC_CarList
+    {
+        /// <summary> 
+        /// Required designer variable.
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+
+        /// <summary> 
+        /// Clean up any resources being used.
+        /// </summary>
+        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Component Designer generated code
+
+        /// <summary> 
+        /// Required method for Designer support - do not modify 
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle1 = new System.Windows.Forms.DataGridViewCellStyle();
+            System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle2 = new System.Windows.Forms.DataGridViewCellStyle();
+            this.B_Nothing = new System.Windows.Forms.Button();
+            this.B_All = new System.Windows.Forms.Button();
+            this.B_Group = new System.Windows.Forms.Button();
+            this.B_Model = new System.Windows.Forms.Button();
+            this.LV_Info = new GridFilter();
+            ((System.ComponentModel.ISupportInitialize)(this.LV_Info)).BeginInit();
+            this.SuspendLayout();
+            // 
+            // B_Nothing
+            // 
+            this.B_Nothing.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+            this.B_Nothing.Location = new System.Drawing.Point(69, 226);
+            this.B_Nothing.Name = "B_Nothing";
+            this.B_Nothing.Size = new System.Drawing.Size(60, 23);
+            this.B_Nothing.TabIndex = 2;
+            this.B_Nothing.Text = "zadne";
+            this.B_Nothing.UseVisualStyleBackColor = true;
+            this.B_Nothing.Click += new System.EventHandler(this.B_Nothing_Click);
+            // 
+            // B_All
+            // 
+            this.B_All.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+            this.B_All.Location = new System.Drawing.Point(3, 226);
+            this.B_All.Name = "B_All";
+            this.B_All.Size = new System.Drawing.Size(60, 23);
+            this.B_All.TabIndex = 1;
+            this.B_All.Text = "vsechna";
+            this.B_All.UseVisualStyleBackColor = true;
+            this.B_All.Click += new System.EventHandler(this.B_All_Click);
+            // 
+            // B_Group
+            // 
+            this.B_Group.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+            this.B_Group.Location = new System.Drawing.Point(201, 226);
+            this.B_Group.Name = "B_Group";
+            this.B_Group.Size = new System.Drawing.Size(60, 23);
+            this.B_Group.TabIndex = 4;
+            this.B_Group.Text = "skupina";
+            this.B_Group.UseVisualStyleBackColor = true;
+            this.B_Group.Click += new System.EventHandler(this.B_Group_Click);
+            // 
+            // B_Model
+            // 
+            this.B_Model.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+            this.B_Model.Location = new System.Drawing.Point(135, 226);
+            this.B_Model.Name = "B_Model";
+            this.B_Model.Size = new System.Drawing.Size(60, 23);
+            this.B_Model.TabIndex = 3;
+            this.B_Model.Text = "model";
+            this.B_Model.UseVisualStyleBackColor = true;
+            this.B_Model.Click += new System.EventHandler(this.B_Model_Click);
+            // 
+            // LV_Info
+            // 
+            this.LV_Info.AllowUserToAddRows = false;
+            this.LV_Info.AllowUserToDeleteRows = false;
+            this.LV_Info.AllowUserToResizeRows = false;
+            dataGridViewCellStyle1.BackColor = System.Drawing.Color.Linen;
+            dataGridViewCellStyle1.ForeColor = System.Drawing.Color.Black;
+            this.LV_Info.AlternatingRowsDefaultCellStyle = dataGridViewCellStyle1;
+            this.LV_Info.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
+            | System.Windows.Forms.AnchorStyles.Left) 
+            | System.Windows.Forms.AnchorStyles.Right)));
+            this.LV_Info.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
+            dataGridViewCellStyle2.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleLeft;
+            dataGridViewCellStyle2.BackColor = System.Drawing.Color.White;
+            dataGridViewCellStyle2.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(238)));
+            dataGridViewCellStyle2.ForeColor = System.Drawing.Color.Black;
+            dataGridViewCellStyle2.SelectionBackColor = System.Drawing.SystemColors.Highlight;
+            dataGridViewCellStyle2.SelectionForeColor = System.Drawing.SystemColors.HighlightText;
+            dataGridViewCellStyle2.WrapMode = System.Windows.Forms.DataGridViewTriState.False;
+            this.LV_Info.DefaultCellStyle = dataGridViewCellStyle2;
+            this.LV_Info.Location = new System.Drawing.Point(0, 0);
+            this.LV_Info.MultiSelect = false;
+            this.LV_Info.Name = "LV_Info";
+            this.LV_Info.ReadOnly = true;
+            this.LV_Info.RowHeadersVisible = false;
+            this.LV_Info.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
+            this.LV_Info.Size = new System.Drawing.Size(470, 220);
+            this.LV_Info.TabIndex = 0;
+            this.LV_Info.CellDoubleClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.LV_Info_CellDoubleClick);
+            this.LV_Info.CellClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.LV_Info_CellClick);
+            this.LV_Info.SelectionChanged += new System.EventHandler(this.LV_Info_SelectionChanged);
+            // 
+            // UC_CarList
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.Controls.Add(this.B_Model);
+            this.Controls.Add(this.B_Group);
+            this.Controls.Add(this.B_Nothing);
+            this.Controls.Add(this.B_All);
+            this.Controls.Add(this.LV_Info);
+            this.Name = "UC_CarList";
+            this.Size = new System.Drawing.Size(470, 252);
+            ((System.ComponentModel.ISupportInitialize)(this.LV_Info)).EndInit();
+            this.ResumeLayout(false);
+
+        }
+
+        #endregion
+
+        private System.Windows.Forms.Button B_Nothing;
+        private System.Windows.Forms.Button B_All;
+        public GridFilter LV_Info;
+        private System.Windows.Forms.Button B_Group;
+        private System.Windows.Forms.Button B_Model;
+    }
+}
