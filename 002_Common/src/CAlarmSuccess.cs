@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using CommonMethods;
+using static Common.CommonMethods;
 
 namespace Common {
 	public class CAlarmSuccess {

@@ -5,7 +5,7 @@ using System.ComponentModel;	//BackgroundWorker
 using System.Threading;		//Thread
 
 using MelnoVo;
-using CommonObjects;
+using static Common.CommonObjects;
 
 namespace Common {
 	public class CMG {

@@ -53,6 +53,11 @@ namespace Common
 			Zalnovan=0x01,
 			DALSARIA=0x02
 		}
+		public enum ALG:int {
+			MASK=0x07,
+			ROUND=0x08,
+			FIRM=0xF0
+		}
 		public enum FIRM_ALG:int {
 			Pritemex=0x10
 		}

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using CommonObjects;
-using CommonMethods;
+using static Common.CommonObjects;
+using static Common.CommonMethods;
 
 namespace Common
 {

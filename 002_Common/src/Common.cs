@@ -5,7 +5,7 @@ namespace Common {
 	using System.Text;
 	using System.Windows.Forms;
 	using MelnoVo;
-	using CommonMethods;
+	using static CommonMethods;
 
 	public partial class CommonObjects {
 		
@@ -130,7 +130,7 @@ namespace Common {
 	  			IdCar = IdDriver = OldIdCar = OldIdDriver = IdLastDriver = IdLastCodriver = -1;
   				RemainRun = OldRemainRun = RemainRun2 = OldRemainRun2 = RemainWere1 = OldRemainWere1 = RemainWere2 = OldRemainWere2 = TimeSpan.FromDays(100);
   				LastWorkBegin = LastSample = DateLastRepare = OldLastSample = OldLastWorkBegin = LastWorkBegin2 = OldLastWorkBegin2 = new DateTime(2000, 1, 1);
-  				OldActualWork2 = ActualWork = OldActualWork = ActualWork2 = WorkBasic.Types.Other;
+  				OldActualWork2 = ActualWork = OldActualWork = ActualWork2 = WorkBasic.Types.None;
   			} else {
 	  			IdCar = OldIdCar = rd.GetInt32(prefix+"id_car");
 	  			IdDriver = OldIdDriver = rd.GetInt32(prefix+"id_driver");
@@ -378,7 +378,7 @@ namespace Common {
 	  		IdSignal = rd.GetInt32("id_signal");
 	  		Relation = (CAlarmSignal.REL) rd.GetByte("relation");
 	  		RelValue = rd.GetDouble("value");
-	  		if(IdSignal == 40580 || IdSignal == (int)EtCommonConstants.EXTRA_SIGNAL.DriveWithoutOrder){
+	  		if(IdSignal == 40580 || IdSignal == (int)EtCommonConstants.EXTRA_SIGNAL.SPEED){
 	  			NameSignal = L.GetString(IdSignal, string.Empty);
 	  			CidSignal = ((EtCommonConstants.EXTRA_SIGNAL)IdSignal).ToString();
 	  			dL = Math.Floor(RelValue);

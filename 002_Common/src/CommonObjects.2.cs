@@ -7,7 +7,7 @@ using System.Linq;
 using System.Data;
 
 using Common;
-using Common.Forms.GridFilter;
+using static Common.Forms.GridFilter;
 
 namespace Common
 {

@@ -3,9 +3,8 @@ using System.Data;
 using System.Drawing;
 using System.Collections.Generic;
 using System.Text;
-using MapEngine;
-using Common.Forms.GridFilter;
-using CommonMethods;
+using static Common.Forms.GridFilter;
+using static Common.CommonMethods;
 
 namespace Common {
 	public partial class CommonObjects {

@@ -3,10 +3,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using MGControls.Forms;
-using CommonMethods;
+using static Common.CommonMethods;
 using System.Windows.Forms;
-using ETLocalization;
 
 namespace Common
 {
@@ -1011,6 +1009,11 @@ namespace Common
 
             public Trailers(DB_CP DBCP, int iUserID):
                 this(DBCP, iUserID,0){}
+
+            public enum TrailerFilter { TF_ALLACCESS, TF_WITHOUTORPHANS }
+
+            public Trailers(DB_CP DBCP, int iUserID, TrailerFilter Filter) :
+                this(DBCP, iUserID, (int)Filter) { }
 
             public Trailers(DB_CP DBCP, int iUserID,int Flag)
             {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using CommonMethods;
+using static Common.CommonMethods;
 using System.Drawing;
 
 namespace Common

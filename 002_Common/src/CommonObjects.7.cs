@@ -7,7 +7,6 @@ using System.IO.Compression;
 using Common.Forms;
 using Oracle.DataAccess.Client;
 
-using CommonMapsObjects;
 
 namespace Common
 {

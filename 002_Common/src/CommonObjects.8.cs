@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using Common.Forms.GridFilter;
+using static Common.Forms.GridFilter;
 
 namespace Common
 {

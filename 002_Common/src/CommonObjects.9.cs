@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Drawing;
-using MG.GIS.VectorMaps;
 
 namespace Common
 {
@@ -811,6 +810,7 @@ namespace Common
         }// end of CAETRMessage
         public partial class CAetrMessages : List<CAetrMessage>
         {
+            public CAetrMessages() { }
             public Color[] BC;
             public Color[] FC;
         }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
 using System.Reflection;
-using Common.Forms.GridFilter;
+using static Common.Forms.GridFilter;
 
 namespace Common
 {

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms; // only for checkbox type in column definitions
 using Common;
-using CommonMethods;
-using Common.Forms.GridFilter;
+using static Common.CommonMethods;
+using static Common.Forms.GridFilter;
 
 namespace Common
 {

@@ -1,7 +1,7 @@
 namespace Common
 {
-    using CommonObjects;
-    using SpedUtils;
+    using static CommonObjects;
+    using static SpedUtils;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;

@@ -1,4 +1,4 @@
-using CommonObjects;
+using static Common.CommonObjects;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -1366,8 +1366,8 @@ namespace Common
                     foreach (CDtActivities.CDtActivitiesChange c in r.ActivityChangeInfo)
                     {
                         w = new DtWork();
-                        w.Flag = c.Slot == CDtActivities.CDtActivitiesChange.SLOT.Codriver ? DtWork.Flags.IS_CODRIVER : DtWork.Flags.IS_DRIVER;
-                        w.Flag2 = c.DrivingStatus == CDtActivities.CDtActivitiesChange.DRIVING_STATUS.Crew ? DtWork.Flags2.TEAM : DtWork.Flags2.SINGLE;
+                        w.Flag = c.Slot == CDtActivities.CDtActivitiesChange.SLOT.Codriver ? DtWork.Flags.Codriver : DtWork.Flags.Driver;
+                        w.Flag2 = c.DrivingStatus == CDtActivities.CDtActivitiesChange.DRIVING_STATUS.Crew ? DtWork.Flags2.Crew : DtWork.Flags2.Single;
                         w.From = r.ActivityRecordDate.Add(c.Time).ToLocalTime();
                         w.To = r.ActivityRecordDate.Add(i + 1 < r.ActivityChangeInfo.Length ? r.ActivityChangeInfo[i + 1].Time : TimeSpan.FromDays(1)).ToLocalTime();
                         i++;

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Drawing;
 
-using CommonObjects;
+using static Common.CommonObjects;
 
 namespace Common
 {

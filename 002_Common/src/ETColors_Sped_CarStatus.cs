@@ -1,6 +1,6 @@
 using System.Drawing;
 
-using CommonObjects;
+using static Common.CommonObjects;
 
 namespace Common
 {

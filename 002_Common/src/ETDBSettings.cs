@@ -4,8 +4,8 @@ using System.Data;
 using System.Xml.XPath;
 using Oracle.DataAccess.Client;
 using ICSharpCode.SharpZipLib.Zip;
-using CommonMethods;
-using CommonObjects;
+using static Common.CommonMethods;
+using static Common.CommonObjects;
 using System.Collections.Generic;
 using System.Windows.Forms;
 

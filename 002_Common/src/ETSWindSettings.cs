@@ -4,7 +4,7 @@ using System.Text;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Data;
-using CommonObjects;
+using static Common.CommonObjects;
 
 namespace Common
 {

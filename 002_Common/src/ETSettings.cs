@@ -6,7 +6,7 @@ using System.IO;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
-using CommonObjects;
+using static Common.CommonObjects;
 
 namespace Common
 {

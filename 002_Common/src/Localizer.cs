@@ -5,7 +5,7 @@ namespace Common {
    using System.Windows.Forms;
    using System.Data;
 
-   using CommonObjects;
+   using static CommonObjects;
 
    public class Localizer {
 

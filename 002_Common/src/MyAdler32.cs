@@ -1,4 +1,4 @@
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 
 namespace Common
 {
@@ -21,7 +21,7 @@ namespace Common
         /// <param name="buf">要计算校验和的byte[]</param>
         public byte[] GetBytes51(byte[] buf)
         {
-            this.m_Adler32.Update(buf, 0, buf.Length);
+            this.m_Adler32.Update(new System.ArraySegment<byte>(buf, 0, buf.Length));
 
             // The high 16 bits of the value hold the sum of running sums and the low 16 bits hold
             // the byte sum; both are split into big-endian bytes.

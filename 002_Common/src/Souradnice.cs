@@ -1,6 +1,6 @@
 using System;
 using System.Drawing;
-using CommonObjects;
+using static Common.CommonObjects;
 
 namespace Common
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Common.Forms.GridFilter;
-using CommonObjects;
+using static Common.Forms.GridFilter;
+using static Common.CommonObjects;
 
 namespace Common
 {
@@ -121,7 +121,7 @@ namespace Common
 
       public DriverEvaluation(DB_CP DBCP, int Id) : this(DBCP)
       {
-        QUALEZOClass sql = new QUALEZOClass();
+        ETSQLClass sql = new ETSQLClass();
         string cmd = string.Format("exec etuser.DriverEvaluation_Get @id = {0}", Id);
         ETDataReader rd = sql.GetDr(DBCP, cmd, ProcType.OutputReturnTable);
         // Exactly one row is expected for an id; no row throws, and the reader is not closed on
@@ -165,7 +165,7 @@ namespace Common
 
       public void Load(DB_CP DBCP)
       {
-        QUALEZOClass sql = new QUALEZOClass();
+        ETSQLClass sql = new ETSQLClass();
         // Loading resets the selection because the previous indexes no longer match the new rows.
         m_iSelected = -1;
         Clear();
@@ -305,7 +305,7 @@ namespace Common
 
       public DriverEvaluationHistory(DB_CP DBCP, int Id) : this(DBCP)
       {
-        QUALEZOClass sql = new QUALEZOClass();
+        ETSQLClass sql = new ETSQLClass();
         string cmd = string.Format("exec etuser.DriverEvaluationHistory_Get @id = {0}", Id);
         ETDataReader rd = sql.GetDr(DBCP, cmd, ProcType.OutputReturnTable);
         // Exactly one row is expected for an id; no row throws, and the reader is not closed on
@@ -354,7 +354,7 @@ namespace Common
 
       public void Save()
       {
-        QUALEZOClass sql = new QUALEZOClass();
+        ETSQLClass sql = new ETSQLClass();
         // Single quotes are doubled because the note is spliced inside a quoted string literal in
         // the command text; a null note becomes an empty quoted value.
         string note = Note == null ? null : Note.Replace("'", "''");
@@ -365,7 +365,7 @@ namespace Common
 
       public void Delete()
       {
-        QUALEZOClass sql = new QUALEZOClass();
+        ETSQLClass sql = new ETSQLClass();
         string cmd = string.Format("exec etuser.DriverEvaluationHistory_Delete @id = {0}", Id);
         sql.Exec(m_DBCP, cmd, ProcType.OutputReturn);
       }
@@ -387,7 +387,7 @@ namespace Common
 
       public void Load(DB_CP DBCP, int IdZpv)
       {
-        QUALEZOClass sql = new QUALEZOClass();
+        ETSQLClass sql = new ETSQLClass();
         Clear();
         string cmd = string.Format("exec etuser.DriverEvaluationHistory_Get @id_zpv = {0}", IdZpv);
         ETDataReader rd = sql.GetDr(DBCP, cmd, ProcType.OutputReturnTable);
@@ -398,7 +398,7 @@ namespace Common
 
       public void LoadReport(DB_CP DBCP, int IdDriver, DateTime DateFrom, DateTime DateTo)
       {
-        QUALEZOClass sql = new QUALEZOClass();
+        ETSQLClass sql = new ETSQLClass();
         Clear();
         // The dates are formatted as yyyyMMdd HH:mm:ss so the server reads them the same way
         // whatever the client culture is; 2024-03-05 14:30 becomes '20240305 14:30:00'.
@@ -509,7 +509,7 @@ namespace Common
       public void Load(DB_CP DBCP, Localizer L, int IdIti)
       {
         Clear();
-        QUALEZOClass sql = new QUALEZOClass();
+        ETSQLClass sql = new ETSQLClass();
         string cmd = string.Format("exec etuser.Sped_OrderGetGroup @id_order = {0}", IdIti);
         ETDataReader rd = sql.GetDr(DBCP, cmd, ProcType.OutputTable);
         while (rd.Read())
@@ -593,7 +593,7 @@ namespace Common
       public void Load(DB_CP DBCP, Localizer L, int IdIti)
       {
         Clear();
-        QUALEZOClass sql = new QUALEZOClass();
+        ETSQLClass sql = new ETSQLClass();
         // This procedure takes the itinerary id in its @id_order parameter and returns the orders
         // grouped under it.
         string cmd = string.Format("exec etuser.Sped_OrderInGetGroup @id_order = {0}", IdIti);
@@ -671,7 +671,7 @@ namespace Common
 
       public OrderItiRelation(DB_CP DBCP, Localizer L, int IdIti)
       {
-        QUALEZOClass sql = new QUALEZOClass();
+        ETSQLClass sql = new ETSQLClass();
         string cmd = string.Format("exec etuser.Sped_OrderInOutRelation @id_iti = {0}", IdIti);
         ETDataReader rd = sql.GetDr(DBCP, cmd, ProcType.OutputReturnTable);
         // If the procedure returns several rows, the values from the last row are kept.

@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
 using System.Data;
-using CommonObjects;
-using VectorObjects;
+using static Common.CommonObjects;
 using MelnoVo;
 using System.ComponentModel;
 using System.Data.Common;
-using ET;
-using ETSQL;
 using System.Linq;
 
 namespace Common
@@ -18,13 +15,6 @@ namespace Common
     {
         public partial class CRoute
         {
-            public enum MODES : byte
-            {
-                None = 0,
-                Long = 1,
-                Delivers = 2,
-            };
-
             public void ImportSmallInfo(byte[] ba)
             {
                 #region ImportSmallInfo
@@ -452,7 +442,7 @@ namespace Common
 
                         // A non-simple point stores only an id, and its position is looked up
                         // through m_DBCP. This needs the connection to be set before import.
-                        CMapPoint mp = new CMapPoint(m_DBCP, iPsb);
+                        CMapPoint mp = new CMapPoint(m_DBCP, iPsb, null);
                         mid = mp.Wgs;
                     }
                     //vzdálenost

@@ -4,9 +4,8 @@ using System.Text;
 using System.Windows.Forms;
 using System.Data;
 using System.Collections.Generic;
-using CommonObjects;
-using CommonMethods;
-using CommonGui;
+using static Common.CommonObjects;
+using static Common.CommonMethods;
 
 namespace Common
 {

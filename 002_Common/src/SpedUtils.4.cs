@@ -1,10 +1,10 @@
 using System;
 using System.Collections;
 using System.Data;
-using CommonObjects;
+using static Common.CommonObjects;
 using System.Windows.Forms;
 using System.Collections.Generic;
-using Common.Forms.GridFilter;
+using static Common.Forms.GridFilter;
 namespace Common
 {
 	public partial class SpedUtils

@@ -4,11 +4,9 @@ using System.Text;
 using System.Data;
 using System.Data.OleDb;
 using Common;
-using Mimo2Serialization;
 using System.Windows.Forms;
 using System.Linq;
-using CommonObjects;
-using CommonObjects.FilterSpecDates;
+using static Common.CommonObjects;
 
 namespace Common
 {

@@ -6,7 +6,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Text;
 using ICSharpCode.SharpZipLib.Zip;
-using Common.Forms.GridFilter;
+using static Common.Forms.GridFilter;
 
 namespace Common
 {

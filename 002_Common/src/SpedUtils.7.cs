@@ -391,7 +391,7 @@ namespace Common
                     // "code" and "id_external" either way.
                     if (m_DBSettings.ShowLocationCode)
                         cc.Add(new Common.Forms.GridFilter.CColumnDefinition("code", null, 34756, 75, typeof(string)));
-                    if (m_DBSettings.OrderType == ETDBSettings.ORDER_TYPE.NorralixDralaRelCZ)
+                    if (m_DBSettings.OrderType == ETDBSettings.ORDER_TYPE.PrytanisDralaRelCZ)
                         cc.Add(new Common.Forms.GridFilter.CColumnDefinition("id_external", null, 34631, 50, typeof(string)));
 
                     return cc;
@@ -517,7 +517,7 @@ namespace Common
 
                 // id_external is read only for this order type, so other types may leave the
                 // column out. IdExternal then stays null.
-                if (DBSettings.OrderType == ETDBSettings.ORDER_TYPE.NorralixDralaRelCZ)
+                if (DBSettings.OrderType == ETDBSettings.ORDER_TYPE.PrytanisDralaRelCZ)
                     m_IdExternal = rd.GetString("id_external");
             }
         }
@@ -537,7 +537,7 @@ namespace Common
                 m_DBSettings = DBSettings;
 
                 string sSQL = string.Empty;
-                if (DBSettings.OrderType == ETDBSettings.ORDER_TYPE.NorralixDralaRelCZ)
+                if (DBSettings.OrderType == ETDBSettings.ORDER_TYPE.PrytanisDralaRelCZ)
                 {
                     sSQL = string.Format("execute ETUser.Sped_LocationValidation @export = {0}", -1);
                 }
@@ -568,7 +568,7 @@ namespace Common
                     cc.Add(new Common.Forms.GridFilter.CColumnDefinition("postcode", null, 10364, 50, typeof(string)));
                     // Added under the same setting that makes CLocationWgs read id_external, so
                     // the column never shows an unread value.
-                    if (m_DBSettings.OrderType == ETDBSettings.ORDER_TYPE.NorralixDralaRelCZ)
+                    if (m_DBSettings.OrderType == ETDBSettings.ORDER_TYPE.PrytanisDralaRelCZ)
                         cc.Add(new Common.Forms.GridFilter.CColumnDefinition("id_external", null, 34631, 50, typeof(string)));
 
                     return cc;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Common.Forms.GridFilter;
-using CommonObjects;
+using static Common.Forms.GridFilter;
+using static Common.CommonObjects;
 
 namespace Common
 {

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using Common.Forms.GridFilter;
+using static Common.Forms.GridFilter;
 using Common.Forms;
-using CommonObjects;
+using static Common.CommonObjects;
 
 namespace Common
 {

@@ -4,8 +4,8 @@ using System.Text;
 using System.Windows.Forms;
 using System.Drawing;
 using MelnoVo;
-using EtCommonConstants;
-using CommonObjects;
+using static Common.EtCommonConstants;
+using static Common.CommonObjects;
 
 namespace Common
 {

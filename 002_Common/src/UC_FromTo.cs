@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 using System.Windows.Forms;
-using CommonObjects;
+using static Common.CommonObjects;
 
 namespace Common
 {

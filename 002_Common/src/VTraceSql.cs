@@ -1,5 +1,5 @@
 using System;
-using CommonObjects;
+using static Common.CommonObjects;
 
 namespace Common
 {

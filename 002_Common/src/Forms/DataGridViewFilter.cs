@@ -5,7 +5,7 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using Allemex.Utility;
-using CommonObjects;
+using static Common.CommonObjects;
 
 namespace Common.Forms
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using System.Windows.Forms;
-using CommonObjects;
+using static Common.CommonObjects;
 
 namespace Common.Forms
 {
@@ -9,11 +9,11 @@ namespace Common.Forms
 	{
         private DB_CP           m_DBCP;
         private Localizer       m_L;
-        private CarStatus       m_Car;
+        private CommonObjects.CarStatus       m_Car;
         private int             m_IdHistory;
         private int             m_IdHistory2;
 
-		public FCompareSelected( DB_CP DBCP, Localizer L, CarStatus Car, int IdHistory, int IdHistory2 )
+		public FCompareSelected( DB_CP DBCP, Localizer L, CommonObjects.CarStatus Car, int IdHistory, int IdHistory2 )
 		{
 			InitializeComponent();
 
@@ -36,8 +36,8 @@ namespace Common.Forms
 
             // The lower history id is taken as the start state, so the two ids may be passed in
             // either order.
-            CarStatus		StatusFrom = new CarStatus( m_DBCP, m_Car.CarID, Math.Min( m_IdHistory, m_IdHistory2 ) );
-            CarStatus		StatusTo = new CarStatus( m_DBCP, m_Car.CarID, Math.Max( m_IdHistory, m_IdHistory2 ) );
+            CommonObjects.CarStatus		StatusFrom = new CommonObjects.CarStatus( m_DBCP, m_Car.CarID, Math.Min( m_IdHistory, m_IdHistory2 ) );
+            CommonObjects.CarStatus		StatusTo = new CommonObjects.CarStatus( m_DBCP, m_Car.CarID, Math.Max( m_IdHistory, m_IdHistory2 ) );
 
             T_Car.Text = string.Format( "{0} ({1})", m_Car.Name, m_Car.SPZ );
             T_DateFrom.Text = StatusFrom.SampleTime.ToString( "dd.MM.yyyy HH:mm:ss" );

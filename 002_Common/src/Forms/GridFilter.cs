@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using CommonObjects;
-using Drawing;
-using VectorModelInterface;
+using static Common.CommonObjects;
 
 namespace Common.Forms
 {

@@ -2,7 +2,7 @@ using System;
 using Microsoft.VisualBasic;
 using System.Windows.Forms;
 using System.Collections.Generic;
-using CommonObjects;
+using static Common.CommonObjects;
 using System.Drawing;
 
 namespace Common.Forms

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Resources;
-using Common.Windows.Forms;
 
 
 namespace Common.Forms

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Text;
 using System.Windows.Forms;
-using CommonObjects;
+using static Common.CommonObjects;
 
 namespace Common.Forms
 {

@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Allemex.Utility;
 using System.Data;
-using CommonObjects;
+using static Common.CommonObjects;
 
 namespace Common.Forms
 {

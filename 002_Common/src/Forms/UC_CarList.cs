@@ -145,7 +145,7 @@ namespace Common.Forms
             if (Cars == null)
                 Cars = new CommonObjects.Cars(m_DBCP, m_DBCP.UserID, (m_boMultiSelect ? 1 : 0) | SettingsFlag);
 
-            LV_Info.InitFilters(m_L, Cars, true);
+            LV_Info.InitFilters(m_L, Cars, true, null);
             LV_Info.EnableFilters = true;
 
             LV_Info.Sort(LV_Info.Columns["name"], System.ComponentModel.ListSortDirection.Ascending);
@@ -257,7 +257,7 @@ namespace Common.Forms
             SortOrder enSortOrder = LV_Info.SortOrder;
 
             CommonObjects.Cars Cars = new CommonObjects.Cars(m_DBCP, m_DBCP.UserID, (m_boMultiSelect ? 1 : 0) | SettingsFlag);
-            LV_Info.InitFilters(m_L, Cars, false);
+            LV_Info.InitFilters(m_L, Cars, false, null);
 
             SetSelected(SelectedCars, Phones);
 

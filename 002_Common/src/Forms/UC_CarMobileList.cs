@@ -4,7 +4,7 @@ using System.Data;
 using System.Windows.Forms;
 using System.Drawing;
 using Allemex.Utility;
-using CommonObjects;
+using static Common.CommonObjects;
 
 namespace Common.Forms
 {

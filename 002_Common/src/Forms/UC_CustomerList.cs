@@ -4,7 +4,7 @@ using System.Data;
 using System.Windows.Forms;
 using Allemex.Utility;
 using Common.Forms;
-using SpedUtils;
+using static Common.SpedUtils;
 
 namespace Common.Forms
 {

@@ -31,7 +31,7 @@ namespace Common.Forms {
             }
         }
 
-        public event Mobius.Utility.SortedDataGridView.SimpleEventHandler SelectionChanged;
+        public event Allemex.Utility.SortedDataGridView.SimpleEventHandler SelectionChanged;
 
         public UC_DriverList() {
             InitializeComponent();

@@ -4,8 +4,8 @@ using System.Data;
 using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
-using CommonObjects;
-using SpedUtils;
+using static Common.CommonObjects;
+using static Common.SpedUtils;
 
 namespace Common.Forms
 {

@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using CommonObjects;
+using static Common.CommonObjects;
 
 namespace Common.Forms
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using CommonObjects;
+using static Common.CommonObjects;
 
 namespace Common.Forms
 {
@@ -135,7 +135,7 @@ namespace Common.Forms
 
             Localize();
 
-            CUsers list = new CUsers(m_DBCP, m_boMultiSelect ? UserFormat.UsernameName : UserFormat.Username);
+            CUsers list = new CUsers(m_DBCP, m_boMultiSelect ? UserFormat.UserListMultiselect : UserFormat.UserList);
 
             LV_Info.InitFilters(m_L, list, true, null);
             LV_Info.EnableFilters = true;

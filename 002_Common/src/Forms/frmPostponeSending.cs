@@ -2,8 +2,8 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using SpedUtils;
-using CommonObjects;
+using static Common.SpedUtils;
+using static Common.CommonObjects;
 
 namespace Common.Forms
 {
@@ -24,7 +24,7 @@ namespace Common.Forms
 
         private Localizer m_L;
         private OrderInfo m_Iti;
-        private CarStatus m_CarStatus;
+        private CommonObjects.CarStatus m_CarStatus;
 
         #region Windows Form Designer generated code
 
@@ -155,7 +155,7 @@ namespace Common.Forms
         /// dt is always overwritten with the picker value, even on No or Cancel, so callers must
         /// check the returned result first.
         /// </summary>
-        public static DialogResult Run(Localizer L, OrderInfo Iti, CarStatus cs, ref DateTime dt)
+        public static DialogResult Run(Localizer L, OrderInfo Iti, CommonObjects.CarStatus cs, ref DateTime dt)
         {
             DialogResult dr;
             frmPostponeSending frm = new frmPostponeSending(L, Iti, cs);
@@ -167,7 +167,7 @@ namespace Common.Forms
 
         #endregion
 
-        public frmPostponeSending(Localizer L, OrderInfo Iti, CarStatus cs)
+        public frmPostponeSending(Localizer L, OrderInfo Iti, CommonObjects.CarStatus cs)
         {
             m_L = L;
             m_Iti = Iti;
