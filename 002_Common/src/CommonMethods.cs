@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Globalization;
+using System.IO;
 using System.Windows.Forms;
 
 namespace Common
@@ -10,6 +11,28 @@ namespace Common
         public static ToolStripMenuItem CreateTSMenuItem(string Text, string Name, EventHandler Click)
         {
             return new ToolStripMenuItem(Text, null, Click) { Name = Name };
+        }
+
+        public static ToolStripMenuItem CreateTSMenuItem(string Text, string Name, EventHandler Click, object Tag)
+        {
+            return new ToolStripMenuItem(Text, null, Click) { Name = Name, Tag = Tag };
+        }
+
+        /// <summary>[dd.MM.yyyy HH:mm:ss.fff] of now, as log lines begin.</summary>
+        public static string GetTimeStamp()
+        {
+            return DateTime.Now.ToString("[dd.MM.yyyy HH:mm:ss.fff]", CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// The first of name_1.ext, name_2.ext ... in the file's folder that does not exist yet.
+        /// </summary>
+        public static string GetUniqueFileName(FileInfo fi)
+        {
+            string name = Path.Combine(fi.DirectoryName, Path.GetFileNameWithoutExtension(fi.Name));
+            string path;
+            for (int i = 1; File.Exists(path = name + "_" + i + fi.Extension); i++) ;
+            return path;
         }
 
         /// <summary>
@@ -77,6 +100,11 @@ namespace Common
             return ETConvert.DoubleToString(d);
         }
 
+        public static uint UTCDatetimeToUnixTimeStamp(this DateTime dt)
+        {
+            return ETConvert.UTCDatetimeToUnixTimeStamp(dt);
+        }
+
         public static class ETConvert
         {
             /// <summary>Reads a number written with either '.' or ',' as the decimal separator.</summary>
@@ -108,9 +136,17 @@ namespace Common
                 return DateTime.Parse(s, CultureInfo.InvariantCulture);
             }
 
-            public static DateTime UnixTimeStampToDatetime(uint ts)
+            private static readonly DateTime Epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+
+            public static DateTime UnixTimeStampToDatetime(double ts)
             {
-                return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(ts);
+                return Epoch.AddSeconds(ts);
+            }
+
+            /// <summary>Seconds since 1970-01-01 UTC of a time given in UTC.</summary>
+            public static uint UTCDatetimeToUnixTimeStamp(DateTime dt)
+            {
+                return (uint)(dt - Epoch).TotalSeconds;
             }
 
             /// <summary>A VB colour number is 0x00BBGGRR.</summary>

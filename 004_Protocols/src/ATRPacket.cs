@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using Common;
-using Common.CommonMethods;
+using static Common.CommonMethods;
 
 namespace Protocols
 {

@@ -4,7 +4,7 @@ using System.Data;
 using System.Windows.Forms;
 
 using Common;
-using Common.CommonObjects;
+using static Common.CommonObjects;
 
 namespace Protocols
 {

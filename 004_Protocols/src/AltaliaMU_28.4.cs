@@ -413,7 +413,7 @@ namespace Protocols
             foreach (AsyncEvent ev in m_Async)
             {
                 // Events marked as deleted stay in m_Async but are not shown.
-                if (ev.DbStatus == DBStatus.Deleted) continue;
+                if (ev.DbStatus == DBStatus.Delete) continue;
                 int newrow = dgvAsync.Rows.Add(ev.Active, ev.Name);
                 // The row keeps a reference to its event so edits in the grid can reach the event
                 // object.

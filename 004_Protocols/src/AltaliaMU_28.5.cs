@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
 using Common;
-using Common.AppDebugger;
-using Common.CommonControls;
-using Common.CommonMethods;
+using static Common.CommonMethods;
 
 namespace Protocols
 {
@@ -359,7 +357,7 @@ namespace Protocols
                 string sql = String.Format("execute etuser.MjParam_Delete @id_mj = {0}, @type = 'ALARMS_BINARY'",
                     m_IdMj);
                 ETSQLClass sq = new ETSQLClass();
-                sq.Exec(m_DBCP, sql, ProcType.EXEC_SP);
+                sq.Exec(m_DBCP, sql, ProcType.None);
             }
 
             // Event indexes start at 1 because index is incremented before the first save. Each

@@ -15,7 +15,7 @@ namespace Protocols
             else if (this.txtAsyncName.Text.Length != 0)
             {
                 AsyncEvent @async = new AsyncEvent();
-                @async.DbStatus = Common.DBStatus.New;
+                @async.DbStatus = Common.DBStatus.Insert;
                 @async.Name = this.txtAsyncName.Text.Trim();
                 @async.Active = this.chbAsyncActive.Checked;
                 @async.BinInTime = Convert.ToInt32(this.nudAsyncDuration.Value);
@@ -123,9 +123,9 @@ namespace Protocols
                 AsyncEvent tag = (AsyncEvent)this.dgvAsync.Rows[this.dgvAsync.SelectedCells[0].RowIndex].Tag;
                 // New events stay New, so the save still inserts them; only Unchanged events
                 // become Modified.
-                if (tag.DbStatus == Common.DBStatus.Unchanged)
+                if (tag.DbStatus == Common.DBStatus.None)
                 {
-                    tag.DbStatus = Common.DBStatus.Modified;
+                    tag.DbStatus = Common.DBStatus.Update;
                 }
                 tag.Name = this.txtAsyncName.Text.Trim();
                 tag.Active = this.chbAsyncActive.Checked;

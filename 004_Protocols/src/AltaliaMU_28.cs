@@ -1,6 +1,5 @@
 using Common;
-using Common.CommonMain;
-using Common.CommonObjects;
+using static Common.CommonObjects;
 using System.ComponentModel;
 using System.Windows.Forms;
 

@@ -3,7 +3,7 @@ using System.Data;
 using System.Text;
 using System.Windows.Forms;
 using Common;
-using Common.CommonObjects;
+using static Common.CommonObjects;
 using Protocols;
 
 namespace Protocols

@@ -2,8 +2,7 @@ using System.Windows.Forms;
 using System.Data.SqlClient;
 using System.Net.Sockets;
 
-using Common.CommonTypes;
-using Common.CommonObjects;
+using static Common.CommonObjects;
 
 namespace Protocols
 {

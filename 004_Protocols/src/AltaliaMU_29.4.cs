@@ -374,7 +374,7 @@ namespace Protocols
             {
                 // Events marked Deleted stay in m_Async but are not shown. The row Tag holds the
                 // event object so that handlers can get from a row back to its event.
-                if (ae.DbStatus != DBStatus.Deleted)
+                if (ae.DbStatus != DBStatus.Delete)
                 {
                     int rIndex = dgvAsync.Rows.Add(ae.Active, ae.Name);
                     dgvAsync.Rows[rIndex].Tag = ae;

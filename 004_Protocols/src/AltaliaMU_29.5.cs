@@ -1,5 +1,5 @@
 using Common;
-using Common.CommonMethods;
+using static Common.CommonMethods;
 using Common.Forms;
 using System;
 using System.Collections.Generic;
@@ -258,7 +258,7 @@ namespace Protocols
             n = 0;
             // A single BBParam is reused for every row. Name, Index and both values are set again
             // before each Save, so no field carries over from the previous row.
-            BBParam bbp = new BBParam(m_DBCP, m_IdMj, "", "ALARMS_BINARY");
+            BBParam bbp = new BBParam(m_DBCP, m_IdMj, "", "ALARMS_BINARY", 0, "", "");
             // Alarm rows are numbered from 1 in list order, so after the earlier delete the
             // indexes are always 1..Count with no gaps. Three events are stored as indexes 1, 2,
             // 3.

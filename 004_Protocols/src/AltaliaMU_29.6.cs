@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using Common;
-using Common.CommonObjects;
+using static Common.CommonObjects;
 using System.Text;
 
 namespace Protocols
@@ -15,7 +15,7 @@ namespace Protocols
 			AsyncEvent async = (AsyncEvent)dgvAsync.Rows[dgvAsync.SelectedCells[0].RowIndex].Tag;
 			// New rules keep their New status, so a rule that was never saved is not marked
 			// Modified on edit.
-			if (async.DbStatus == DBStatus.None) { async.DbStatus = DBStatus.Modified; }
+			if (async.DbStatus == DBStatus.None) { async.DbStatus = DBStatus.Update; }
 			async.Name = txtAsyncName.Text.Trim();
 			async.Active = chbAsyncActive.Checked;
 			async.BinInTime = Convert.ToInt32(nudAsyncDuration.Value);
@@ -59,7 +59,7 @@ namespace Protocols
 			// this check and is stored empty after Trim.
 			if (txtAsyncName.Text.Length == 0) { return; };
 			AsyncEvent async = new AsyncEvent();
-			async.DbStatus = DBStatus.New;
+			async.DbStatus = DBStatus.Insert;
 			async.Name = txtAsyncName.Text.Trim();
 			async.Active = chbAsyncActive.Checked;
 			async.BinInTime = Convert.ToInt32(nudAsyncDuration.Value);

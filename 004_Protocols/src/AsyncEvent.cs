@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Common;
-using Common.Data;
 using System.Data.SqlClient;
 
 namespace Protocols

@@ -23,7 +23,7 @@ namespace Protocols
 
             this.IdMJ = IdMj;
             string SQLTxt = $"execute etuser.BB_GetMJParams @id_mj = {this.IdMJ}";
-            ETDataReader dr = class2.GetDr(DBCP, SQLTxt, ProcType.procReadSproc);
+            ETDataReader dr = class2.GetDr(DBCP, SQLTxt, ProcType.OutputTable);
 
 
 

@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Data;
 using System.Windows.Forms;
 using Common;
-using Common.CommonObjects;
+using static Common.CommonObjects;
 
 #endregion
 
@@ -101,7 +101,7 @@ namespace Protocols
             int i;
 
             SQLComm = "execute etuser.GPRS_GetRoaming @id_mj = " + m_iMJID.ToString() + ", @id_lang = " + m_DBCP.LangID.ToString();
-            DR = m_SQL.GetDr(m_DBCP, SQLComm, ProcType.etProcRead);
+            DR = m_SQL.GetDr(m_DBCP, SQLComm, ProcType.OutputTable);
 
             i = 0;
             dgGPRS.Rows.Clear();
@@ -134,7 +134,7 @@ namespace Protocols
             lblChangeLimit.Text = ChangeLimit.ToString(); 
 
             SQLComm = "execute etuser.GPRS_GetRoamingCount @id_mj = " + m_iMJID.ToString();
-            int iRoamingCount = m_SQL.GetScalar(m_DBCP, SQLComm, ProcType.etProcScalar).ToInt32();
+            int iRoamingCount = m_SQL.GetScalar(m_DBCP, SQLComm, ProcType.OutputTable).ToInt32();
             // Any stored deviation means the custom setting is in use.
             if (iRoamingCount > 0)
             {
@@ -203,12 +203,12 @@ namespace Protocols
             {
                 // With no stored rows the unit falls back to the EU default.
                 SQLComm = "execute etuser.GPRS_Delete @id_mj = " + m_iMJID.ToString();
-                m_SQL.Exec(m_DBCP, SQLComm, ProcType.etProcWrite);
+                m_SQL.Exec(m_DBCP, SQLComm, ProcType.None);
             }
             else
             {
                 SQLComm = "execute etuser.GPRS_Delete @id_mj = " + m_iMJID.ToString();
-                m_SQL.Exec(m_DBCP, SQLComm, ProcType.etProcWrite);
+                m_SQL.Exec(m_DBCP, SQLComm, ProcType.None);
 
                 foreach (DataGridViewRow dr in dgGPRS.Rows)
                 {
@@ -217,7 +217,7 @@ namespace Protocols
                     if ((!Convert.ToBoolean(dr.Cells["roaming"].Value) && dr.Cells["roaming"].Style.BackColor == Color.FromArgb(zoneEU)) || (Convert.ToBoolean(dr.Cells["roaming"].Value) && dr.Cells["roaming"].Style.BackColor == Color.FromArgb(otherCountries)))
                     {
                         SQLComm = "execute etuser.GPRS_Add @id_mj = " + m_iMJID.ToString() + ", @country_code = " + dr.Cells["code"].Value.ToString() + ", @roaming_user = " + Convert.ToInt32(dr.Cells["roaming"].Value).ToString();
-                        m_SQL.Exec(m_DBCP, SQLComm, ProcType.etProcWrite);
+                        m_SQL.Exec(m_DBCP, SQLComm, ProcType.None);
                     }
                 }
             }
@@ -226,7 +226,7 @@ namespace Protocols
         {
             string SQLComm;
             SQLComm = "exec etuser.GPRS_Delete @id_mj = " + m_iMJID.ToString();
-            m_SQL.Exec(m_DBCP, SQLComm, ProcType.etProcWrite);
+            m_SQL.Exec(m_DBCP, SQLComm, ProcType.None);
             // LoadValues only subtracts from the count, so it must start at the full limit before
             // reloading.
             ChangeLimit = MaxChangeLimit;

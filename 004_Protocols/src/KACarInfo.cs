@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using System.Data.SqlClient;
 using Common;
-using Common.CommonObjects;
+using static Common.CommonObjects;
 
 namespace Protocols
 {
@@ -25,7 +25,7 @@ namespace Protocols
             // null phone is searched as an empty string.
             string SqlCmd = string.Format("exec etuser.Car_GetInfoByPhone @phone = '{0}'", (Phone ?? string.Empty).Replace("'", "''"));
 
-            rd = sql.GetDr(DBCP, SqlCmd, ProcType.ExecuteReader);
+            rd = sql.GetDr(DBCP, SqlCmd, ProcType.OutputTable);
             if (rd.Read())
             {
                 Load(rd, L);

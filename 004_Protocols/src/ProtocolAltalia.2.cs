@@ -1,8 +1,8 @@
 using System;
 
 using Common;
-using Common.CommonObjects;
-using Common.CommonMethods;
+using static Common.CommonObjects;
+using static Common.CommonMethods;
 
 namespace Protocols
 {
@@ -38,7 +38,7 @@ namespace Protocols
         {
           // Any exception from the database is logged and turned into false, so callers only ever
           // see a bool.
-          sql.Exec(m_DBCP, GetSp(), ProcType.ptNonQuery);
+          sql.Exec(m_DBCP, GetSp(), ProcType.None);
           return true;
         }
         catch (Exception e)
@@ -111,7 +111,7 @@ namespace Protocols
         ETSQLClass sql = new ETSQLClass();
         try
         {
-          sql.Exec(m_DBCP, GetSp(), ProcType.ptNonQuery);
+          sql.Exec(m_DBCP, GetSp(), ProcType.None);
           return true;
         }
         catch (Exception e)
@@ -266,7 +266,7 @@ namespace Protocols
         ETSQLClass sql = new ETSQLClass();
         try
         {
-          sql.Exec(m_DBCP, GetSp(), ProcType.ptInsertUpdate);
+          sql.Exec(m_DBCP, GetSp(), ProcType.None);
           return true;
         }
         catch (Exception e)
@@ -372,7 +372,7 @@ namespace Protocols
         ETSQLClass sql = new ETSQLClass();
         try
         {
-          sql.Exec(m_DBCP, GetSp(), ProcType.ptInsertUpdate);
+          sql.Exec(m_DBCP, GetSp(), ProcType.None);
           return true;
         }
         catch (Exception e)
@@ -429,7 +429,7 @@ namespace Protocols
         ETSQLClass sql = new ETSQLClass();
         try
         {
-          sql.Exec(m_DBCP, GetSp(), ProcType.ptInsertUpdate);
+          sql.Exec(m_DBCP, GetSp(), ProcType.None);
           return true;
         }
         catch (Exception e)
@@ -481,7 +481,7 @@ namespace Protocols
         ETSQLClass sql = new ETSQLClass();
         try
         {
-          sql.Exec(m_DBCP, GetSp(), ProcType.ptInsertUpdate);
+          sql.Exec(m_DBCP, GetSp(), ProcType.None);
           return true;
         }
         catch (Exception e)
@@ -552,7 +552,7 @@ namespace Protocols
         ETSQLClass sql = new ETSQLClass();
         try
         {
-          sql.Exec(m_DBCP, GetSp(), ProcType.ptNonQuery);
+          sql.Exec(m_DBCP, GetSp(), ProcType.None);
           return true;
         }
         catch (Exception e)
@@ -610,7 +610,7 @@ namespace Protocols
         ETSQLClass sql = new ETSQLClass();
         try
         {
-          sql.Exec(m_DBCP, GetSp(), ProcType.ptInsertUpdate);
+          sql.Exec(m_DBCP, GetSp(), ProcType.None);
           return true;
         }
         catch (Exception e)
@@ -668,7 +668,7 @@ namespace Protocols
         ETSQLClass sql = new ETSQLClass();
         try
         {
-          sql.Exec(m_DBCP, GetSp(), ProcType.ptInsertUpdate);
+          sql.Exec(m_DBCP, GetSp(), ProcType.None);
           return true;
         }
         catch (Exception e)
@@ -730,7 +730,7 @@ namespace Protocols
         ETSQLClass sql = new ETSQLClass();
         try
         {
-          sql.Exec(m_DBCP, GetSp(), ProcType.ptInsertUpdate);
+          sql.Exec(m_DBCP, GetSp(), ProcType.None);
           return true;
         }
         catch (Exception e)
@@ -977,7 +977,7 @@ namespace Protocols
         string MuType = "";
         ETSQLClass sql = new ETSQLClass();
         pStr = String.Format("exec etuser.Car_GetMJParams @id_car = {0}, @name = N'{1}'", IdCar, "MOBILE_UNIT_TYPE");
-        ETDataReader dr = sql.GetDr(DBCP, pStr, ProcType.ptStoredProcedure);
+        ETDataReader dr = sql.GetDr(DBCP, pStr, ProcType.OutputTable);
         if (dr.Read())
           MuType = dr.GetString("edit_value");
 

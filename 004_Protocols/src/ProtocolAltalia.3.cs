@@ -521,7 +521,7 @@ namespace Protocols
             IdCar, ((CommandType)CT).ToString().ToUpper(), CommandData.Length > 0 ? CommandData : "0x", CommandText.Replace("'", "''"), CommandLabel.Replace("'", "''"), SqlEscape(PhoneNumber), DBCP.UserID,
             IdMsg, CommType };
         strCommand = string.Format(strCommand, args);
-        sql.Exec(DBCP, strCommand, ProcType.ptStoredProcedure);
+        sql.Exec(DBCP, strCommand, ProcType.None);
         return true;
       }
       catch (Exception ex)
@@ -540,35 +540,35 @@ namespace Protocols
       ETSQLClass sql = new ETSQLClass();
       string strCommand = "execute etuser.Car_SetComm @car_id = {0}";
       strCommand = string.Format(strCommand, IdCar);
-      sql.Exec(m_DBCP, strCommand, ProcType.ptInsertUpdate);
+      sql.Exec(m_DBCP, strCommand, ProcType.None);
     }
     static public void CarHandleStatus(CommonObjects.DB_CP DBCP, int IdCar, int SMSNumber)
     {
       ETSQLClass sql = new ETSQLClass();
       string strCommand = "execute etuser.Car_HandleStatus @car_id = {0}";
       strCommand = string.Format(strCommand, IdCar);
-      sql.Exec(DBCP, strCommand, ProcType.ptInsertUpdate);
+      sql.Exec(DBCP, strCommand, ProcType.None);
     }
     public void CarSetStatus(int IdCar, int Mask, bool boSet)
     {
       ETSQLClass sql = new ETSQLClass();
       string strCommand = "execute etuser.Car_SetStatus @id_car = {0}, @mask = {1}, @set = {2}";
       strCommand = string.Format(strCommand, IdCar, Mask, boSet ? 1 : 0);
-      sql.Exec(m_DBCP, strCommand, ProcType.ptNonQuery);
+      sql.Exec(m_DBCP, strCommand, ProcType.None);
     }
     public void CommCommandsAnswered(int IdCar, int Kcp)
     {
       ETSQLClass sql = new ETSQLClass();
       string strCommand = "execute etuser.CommCommands_Answered @id_car = {0}, @cmd_order = {1}";
       strCommand = string.Format(strCommand, IdCar, Kcp);
-      sql.Exec(m_DBCP, strCommand, ProcType.ptInsertUpdate);
+      sql.Exec(m_DBCP, strCommand, ProcType.None);
     }
     static public void PrikazyAdd(CommonObjects.DB_CP DBCP, int IdCar, int SMSNumber)
     {
       ETSQLClass sql = new ETSQLClass();
       string strCommand = "execute etuser.Prikazy_Add @id_car = {0}, @id_user = {1}, @cas_udalosti = {2}, @cas_expirace = {3}, @typ = N'', @popis = N'', @sms_ident = '0x{4:x2}'";
       strCommand = string.Format(strCommand, IdCar, DBCP.UserID, DateTime.UtcNow.ToOADate().ToString().Replace(',', '.'), DateTime.UtcNow.AddMinutes(30).ToOADate().ToString().Replace(',', '.'), SMSNumber);
-      sql.Exec(DBCP, strCommand, ProcType.ptNonQuery);
+      sql.Exec(DBCP, strCommand, ProcType.None);
       // Car status is refreshed after every command row change.
       CarHandleStatus(DBCP, IdCar, SMSNumber);
     }
@@ -577,7 +577,7 @@ namespace Protocols
       ETSQLClass sql = new ETSQLClass();
       string strCommand = "execute etuser.Prikazy_Delete @id_car = {0}, @sms_ident = '0x{1:x2}'";
       strCommand = string.Format(strCommand, IdCar, SMSNumber);
-      sql.Exec(DBCP, strCommand, ProcType.ptNonQuery);
+      sql.Exec(DBCP, strCommand, ProcType.None);
       CarHandleStatus(DBCP, IdCar, SMSNumber);
     }
     static public int PrikazyGetUser(CommonObjects.DB_CP DBCP, int IdCar, int SMSNumber)
@@ -587,7 +587,7 @@ namespace Protocols
       int userid = -1;
       strCommand = "execute etuser.Prikazy_GetInfo @id_car = {0}, @sms_ident = '0x{1:x2}'";
       strCommand = string.Format(strCommand, IdCar, SMSNumber);
-      ETDataReader dr = sql.GetDr(DBCP, strCommand, ProcType.ptSelect);
+      ETDataReader dr = sql.GetDr(DBCP, strCommand, ProcType.OutputTable);
       if (dr.Read())
       {
         userid = dr.GetInt32("id_user");

@@ -3,6 +3,9 @@ namespace Protocols
   public partial class ProtocolAltalia
   {
     #region Rámec
+    /// <summary>Where a sample came from: the unit's memory or GPRS (0) or an SMS (1).</summary>
+    public enum SampleSrc : byte { Memory = 0, SMS = 1 }
+
     /// <summary>
     /// Record type ids as read from the one-byte IdRecord of a record header;
     /// RecordHeader.RecordType casts that byte straight to this enum, so an id not listed here

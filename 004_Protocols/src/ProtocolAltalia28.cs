@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 
 using Common;
-using Common.CommonObjects;
+using static Common.CommonObjects;
 
 namespace Protocols
 {
@@ -1065,7 +1065,7 @@ namespace Protocols
 			// roaming byte. Positions are computed from the start, so row n lands at start + 3n.
 			// There is no row limit here.
 			strSQLSP = String.Format("exec etuser.GPRS_GetRoamingCfg @id_mj = {0}", bbp.IdMJ);
-			etDR = etSQL.GetDr(m_DBCP, strSQLSP, ProcType.Query);
+			etDR = etSQL.GetDr(m_DBCP, strSQLSP, ProcType.OutputTable);
 
 			initialOffset = Pos;
 			byteSequence = 0;
@@ -1211,7 +1211,7 @@ namespace Protocols
 			try
 			{
 				strSQLSP = String.Format("exec etuser.Prytanis_GetOrderHeader @id_order = {0}", IdOrder);
-				etDR = etSQL.GetDr(m_DBCP, strSQLSP, ProcType.Text);
+				etDR = etSQL.GetDr(m_DBCP, strSQLSP, ProcType.OutputTable);
 				if (!etDR.HasRows)
 					throw new Exception("volání sp " + strSQLSP + " nevrátilo žádná data");
 
@@ -1244,7 +1244,7 @@ namespace Protocols
 
 				etDR.Close();
 				strSQLSP = String.Format("exec etuser.Prytanis_GetOrderPoints @id_order = {0}", IdOrder);
-				etDR = etSQL.GetDr(m_DBCP, strSQLSP, ProcType.Text);
+				etDR = etSQL.GetDr(m_DBCP, strSQLSP, ProcType.OutputTable);
 				if (!etDR.HasRows)
 					m_Log.WriteLine("Warning -> volání sp " + strSQLSP + " nevrátilo žádná data");
 
@@ -1315,7 +1315,7 @@ namespace Protocols
 			try
 			{
 				strSQLSP = String.Format("exec etuser.Prytanis_GetOrderHeader @id_order = {0}", IdOrder);
-				etDR = etSQL.GetDr(m_DBCP, strSQLSP, ProcType.Text);
+				etDR = etSQL.GetDr(m_DBCP, strSQLSP, ProcType.OutputTable);
 				if (!etDR.HasRows)
 					throw new Exception("volání sp " + strSQLSP + " nevrátilo žádná data");
 
@@ -1348,7 +1348,7 @@ namespace Protocols
 
 				etDR.Close();
 				strSQLSP = String.Format("exec etuser.Prytanis_GetOrderPoints @id_order = {0}", IdOrder);
-				etDR = etSQL.GetDr(m_DBCP, strSQLSP, ProcType.Text);
+				etDR = etSQL.GetDr(m_DBCP, strSQLSP, ProcType.OutputTable);
 				if (!etDR.HasRows)
 					m_Log.WriteLine("Warning -> volání sp " + strSQLSP + " nevrátilo žádná data");
 
@@ -1410,7 +1410,7 @@ namespace Protocols
 			try
 			{
 				strSQLSP = String.Format("exec etuser.Order_GetHead @id_order = {0}", IdOrder);
-				etDR = etSQL.GetDr(m_DBCP, strSQLSP, ProcType.Query);
+				etDR = etSQL.GetDr(m_DBCP, strSQLSP, ProcType.OutputTable);
 				if (!etDR.HasRows)
 					throw new Exception("volání sp " + strSQLSP + " nevrátilo žádná data");
 
@@ -1442,7 +1442,7 @@ namespace Protocols
 
 				etDR.Close();
 				strSQLSP = String.Format("exec etuser.Order_GetBody @id_order = {0}", IdOrder);
-				etDR = etSQL.GetDr(m_DBCP, strSQLSP, ProcType.Query);
+				etDR = etSQL.GetDr(m_DBCP, strSQLSP, ProcType.OutputTable);
 				if (!etDR.HasRows)
 					m_Log.WriteLineWarning("volání sp " + strSQLSP + " nevrátilo žádná data");
 
@@ -1481,7 +1481,7 @@ namespace Protocols
 				// the body.
 				SetUShort(tmpData, ref tmpOffset, arrayLen);
 
-				uint CRCTotal = CRC16.TLBlockCRC(tmpData, arrayLen);
+				uint CRCTotal = CRC16.TLBlockCRC(tmpData, arrayLen, 0);
 				tmpOffset = arrayLen;
 				SetUShort(tmpData, ref tmpOffset, (ushort)CRCTotal);
 
@@ -1508,7 +1508,7 @@ namespace Protocols
 			try
 			{
 				strSQLSP = String.Format("exec etuser.Order_GetHead @id_order = {0}", IdOrder);
-				etDR = etSQL.GetDr(m_DBCP, strSQLSP, ProcType.Text);
+				etDR = etSQL.GetDr(m_DBCP, strSQLSP, ProcType.OutputTable);
 				if (!etDR.HasRows)
 					throw new Exception("volání sp " + strSQLSP + " nevrátilo žádná data");
 
@@ -1541,7 +1541,7 @@ namespace Protocols
 
 				etDR.Close();
 				strSQLSP = String.Format("exec etuser.Order_GetBody @id_order = {0}", IdOrder);
-				etDR = etSQL.GetDr(m_DBCP, strSQLSP, ProcType.Text);
+				etDR = etSQL.GetDr(m_DBCP, strSQLSP, ProcType.OutputTable);
 				if (!etDR.HasRows)
 					m_Log.WriteLine("Warning -> volání sp " + strSQLSP + " nevrátilo žádná data");
 
@@ -1588,7 +1588,7 @@ namespace Protocols
 				// added after the body as in EncodeNorisOrder2.
 				SetUShort(tmpData, ref tmpOffset, arrayLen);
 
-				uint CRCTotal = CRC16.TLBlockCRC(tmpData, arrayLen);
+				uint CRCTotal = CRC16.TLBlockCRC(tmpData, arrayLen, 0);
 				tmpOffset = arrayLen;
 				SetUShort(tmpData, ref tmpOffset, (ushort)CRCTotal);
 
@@ -1878,23 +1878,23 @@ namespace Protocols
 									if (recBase.SampleSource > 0)
 									{
 										if (recBase.GpsValid)
-											m_Events.Add(CI.IdCar, "SMS", "stavova informace", 0, OBFlags.cMsgCarSMS, commandNum, 10316);
+											m_Events.Add(CI.IdCar, "SMS", "stavova informace", 0, OBFlags.State, commandNum, 10316);
 										else
-											m_Events.Add(CI.IdCar, "BAD_GPS", "stavova informace (neplatna gps)", (int)CarStatus.CS_BAD_GPS, OBFlags.cMsgCarBadGPSData, commandNum, 10393);
+											m_Events.Add(CI.IdCar, "BAD_GPS", "stavova informace (neplatna gps)", (int)OBStatus.CAR_STATUS_BAD_GPS, OBFlags.BadGPS, commandNum, 10393);
 									}
 
 									// Alarm values 0 and 1 do not raise the alarm event.
 									if (recBase.Alarm > 1)
-										m_Events.Add(CI.IdCar, "ALARM", "Alarm", (int)CarStatus.CS_ALARM, OBFlags.cMsgCarAlarm, commandNum, 10352);
+										m_Events.Add(CI.IdCar, "ALARM", "Alarm", (int)OBStatus.CAR_STATUS_ALARM, OBFlags.Alarm, commandNum, 10352);
 
 									// The XOR sends a status change only when the stored flag
 									// differs from the new state, so nothing is written when
 									// nothing changed.
-									if ((CI.CarStatus & (int)CarStatus.CS_BAD_GPS) > 0 ^ !recBase.GpsValid)
-										CarSetStatus(CI.IdCar, (int)CarStatus.CS_BAD_GPS, !recBase.GpsValid);
+									if ((CI.CarStatus & (int)OBStatus.CAR_STATUS_BAD_GPS) > 0 ^ !recBase.GpsValid)
+										CarSetStatus(CI.IdCar, (int)OBStatus.CAR_STATUS_BAD_GPS, !recBase.GpsValid);
 
-									if ((CI.CarStatus & (int)CarStatus.CS_ALARM) > 0 ^ recBase.Alarm > 1)
-										CarSetStatus(CI.IdCar, (int)CarStatus.CS_ALARM, recBase.Alarm > 1);
+									if ((CI.CarStatus & (int)OBStatus.CAR_STATUS_ALARM) > 0 ^ recBase.Alarm > 1)
+										CarSetStatus(CI.IdCar, (int)OBStatus.CAR_STATUS_ALARM, recBase.Alarm > 1);
 								}
 							}
 							else
@@ -2453,7 +2453,7 @@ namespace Protocols
 
 			try
 			{
-				strSQL = esql.GetScalar(m_DBCP, String.Format("exec etuser.GPRS_GetActivationCommand @id_mj = {0}", IdMj), ProcType.Text).ToString();
+				strSQL = esql.GetScalar(m_DBCP, String.Format("exec etuser.GPRS_GetActivationCommand @id_mj = {0}", IdMj), ProcType.OutputTable).ToString();
 			}
 			catch (Exception exc)
 			{
@@ -2487,7 +2487,7 @@ namespace Protocols
 				// later, through HandleOutgoingData with DATA_WRITE_CONFIG.
 				if (ProtocolAltalia.SendCommand(m_DBCP, m_L, IdCar, "", CommandType.DATA_WRITE_CONFIG, "", "0x00", m_L.GetString(30151, "zapis konfigurace do MJ"), 30151, (int) UDP_OnePacket.QueuePriority.cpHigh))
 				{
-					m_Events.AddOB(IdCar, "", "zadan zapis konfigurace do MJ", OBFlags.cMsgProtocols, 30256);
+					m_Events.AddOB(IdCar, "", "zadan zapis konfigurace do MJ", OBFlags.WriteConfigMU, 30256);
 					MessageBox.Show(m_L.GetString(30009, "prikaz byl vlozen do komunikacni fronty"), "", MessageBoxButtons.OK, MessageBoxIcon.Information);
 				}
 				else
@@ -2518,12 +2518,12 @@ namespace Protocols
 			string strSQL = String.Format("exec etuser.BB_Deactivate @id_mj = {0}", IdMj);
 			try
 			{
-				etSQL.Exec(m_DBCP, strSQL, ProcType.Command);
-				m_Events.AddOB(IdCar, "", "mobilni jednotka byla deaktivovana", OBFlags.cMsgCarOk, 30252);
+				etSQL.Exec(m_DBCP, strSQL, ProcType.None);
+				m_Events.AddOB(IdCar, "", "mobilni jednotka byla deaktivovana", OBFlags.State, 30252);
 			}
 			catch (Exception)
 			{
-				m_Events.AddOB(IdCar, "", "deaktivace mobilni jednotky se nezdarila", OBFlags.cMsgCarOk, 30253);
+				m_Events.AddOB(IdCar, "", "deaktivace mobilni jednotky se nezdarila", OBFlags.State, 30253);
 			}
 		}
 
@@ -2561,7 +2561,7 @@ namespace Protocols
 				if(ProtocolAltalia.SendSMSBinary(m_DBCP, m_L, IdCar, CommandSMS.StateRequest))
 				{
 					if (boWriteEvent)
-						m_Events.AddOB(IdCar, "", "zadana zadost o stav", OBFlags.cMsgCarSMS, 30011);
+						m_Events.AddOB(IdCar, "", "zadana zadost o stav", OBFlags.QuestionState, 30011);
 
 					if (boShowMsg)
 						MessageBox.Show(m_L.GetString(30009, "prikaz byl vlozen do komunikacni fronty"), "", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -2580,7 +2580,7 @@ namespace Protocols
 				if (ProtocolAltalia.SendCommand(m_DBCP, m_L, IdCar, "", CommandType.DATA_READ_BUFFER, "", "0x00", m_L.GetString(30041, "cteni pameti MJ"), 30041, (int) UDP_OnePacket.QueuePriority.cpHigh))
 				{
 					if (boWriteEvent)
-						m_Events.AddOB(IdCar, "", "cteni pameti MJ", OBFlags.cMsgCarMemoryLoad, 30254);
+						m_Events.AddOB(IdCar, "", "cteni pameti MJ", OBFlags.ReadMU, 30254);
 
 					if (boShowMsg)
 						MessageBox.Show(m_L.GetString(30009, "prikaz byl vlozen do komunikacni fronty"), "", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -2601,7 +2601,7 @@ namespace Protocols
 				if(ProtocolAltalia.SendSMSBinary(m_DBCP, m_L, IdCar, CommandSMS.ClearMemory))
 				{
 					if (boWriteEvent)
-						m_Events.AddOB(IdCar, "", "Odesláno smazání archivu stavů", OBFlags.cMsgCarMemoryClear, 30018);
+						m_Events.AddOB(IdCar, "", "Odesláno smazání archivu stavů", OBFlags.ClearMemMU, 30018);
 					if (boShowMsg)
 						MessageBox.Show(m_L.GetString(30009, "prikaz byl vlozen do komunikacni fronty"), "", MessageBoxButtons.OK, MessageBoxIcon.Information);
 				}
@@ -2619,7 +2619,7 @@ namespace Protocols
 				if(ProtocolAltalia.SendSMSBinary(m_DBCP, m_L, IdCar, CommandSMS.GPRSRoamingON))
 				{
 					if (boWriteEvent)
-						m_Events.AddOB(IdCar, "SMS", "Příkaz na aktivaci GPRS odeslán", OBFlags.cMsgCarDataFilled, 30210);
+						m_Events.AddOB(IdCar, "SMS", "Příkaz na aktivaci GPRS odeslán", OBFlags.GPRSRoamingON, 30210);
 					if (boShowMsg)
 						MessageBox.Show(m_L.GetString(30210, "zapnuti GPRS v roamingu"), "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				}

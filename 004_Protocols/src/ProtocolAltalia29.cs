@@ -1105,7 +1105,7 @@ namespace Protocols
 			int posNetworkBase = 0;
 			byte byNetworksCount = 0;
 			strSP = string.Format("exec etuser.GPRS_GetRoamingCfg @id_mj = {0}", bbp.IdMJ);
-			dtrReader = s_SQL.GetDr(m_DBCP, strSP, ProcType.ptSQL);
+			dtrReader = s_SQL.GetDr(m_DBCP, strSP, ProcType.OutputTable);
 			
 			// Entry n of the roaming list sits at base + 3n: a ushort country code followed by a
 			// roaming byte. Positions are recomputed from the count rather than relying on Pos.
@@ -1289,7 +1289,7 @@ namespace Protocols
 			try
 			{
 				strSP = string.Format("exec etuser.Prytanis_GetOrderHeader @id_order = {0}", IdOrder);
-				dtrReader = s_SQL.GetDr(m_DBCP, strSP, ProcType.ptPROC);
+				dtrReader = s_SQL.GetDr(m_DBCP, strSP, ProcType.OutputTable);
 				if (!dtrReader.HasRows)
 					throw new Exception("volání sp " + strSP + " nevrátilo žádná data");
 				// Order layout: a ushort length placeholder, a reserved byte, the order short id,
@@ -1323,7 +1323,7 @@ namespace Protocols
 				dtrReader.Close();
 
 				strSP = string.Format("exec etuser.Prytanis_GetOrderPoints @id_order = {0}", IdOrder);
-				dtrReader = s_SQL.GetDr(m_DBCP, strSP, ProcType.ptPROC);
+				dtrReader = s_SQL.GetDr(m_DBCP, strSP, ProcType.OutputTable);
 				if (!dtrReader.HasRows)
 					m_Log.WriteLine("Warning -> volání sp " + strSP + " nevrátilo žádná data");
 
@@ -1385,7 +1385,7 @@ namespace Protocols
 			try
 			{
 				strSP = string.Format("exec etuser.Prytanis_GetOrderHeader @id_order = {0}", IdOrder);
-				dtrReader = s_SQL.GetDr(m_DBCP, strSP, ProcType.ptPROC);
+				dtrReader = s_SQL.GetDr(m_DBCP, strSP, ProcType.OutputTable);
 				if (!dtrReader.HasRows)
 					throw new Exception("volání sp " + strSP + " nevrátilo žádná data");
 				int wBase = 0;
@@ -1417,7 +1417,7 @@ namespace Protocols
 				dtrReader.Close();
 
 				strSP = string.Format("exec etuser.Prytanis_GetOrderPoints @id_order = {0}", IdOrder);
-				dtrReader = s_SQL.GetDr(m_DBCP, strSP, ProcType.ptPROC);
+				dtrReader = s_SQL.GetDr(m_DBCP, strSP, ProcType.OutputTable);
 				if (!dtrReader.HasRows)
 					m_Log.WriteLine("Warning -> volání sp " + strSP + " nevrátilo žádná data");
 
@@ -1472,7 +1472,7 @@ namespace Protocols
 			try
 			{
 				strSP = string.Format("exec etuser.Order_GetHead @id_order = {0}", IdOrder);
-				dtrReader = cmSQL.GetDr(m_DBCP, strSP, ProcType.ptSQL);
+				dtrReader = cmSQL.GetDr(m_DBCP, strSP, ProcType.OutputTable);
 				if (!dtrReader.HasRows)
 					throw new Exception("volání sp " + strSP + " nevrátilo žádná data");
 				int pos = 0;
@@ -1504,7 +1504,7 @@ namespace Protocols
 				dtrReader.Close();
 
 				strSP = string.Format("exec etuser.Order_GetBody @id_order = {0}", IdOrder);
-				dtrReader = cmSQL.GetDr(m_DBCP, strSP, ProcType.ptSQL);
+				dtrReader = cmSQL.GetDr(m_DBCP, strSP, ProcType.OutputTable);
 				if (!dtrReader.HasRows)
 					m_Log.WriteLineWarning("volání sp " + strSP + " nevrátilo žádná data");
 
@@ -1571,7 +1571,7 @@ namespace Protocols
 			try
 			{
 				strSP = string.Format("exec etuser.Order_GetHead @id_order = {0}", IdOrder);
-				dtrReader = s_SQL.GetDr(m_DBCP, strSP, ProcType.ptPROC);
+				dtrReader = s_SQL.GetDr(m_DBCP, strSP, ProcType.OutputTable);
 				if (!dtrReader.HasRows)
 					throw new Exception("volání sp " + strSP + " nevrátilo žádná data");
 				int wBase = 0;
@@ -1597,7 +1597,7 @@ namespace Protocols
 				dtrReader.Close();
 
 				strSP = string.Format("exec etuser.Order_GetBody @id_order = {0}", IdOrder);
-				dtrReader = s_SQL.GetDr(m_DBCP, strSP, ProcType.ptPROC);
+				dtrReader = s_SQL.GetDr(m_DBCP, strSP, ProcType.OutputTable);
 				if (!dtrReader.HasRows)
 					m_Log.WriteLine("Warning -> volání sp " + strSP + " nevrátilo žádná data");
 
@@ -1890,12 +1890,12 @@ namespace Protocols
 									if (rec.SampleSource > 0)
 									{
 										if (rec.GpsValid)
-											m_Events.Add(CI.IdCar, "SMS", "stavova informace", 0, OBFlags.obfSMS, tmKcp, 10316);
+											m_Events.Add(CI.IdCar, "SMS", "stavova informace", 0, OBFlags.State, tmKcp, 10316);
 										else
-											m_Events.Add(CI.IdCar, "BAD_GPS", "stavova informace (neplatna gps)", 8, OBFlags.obfBadGPS, tmKcp, 10393);
+											m_Events.Add(CI.IdCar, "BAD_GPS", "stavova informace (neplatna gps)", 8, OBFlags.BadGPS, tmKcp, 10393);
 									}
 									if (rec.Alarm > 1)
-										m_Events.Add(CI.IdCar, "ALARM", "Alarm", 64, OBFlags.obfAlarm, tmKcp, 10352);
+										m_Events.Add(CI.IdCar, "ALARM", "Alarm", 64, OBFlags.Alarm, tmKcp, 10352);
 									// Status bit 0x0008 means invalid GPS. The XOR is true only
 									// when the stored bit differs from the new state, so
 									// CarSetStatus is called only on a change.
@@ -2502,7 +2502,7 @@ namespace Protocols
 				strSP = string.Format("exec etuser.GPRS_GetActivationCommand @id_mj = {0}", IdMj);
 				// If the lookup throws, strCmd stays empty and the user sees the "not configured"
 				// message after the exception.
-				strCmd = cmSQL.GetScalar(m_DBCP, strSP, ProcType.ptPROC).ToString();
+				strCmd = cmSQL.GetScalar(m_DBCP, strSP, ProcType.OutputTable).ToString();
 			}
 			catch(Exception ex)
 			{
@@ -2533,7 +2533,7 @@ namespace Protocols
 				// through HandleOutgoingData.
 				if (SendCommand(m_DBCP, m_L, IdCar, "", CommandType.DATA_WRITE_CONFIG, "", "0x00", m_L.GetString(30151, "zapis konfigurace do MJ"), 30151, 0))
 				{
-					m_Events.AddOB(IdCar, "", "zadan zapis konfigurace do MJ", OBFlags.obfConfigure, 30256);
+					m_Events.AddOB(IdCar, "", "zadan zapis konfigurace do MJ", OBFlags.WriteConfigMU, 30256);
 					MessageBox.Show(m_L.GetString(30009, "prikaz byl vlozen do komunikacni fronty"), "", MessageBoxButtons.OK, MessageBoxIcon.Information);
 				}
 				else
@@ -2567,12 +2567,12 @@ namespace Protocols
 			string strSP = string.Format("exec etuser.BB_Deactivate @id_mj = {0}", IdMj);
 			try
 			{
-				cqSQL.Exec(m_DBCP, strSP, ProcType.ptEXEC);
-				m_Events.AddOB(IdCar, "", "mobilni jednotka byla deaktivovana", OBFlags.obfMUdeactivate, 30252);
+				cqSQL.Exec(m_DBCP, strSP, ProcType.None);
+				m_Events.AddOB(IdCar, "", "mobilni jednotka byla deaktivovana", OBFlags.State, 30252);
 			}
 			catch(Exception)
 			{
-				m_Events.AddOB(IdCar, "", "deaktivace mobilni jednotky se nezdarila", OBFlags.obfMUdeactivate, 30253);
+				m_Events.AddOB(IdCar, "", "deaktivace mobilni jednotky se nezdarila", OBFlags.State, 30253);
 			}
 		}
 
@@ -2612,7 +2612,7 @@ namespace Protocols
 				{
 					if (boWriteEvent)
 					{
-						m_Events.AddOB(IdCar, "", "zadana zadost o stav", OBFlags.obfSMS, 30011);
+						m_Events.AddOB(IdCar, "", "zadana zadost o stav", OBFlags.QuestionState, 30011);
 					}
 					if (boShowMsg)
 					{
@@ -2637,7 +2637,7 @@ namespace Protocols
 				{
 					if (boWriteEvent)
 					{
-						m_Events.AddOB(IdCar, "", "cteni pameti MJ", OBFlags.obfLoadData, 30254);
+						m_Events.AddOB(IdCar, "", "cteni pameti MJ", OBFlags.ReadMU, 30254);
 					}
 					if (boShowMsg)
 					{
@@ -2664,7 +2664,7 @@ namespace Protocols
 				{
 					if (boWriteEvent)
 					{
-						m_Events.AddOB(IdCar, "", "Odesláno smazání archivu stavů", OBFlags.obfMemClear, 30018);
+						m_Events.AddOB(IdCar, "", "Odesláno smazání archivu stavů", OBFlags.ClearMemMU, 30018);
 					}
 					if (boShowMsg)
 					{
@@ -2688,7 +2688,7 @@ namespace Protocols
 					if (boWriteEvent)
 					{
 						// The sleep event is logged under the memory-clear event flag.
-						m_Events.AddOB(IdCar, "", "zadan pozadavek na uspani Mj", OBFlags.obfMemClear, 30344);
+						m_Events.AddOB(IdCar, "", "zadan pozadavek na uspani Mj", OBFlags.ClearMemMU, 30344);
 					}
 					if (boShowMsg)
 					{
@@ -2711,7 +2711,7 @@ namespace Protocols
 				{
 					if (boWriteEvent)
 					{
-						m_Events.AddOB(IdCar, "SMS", "Příkaz na aktivaci GPRS odeslán", OBFlags.obfGprsRoamingOn, 30210);
+						m_Events.AddOB(IdCar, "SMS", "Příkaz na aktivaci GPRS odeslán", OBFlags.GPRSRoamingON, 30210);
 					}
 					if (boShowMsg)
 					{

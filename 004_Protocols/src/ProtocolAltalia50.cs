@@ -4,8 +4,7 @@ using System.Collections.Generic;
 using System.Text;
 using Common;
 using Common.Forms;
-using Common.CommonObjects;
-using Common.Datex;
+using static Common.CommonObjects;
 using System.Data;
 
 namespace Protocols
@@ -349,7 +348,7 @@ namespace Protocols
                 // If the query fails, the exception is shown and query stays empty. The user then
                 // sees the "not configured" message.
                 query = ETSQL.GetScalar(m_DBCP, String.Format("exec etuser.GPRS_GetActivationCommand @id_mj = {0}", IdMj),
-                    ProcType.Text).ToString();
+                    ProcType.OutputTable).ToString();
             }
             catch (Exception exp)
             {
@@ -383,7 +382,7 @@ namespace Protocols
                 // succeeds.
                 if (ProtocolAltalia.SendCommand(m_DBCP, m_L, IdCar, String.Empty, CommandType.DATA_WRITE_CONFIG, String.Empty, "0x00", m_L.GetString(30151, "zapis konfigurace do MJ"), 30151, 0))
                 {
-                    m_Events.AddOB(IdCar, String.Empty, "zadan zapis konfigurace do MJ", OBFlags.SetConfiguration, 30256);
+                    m_Events.AddOB(IdCar, String.Empty, "zadan zapis konfigurace do MJ", OBFlags.WriteConfigMU, 30256);
                     MessageBox.Show(m_L.GetString(30009, "prikaz byl vlozen do komunikacni fronty"), "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
                 else
@@ -415,12 +414,12 @@ namespace Protocols
             // the user.
             try
             {
-                ETSQL.Exec(m_DBCP, query, ProcType.StoredProcedure);
-                m_Events.AddOB(IdCar, String.Empty, "mobilni jednotka byla deaktivovana", OBFlags.BBDeactivation, 30252);
+                ETSQL.Exec(m_DBCP, query, ProcType.None);
+                m_Events.AddOB(IdCar, String.Empty, "mobilni jednotka byla deaktivovana", OBFlags.State, 30252);
             }
             catch (Exception)
             {
-                m_Events.AddOB(IdCar, String.Empty, "deaktivace mobilni jednotky se nezdarila", OBFlags.BBDeactivation, 30253);
+                m_Events.AddOB(IdCar, String.Empty, "deaktivace mobilni jednotky se nezdarila", OBFlags.State, 30253);
             }
         }
 
@@ -462,7 +461,7 @@ namespace Protocols
                 {
                     if (boWriteEvent)
                     {
-                        m_Events.AddOB(IdCar, String.Empty, "zadana zadost o stav", OBFlags.ReloadStatus, 30011);
+                        m_Events.AddOB(IdCar, String.Empty, "zadana zadost o stav", OBFlags.QuestionState, 30011);
                     }
                     if (boShowMsg)
                     {
@@ -487,7 +486,7 @@ namespace Protocols
                 {
                     if (boWriteEvent)
                     {
-                        m_Events.AddOB(IdCar, String.Empty, "cteni pameti MJ", OBFlags.ReloadData, 30254);
+                        m_Events.AddOB(IdCar, String.Empty, "cteni pameti MJ", OBFlags.ReadMU, 30254);
                     }
                     if (boShowMsg)
                     {
@@ -515,7 +514,7 @@ namespace Protocols
                 {
                     if (boWriteEvent)
                     {
-                        m_Events.AddOB(IdCar, String.Empty, "Odesláno smazání archivu stavů", OBFlags.HandlePopupMenuCommand, 30018);
+                        m_Events.AddOB(IdCar, String.Empty, "Odesláno smazání archivu stavů", OBFlags.ClearMemMU, 30018);
                     }
                     if (boShowMsg)
                     {
@@ -541,7 +540,7 @@ namespace Protocols
                 {
                     if (boWriteEvent)
                     {
-                        m_Events.AddOB(IdCar, String.Empty, "zadan pozadavek na uspani Mj", OBFlags.HandlePopupMenuCommand, 30344);
+                        m_Events.AddOB(IdCar, String.Empty, "zadan pozadavek na uspani Mj", OBFlags.ClearMemMU, 30344);
                     }
                     if (boShowMsg)
                     {
@@ -924,7 +923,7 @@ namespace Protocols
 
                 try
                 {
-                    ETSQL.Exec(m_DBCP, this.GetSp(), ProcType.NonQuery);
+                    ETSQL.Exec(m_DBCP, this.GetSp(), ProcType.None);
                     return true;
                 }
                 catch (Exception e)
@@ -1618,7 +1617,7 @@ namespace Protocols
 
                 try
                 {
-                    ETSQL.Exec(m_DBCP, this.GetSp(), ProcType.NonQuery);
+                    ETSQL.Exec(m_DBCP, this.GetSp(), ProcType.None);
                     return true;
                 }
                 catch (Exception e)
@@ -1854,7 +1853,7 @@ namespace Protocols
 
                 try
                 {
-                    ETSQL.Exec(m_DBCP, this.GetSp(), ProcType.NonQuery);
+                    ETSQL.Exec(m_DBCP, this.GetSp(), ProcType.None);
                     return true;
                 }
                 catch (Exception e)
@@ -2126,7 +2125,7 @@ namespace Protocols
 
                 try
                 {
-                    ETSQL.Exec(m_DBCP, this.GetSp(), ProcType.NonQuery);
+                    ETSQL.Exec(m_DBCP, this.GetSp(), ProcType.None);
                     return true;
                 }
                 catch (Exception e)
@@ -2246,7 +2245,7 @@ namespace Protocols
 
                 try
                 {
-                    ETSQL.Exec(m_DBCP, this.GetSp(), ProcType.NonQuery);
+                    ETSQL.Exec(m_DBCP, this.GetSp(), ProcType.None);
                     return true;
                 }
                 catch (Exception e)
@@ -2401,7 +2400,7 @@ namespace Protocols
 
                 try
                 {
-                    ETSQL.Exec(m_DBCP, this.GetSp(), ProcType.NonQuery);
+                    ETSQL.Exec(m_DBCP, this.GetSp(), ProcType.None);
                     return true;
                 }
                 catch (Exception e)

@@ -4,12 +4,9 @@ using System.Data;
 using System.Windows.Forms;
 using System.Globalization;
 using Common;
-using Common.CommonObjects;
-using Common.CommonMethods;
-using Common.Data;
+using static Common.CommonObjects;
+using static Common.CommonMethods;
 using Common.Forms;
-using Common.DatVZ;
-using Common.REXS;
 
 namespace Protocols
 {
@@ -227,15 +224,15 @@ namespace Protocols
                             // The car's GPS flag is written only when it differs from the new
                             // state. This avoids an update on every sample. The flag means GPS is
                             // invalid.
-                            if (((CI.CarStatus & (int)CarStatus.CarStatusGPS) > 0) != (!rec.GpsValid))
+                            if (((CI.CarStatus & (int)OBStatus.CAR_STATUS_BAD_GPS) > 0) != (!rec.GpsValid))
                             {
-                                CarSetStatus(CI.IdCar, (int)CarStatus.CarStatusGPS, !rec.GpsValid);                                  
+                                CarSetStatus(CI.IdCar, (int)OBStatus.CAR_STATUS_BAD_GPS, !rec.GpsValid);                                  
                             } 
                             // An alarm flag is raised only for Alarm values above 1. A lone bit 0
                             // does not count.
-                            if (((CI.CarStatus & (int)CarStatus.CarStatusAlarm) > 0) != (rec.Alarm > 1))
+                            if (((CI.CarStatus & (int)OBStatus.CAR_STATUS_ALARM) > 0) != (rec.Alarm > 1))
                             {
-                                CarSetStatus(CI.IdCar, (int)CarStatus.CarStatusAlarm, rec.Alarm > 1);                                       
+                                CarSetStatus(CI.IdCar, (int)OBStatus.CAR_STATUS_ALARM, rec.Alarm > 1);                                       
                             }
                                 
                         }
@@ -472,7 +469,7 @@ namespace Protocols
                     ProtocolAltalia.CommandType.DATA_WRITE_CONFIG, "", "0x00",
                     m_L.GetString(Lt.sZapisKonfiguraceDoMJ, "zapis konfigurace do MJ"), Lt.sZapisKonfiguraceDoMJ, 0))
                 {
-                    m_Events.AddOB(IdCar, "", "zadan zapis konfigurace do MJ", OBFlags.CommandReadConfig, Lt.sZapsanaKonfigurace);
+                    m_Events.AddOB(IdCar, "", "zadan zapis konfigurace do MJ", OBFlags.WriteConfigMU, Lt.sZapsanaKonfigurace);
                     MessageBox.Show(m_L.GetString(Lt.sPrikazBylVlozenDoKomunikacniFronty, "prikaz byl vlozen do komunikacni fronty"),
                         "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
@@ -513,12 +510,12 @@ namespace Protocols
 
             try
             {
-                sql.Exec(m_DBCP, sqlCmd, ProcType.ExecuteNonQuery);
-                m_Events.AddOB(IdCar, "", "mobilni jednotka byla deaktivovana", (OBFlags)OBFlags.SettingChange, Lt.sMjJeDeaktivovana);
+                sql.Exec(m_DBCP, sqlCmd, ProcType.None);
+                m_Events.AddOB(IdCar, "", "mobilni jednotka byla deaktivovana", (OBFlags)OBFlags.State, Lt.sMjJeDeaktivovana);
             }
             catch(Exception)
             {
-                m_Events.AddOB(IdCar, "", "deaktivace mobilni jednotky se nezdarila", (OBFlags)OBFlags.SettingChange, Lt.sChybaDeaktivace);
+                m_Events.AddOB(IdCar, "", "deaktivace mobilni jednotky se nezdarila", (OBFlags)OBFlags.State, Lt.sChybaDeaktivace);
             }
         }
 
@@ -561,7 +558,7 @@ namespace Protocols
                 {
                     if (boWriteEvent)
                     {
-                        m_Events.AddOB(IdCar, "", "zadana zadost o stav", OBFlags.CommandStatus,
+                        m_Events.AddOB(IdCar, "", "zadana zadost o stav", OBFlags.QuestionState,
                             Lt.sPozadatStav);
                     }
                     if (boShowMsg)
@@ -588,7 +585,7 @@ namespace Protocols
                 {
                     if (boWriteEvent)
                     {
-                        m_Events.AddOB(IdCar, "", "cteni pameti MJ", OBFlags.CommandRead,
+                        m_Events.AddOB(IdCar, "", "cteni pameti MJ", OBFlags.ReadMU,
                             Lt.sNacistData);
                     }
                     if (boShowMsg)
@@ -618,7 +615,7 @@ namespace Protocols
                 {
                     if (boWriteEvent)
                     {
-                        m_Events.AddOB(IdCar, "", "Odesláno smazání archivu stavů", OBFlags.CommandClear,
+                        m_Events.AddOB(IdCar, "", "Odesláno smazání archivu stavů", OBFlags.ClearMemMU,
                             Lt.sSmazaniDatMJ);
                     }
                     if (boShowMsg)
@@ -646,7 +643,7 @@ namespace Protocols
                     {
                         // This is logged with the CommandClear flag, the same flag used for
                         // clearing memory.
-                        m_Events.AddOB(IdCar, "", "zadan pozadavek na uspani Mj", OBFlags.CommandClear,
+                        m_Events.AddOB(IdCar, "", "zadan pozadavek na uspani Mj", OBFlags.ClearMemMU,
                             Lt.sZadanPozadavekNaUspaniMj);
                     }
                     if (boShowMsg)
@@ -672,7 +669,7 @@ namespace Protocols
                 {
                     if (boWriteEvent)
                     {
-                        m_Events.AddOB(IdCar, "SMS", "Příkaz na aktivaci GPRS odeslán", OBFlags.CommandGprsRoaming,
+                        m_Events.AddOB(IdCar, "SMS", "Příkaz na aktivaci GPRS odeslán", OBFlags.GPRSRoamingON,
                             Lt.sGprsRoamingOnInfo);
                     }
                     if (boShowMsg)

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
 using Common;
-using Common.CommonObjects;
+using static Common.CommonObjects;
 using Common.Forms;
 
 namespace Protocols
@@ -137,7 +137,7 @@ namespace Protocols
                 	// Single quotes are doubled because the phone number is placed inside a quoted
                 	// SQL literal.
                 	Q = string.Format("exec etuser.Car_Phone2ID @phone = '{0}'", Phone.Trim().Replace("'", "''"));
-                    reader = Sql.GetDr(m_DBCP, Q, ProcType.Text);
+                    reader = Sql.GetDr(m_DBCP, Q, ProcType.OutputTable);
                     if (!reader.HasRows)
                     {
                         // An unknown phone returns false silently, while an unknown car below
@@ -154,7 +154,7 @@ namespace Protocols
                 else if (IdCar > 0)
                 {
                 	Q = string.Format("execute etuser.Car_GetInfo @id = {0}", IdCar);
-                    reader = Sql.GetDr(m_DBCP, Q, ProcType.Text);
+                    reader = Sql.GetDr(m_DBCP, Q, ProcType.OutputTable);
                     if (!reader.HasRows)
                     {
 						throw new Exception("LoadByPhoneOrCar: volání sp " + Q + " nevrátilo žádná data");

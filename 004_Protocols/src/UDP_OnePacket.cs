@@ -12,6 +12,9 @@ namespace Protocols
     /// </summary>
     public class UDP_OnePacket : Packet
     {
+        /// <summary>Queue priority of a command (CommCommands comm_type).</summary>
+        public enum QueuePriority { cpNormal = 0, cpHigh = 1 }
+
         #region Velikost polozek paketu
         //Velikost polozek paketu
         private const byte Options_Length = 1; //1Byte

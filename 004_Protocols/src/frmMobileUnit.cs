@@ -6,7 +6,7 @@ namespace Protocols
     using System.ComponentModel;
     using System.Windows.Forms;
     using Common;
-    using Common.CommonObjects;
+    using static Common.CommonObjects;
 
     public partial class frmMobileUnit : Form
     {
@@ -176,7 +176,7 @@ namespace Protocols
                 ETDataReader dr;
                 // Only the first row the procedure returns for this pattern is used.
                 string stQuery = string.Format("execute etuser.SMS_GetFromArchive @id_car = {0}, @sms = N'{1}'", m_IdCar, "hw(%");
-                dr = sc.GetDr(m_DBCP, stQuery, ProcType.StoredProcedure);
+                dr = sc.GetDr(m_DBCP, stQuery, ProcType.OutputTable);
                 if (dr.Read())
                 {
                     VER = dr.GetString("sms");
@@ -187,7 +187,7 @@ namespace Protocols
                 dr.Close();
 
                 stQuery = string.Format("execute etuser.SMS_GetFromArchive @id_car = {0}, @sms = N'{1}'", m_IdCar, "iTerm STATUS%");
-                dr = sc.GetDr(m_DBCP, stQuery, ProcType.StoredProcedure);
+                dr = sc.GetDr(m_DBCP, stQuery, ProcType.OutputTable);
                 if (dr.Read())
                 {
                     TSTS = dr.GetString("sms");
