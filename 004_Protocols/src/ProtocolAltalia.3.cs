@@ -216,7 +216,7 @@ namespace Protocols
     {
       // Each byte is multiplied as long, so a top byte of 128 or more overflows the long sum;
       // unchecked, the cast to ulong keeps the correct bits.
-      ulong u = (ulong)(data[i + 7] * 72057594037927936 + data[i + 6] * 281474976710656 + data[i + 5] * 1099511627776 + data[i + 4] * 4294967296 + data[i + 3] * 16777216 + data[i + 2] * 65536 + data[i + 1] * 256 + data[i]);
+      ulong u = (ulong)(data[i + 7] * 72057594037927936 + data[i + 6] * 281474976710656 + data[i + 5] * 1099511627776 + data[i + 4] * 4294967296 + data[i + 3] * 16777216L + data[i + 2] * 65536 + data[i + 1] * 256 + data[i]);
       i += 8;
       return u;
     }
