@@ -145,9 +145,9 @@ namespace ATR
             if (path == null || path.Length == 0) path = Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath) + "\\Logs";
             string mainName = Path.GetFileNameWithoutExtension(System.Windows.Forms.Application.ExecutablePath);
 
-            Trace_Listner = new EtTraceListener(EtTraceListener.LogType.ByDate, path, mainName + "_Trace");
-            Packet_Listner = new EtTraceListener(EtTraceListener.LogType.ByDate, path, mainName + "_Packet");
-            Info_Listner = new EtTraceListener(EtTraceListener.LogType.ByDate, path, mainName + "_Info");
+            Trace_Listner = new EtTraceListener(EtTraceListener.LogType.ATR, path, mainName + "_Trace", "", 0);
+            Packet_Listner = new EtTraceListener(EtTraceListener.LogType.ATR, path, mainName + "_Packet", "", 0);
+            Info_Listner = new EtTraceListener(EtTraceListener.LogType.ATR, path, mainName + "_Info", "", 0);
         }
 
         /// <summary>
@@ -241,7 +241,7 @@ namespace ATR
         public void SendStop()
         {
             ATRPacket packet = new ATRPacket(GetUniqueACK(), IdCmd);
-            packet.SetType(ATRPacket.Types.Stop);
+            packet.SetType(ATRPacket.Types.StopError);
 
             Send(packet, false);
         }
@@ -512,7 +512,7 @@ namespace ATR
                             Trace_Listner.WriteLine("Packet structure OK!");
 
                             // ulozit Ack, pokud je paket potvrzujici
-                            if ((ATR_Packet.Flag & (byte)ATRPacket.Flags.ACK_Answer) == (byte)ATRPacket.Flags.ACK_Answer)
+                            if ((ATR_Packet.Flag & (byte)ATRPacket.Flags.Ack) == (byte)ATRPacket.Flags.Ack)
                                 if (!SetAckList(ref ATR_Packet)) break;
 
                             // odpovedet na prikaz s Ack zadostí
@@ -564,11 +564,11 @@ namespace ATR
         {
             try
             {
-                if ((ReceivedPacket[0] & (byte)ATRPacket.Flags.ACK_Request) == (byte)ATRPacket.Flags.ACK_Request)	//AckRequest == 1
+                if ((ReceivedPacket[0] & (byte)ATRPacket.Flags.AckRequest) == (byte)ATRPacket.Flags.AckRequest)	//AckRequest == 1
                 {
                     // vytvorit AnswerPacket
                     ATRPacket answerPacket = new ATRPacket();
-                    try { answerPacket.Packet = ReceivedPacket; answerPacket.Messages_Byte = new byte[] { }; answerPacket.Flag = (byte)ATRPacket.Flags.ACK_Answer; }
+                    try { answerPacket.Packet = ReceivedPacket; answerPacket.Messages_Byte = new byte[] { }; answerPacket.Flag = (byte)ATRPacket.Flags.Ack; }
                     catch (Exception ex) { Trace_Listner.WriteLineStamp("erorr: AckReceiving: Chyba v inicializaci a testování přijatého paketu: " + ex.Message); return; }
 
                     Common.ByteArr dataToSend = new Common.ByteArr(answerPacket.Packet);
@@ -589,7 +589,7 @@ namespace ATR
 
             try
             {   //save to AckList, when packet is ack response
-                if ((packet.Flag & (byte)ATRPacket.Flags.ACK_Answer) == (byte)ATRPacket.Flags.ACK_Answer)
+                if ((packet.Flag & (byte)ATRPacket.Flags.Ack) == (byte)ATRPacket.Flags.Ack)
                 {
                     Trace_Listner.WriteLine("Přijata potvrzující zpráva.");
                     lock (AckListLock)

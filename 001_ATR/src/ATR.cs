@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using System.Security.Principal;
 using System.Security.Cryptography;
 using Common;
-using Common.CommonObjects;
+using static Common.CommonObjects;
 using Common.Forms;
 
 namespace ATR
@@ -60,7 +60,7 @@ namespace ATR
                     m_L = new Localizer(m_DBCP);
                     m_DBSettings = new ETDBSettings(m_DBCP);
                     m_Settings = new ETSettings(false);
-                    m_Settings.SettingsStorage = ETSettings.SETTINGS_STORAGE.Database;
+                    m_Settings.SettingsStorage = ETSettings.SETTINGS_STORAGE.User;
                     m_Settings.DBCP = m_DBCP;
 
                     // Enabled only after every object above was built without an exception.
@@ -101,7 +101,7 @@ namespace ATR
                     m_L = new Localizer(m_DBCP);
                     m_DBSettings = new ETDBSettings(m_DBCP);
                     m_Settings = new ETSettings(false);
-                    m_Settings.SettingsStorage = ETSettings.SETTINGS_STORAGE.Database;
+                    m_Settings.SettingsStorage = ETSettings.SETTINGS_STORAGE.User;
                     m_Settings.DBCP = m_DBCP;
 
                     UC_ATR uc = new UC_ATR();

@@ -10,10 +10,9 @@ using System.Text;
 using System.Windows.Forms;
 
 using Common;
-using Common.CommonObjects;
-using Common.CommonMethods;
+using static Common.CommonObjects;
+using static Common.CommonMethods;
 using GemCard;
-using SmartCardCommand;
 
 
 namespace ATR
@@ -71,11 +70,11 @@ namespace ATR
 		{
 			string s=String.Empty;
 
-			if((DataTypes&TachoDataTypes.ACTIVITIES)>0)
+			if((DataTypes&TachoDataTypes.T1_Overview)>0)
 			{
 				s+=String.Format("DTRT{0} |",1);
 			}
-			if((DataTypes&TachoDataTypes.DETAILED_SPEED)>0)
+			if((DataTypes&TachoDataTypes.T2_Activities)>0)
 			{
 				if(DateFrom==DateTo.Date)
 				{
@@ -86,23 +85,23 @@ namespace ATR
 					s+=String.Format("DTRT{0} DIT{1} CD{2} DIT{3} CD{4}|",2,2,DateFrom.UTCDatetimeToUnixTimeStamp(),3,DateTo.UTCDatetimeToUnixTimeStamp());
 				}
 			}
-			if((DataTypes&TachoDataTypes.EVENTS_FAULTS)>0)
+			if((DataTypes&TachoDataTypes.T3_EventsAndFaults)>0)
 			{
 				s+=String.Format("DTRT{0} |",3);
 			}
-			if((DataTypes&TachoDataTypes.TECHNICAL_DATA)>0)
+			if((DataTypes&TachoDataTypes.T4_DetailedSpeed)>0)
 			{
 				s+=String.Format("DTRT{0} |",4);
 			}
-			if((DataTypes&TachoDataTypes.OVERVIEW)>0)
+			if((DataTypes&TachoDataTypes.T5_TechnicalData)>0)
 			{
 				s+=String.Format("DTRT{0} |",5);
 			}
-			if((DataTypes&TachoDataTypes.VUCAL_DATA)>0)
+			if((DataTypes&TachoDataTypes.T61_CardDriver)>0)
 			{
 				s+=String.Format("DTRT{0} CS{1}|",6,1);
 			}
-			if((DataTypes&TachoDataTypes.SCCAL_DATA)>0)
+			if((DataTypes&TachoDataTypes.T62_CardCodriver)>0)
 			{
 				s+=String.Format("DTRT{0} CS{1}|",6,2);
 			}
@@ -160,11 +159,11 @@ namespace ATR
 			byte len;
 			byte[] b;
 
-			if((DataTypes&TachoDataTypes.ACTIVITIES)>0)
+			if((DataTypes&TachoDataTypes.T1_Overview)>0)
 			{
 				data.AddRange(new byte[]{0x01,0x00});
 			}
-			if((DataTypes&TachoDataTypes.DETAILED_SPEED)>0)
+			if((DataTypes&TachoDataTypes.T2_Activities)>0)
 			{
 				if(DateFrom==DateTo.Date)
 				{
@@ -185,23 +184,23 @@ namespace ATR
 					data.AddRange(b);
 				}
 			}
-			if((DataTypes&TachoDataTypes.EVENTS_FAULTS)>0)
+			if((DataTypes&TachoDataTypes.T3_EventsAndFaults)>0)
 			{
 				data.AddRange(new byte[]{0x03,0x00});
 			}
-			if((DataTypes&TachoDataTypes.TECHNICAL_DATA)>0)
+			if((DataTypes&TachoDataTypes.T4_DetailedSpeed)>0)
 			{
 				data.AddRange(new byte[]{0x04,0x00});
 			}
-			if((DataTypes&TachoDataTypes.OVERVIEW)>0)
+			if((DataTypes&TachoDataTypes.T5_TechnicalData)>0)
 			{
 				data.AddRange(new byte[]{0x05,0x00});
 			}
-			if((DataTypes&TachoDataTypes.VUCAL_DATA)>0)
+			if((DataTypes&TachoDataTypes.T61_CardDriver)>0)
 			{
 				data.AddRange(new byte[]{0x06,0x01,0x01});
 			}
-			if((DataTypes&TachoDataTypes.SCCAL_DATA)>0)
+			if((DataTypes&TachoDataTypes.T62_CardCodriver)>0)
 			{
 				data.AddRange(new byte[]{0x06,0x01,0x02});
 			}
@@ -249,7 +248,7 @@ namespace ATR
 			);
 
 			ETSQLClass sql = new ETSQLClass();
-			sql.Exec(DBCP, s, ProcType.PT_INSERT);
+			sql.Exec(DBCP, s, ProcType.None);
 
 			m_OldServiceStatus = Status;
 		}

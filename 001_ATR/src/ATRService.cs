@@ -23,10 +23,10 @@ namespace ATR
         public ATRService()
         {
             this.InitializeComponent();
-            this.ServiceName = Path.GetFileNameWithoutExtension(Application.ExecutablePath);
+            this.ServiceName = Path.GetFileNameWithoutExtension(typeof(ATRService).Assembly.Location);
             // Sets the working directory to the executable's folder so the relative "TachoTel.xml"
             // path resolves there.
-            Directory.SetCurrentDirectory(Path.GetDirectoryName(Application.ExecutablePath));
+            Directory.SetCurrentDirectory(Path.GetDirectoryName(typeof(ATRService).Assembly.Location));
         }
 
         protected override void OnStart(string[] args)

@@ -7,7 +7,7 @@ using System.Text;
 using System.Windows.Forms;
 using Common;
 using System.Data.SqlClient;
-using Common.CommonObjects;
+using static Common.CommonObjects;
 using System.Xml;
 using System.IO;
 using Common.Forms;
@@ -62,7 +62,7 @@ namespace ATR
                 if (RB_Oracle.Checked)
                     return DatabaseType.Oracle;
                 else
-                    return DatabaseType.MsSql;
+                    return DatabaseType.SQLServer;
             }
             set
             {

@@ -6,10 +6,9 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using Common;
-using Common.CommonObjects;
+using static Common.CommonObjects;
 using Common.Forms;
 using ATR.Properties;
-using Common.EtSystem;
 
 namespace ATR
 {
@@ -48,8 +47,8 @@ namespace ATR
 				IdDtDpG = IdGroup = -1; Flag = 1;
 				Name = name;
 				Gt = gt;
-				PeriodHome = PERHOM[(int)Gt - (int)EtCommonConstants.GROUP_TYPE.GCAR];
-				PeriodForeign = PERFOR[ (int)Gt - (int)EtCommonConstants.GROUP_TYPE.GCAR ];
+				PeriodHome = PERHOM[(int)Gt - (int)EtCommonConstants.GROUP_TYPE.DtCars];
+				PeriodForeign = PERFOR[ (int)Gt - (int)EtCommonConstants.GROUP_TYPE.DtCars ];
 				Items = new List<int>();
 			}
 
@@ -114,8 +113,8 @@ namespace ATR
 
 				Dri = new CGroups(); Car = new CGroups();
 				string sql = string.Format("execute etuser.DtDp_Get @id_user = {0}, @type = {1}", DBCP.UserID,
-					(int)EtCommonConstants.GROUP_TYPE.MAIN);
-				ETDataReader rd = new ETSQLClass().GetDr(DBCP, sql, ProcType.AttachTrip);
+					(int)EtCommonConstants.GROUP_TYPE.DtGroups);
+				ETDataReader rd = new ETSQLClass().GetDr(DBCP, sql, ProcType.OutputTable);
 				while (rd.Read())
 				{
 					// The main group id comes from the first row and is shared by both lists.
@@ -129,8 +128,8 @@ namespace ATR
 					// Rows of other group types are ignored.
 					switch ((EtCommonConstants.GROUP_TYPE)rd.GetInt32("type"))
 					{
-						case EtCommonConstants.GROUP_TYPE.GCAR: Car.Add(rd); break;
-						case EtCommonConstants.GROUP_TYPE.GDRIVER: Dri.Add(rd); break;
+						case EtCommonConstants.GROUP_TYPE.DtCars: Car.Add(rd); break;
+						case EtCommonConstants.GROUP_TYPE.DtDrivers: Dri.Add(rd); break;
 					}
 				}
 				rd.Close();
@@ -674,7 +673,7 @@ namespace ATR
 
 			//cars
 			string sql = string.Format("execute etuser.DtDp_GetToDownloadCar @id_user = {0}", m_DBCP.UserID);
-			rd = c.GetDr(m_DBCP, sql, ProcType.AttachTrip);
+			rd = c.GetDr(m_DBCP, sql, ProcType.OutputTable);
 			while (rd.Read())
 			{
 				// The row is added and then fetched as the last row to fill its cells.
@@ -689,7 +688,7 @@ namespace ATR
 
 			//drivers
 			sql = string.Format("execute etuser.DtDp_GetToDownloadDriver @id_user = {0}", m_DBCP.UserID);
-			rd = c.GetDr(m_DBCP, sql, ProcType.AttachTrip);
+			rd = c.GetDr(m_DBCP, sql, ProcType.OutputTable);
 			while (rd.Read())
 			{
 				LV_Downloads.Rows.Add(1);
@@ -736,7 +735,7 @@ namespace ATR
 			string text = string.Empty;
 			if (InputBox.Show(m_L, null, m_L.GetString(15147, "nazev skupiny"), "EchoTrack", ref text) == DialogResult.OK)
 			{
-				CGroup item = new CGroup(text, EtCommonConstants.GROUP_TYPE.GCAR);
+				CGroup item = new CGroup(text, EtCommonConstants.GROUP_TYPE.DtCars);
 				m_Groups.Car.Add(item);
 				LB_CarGroup.Items.Add(item);
 				LB_CarGroup.SelectedItem = item;
@@ -747,7 +746,7 @@ namespace ATR
 			string text = string.Empty;
 			if (InputBox.Show(m_L, null, m_L.GetString(15147, "nazev skupiny"), "EchoTrack", ref text) == DialogResult.OK)
 			{
-				CGroup item = new CGroup(text, EtCommonConstants.GROUP_TYPE.GDRIVER);
+				CGroup item = new CGroup(text, EtCommonConstants.GROUP_TYPE.DtDrivers);
 				m_Groups.Dri.Add(item);
 				LB_DriverGroup.Items.Add(item);
 				LB_DriverGroup.SelectedItem = item;
@@ -919,18 +918,18 @@ namespace ATR
 				// Both -2 and -1 are sent as -1.
 				string sql = string.Format("execute etuser.DtDp_SaveUser @id = {0}, @id_user = {1}, @emails = '{2}'", 
 					m_Groups.IdDtDpU < 0 ? -1 : m_Groups.IdDtDpU, m_DBCP.UserID, SqlText(T_Email.Text));
-				q.Add(ProcType.GetDr, sql);
+				q.Add(ProcType.OutputTable, sql);
 
 				//MAIN
 				if (m_Groups.Car.IdGroupMain == -1)
 				{
 					sql = string.Format("execute etuser.Group_Add @type = {0}, @name = N'GroupDt_{1}', @id_user = {2}",
-						(int)EtCommonConstants.GROUP_TYPE.MAIN, m_DBCP.UserCID, m_DBCP.UserID);
-					m_Groups.Car.IdGroupMain = c.GetScalar(m_DBCP, sql, ProcType.Scalar).ToInt32();
+						(int)EtCommonConstants.GROUP_TYPE.DtGroups, m_DBCP.UserCID, m_DBCP.UserID);
+					m_Groups.Car.IdGroupMain = c.GetScalar(m_DBCP, sql, ProcType.OutputTable).ToInt32();
 
 					sql = string.Format("execute etuser.Group_UserSave @id_user = {0}, @type = {1}, @id_group = {2}",
-						 m_DBCP.UserID, (int)EtCommonConstants.GROUP_TYPE.MAIN, m_Groups.Car.IdGroupMain);
-					q.Add(ProcType.NonQuery, sql);
+						 m_DBCP.UserID, (int)EtCommonConstants.GROUP_TYPE.DtGroups, m_Groups.Car.IdGroupMain);
+					q.Add(ProcType.None, sql);
 				}
 
 				//to allows reset data to pasivne
@@ -943,32 +942,32 @@ namespace ATR
 					if (grp.IdGroup == -1)
 					{
 						sql = string.Format("execute etuser.Group_Add @type = {0}, @name = N'{1}', @id_user = {2}",
-						(int)EtCommonConstants.GROUP_TYPE.GCAR, SqlText(grp.Name), m_DBCP.UserID);
-						grp.IdGroup = c.GetScalar(m_DBCP, sql, ProcType.Scalar).ToInt32();
+						(int)EtCommonConstants.GROUP_TYPE.DtCars, SqlText(grp.Name), m_DBCP.UserID);
+						grp.IdGroup = c.GetScalar(m_DBCP, sql, ProcType.OutputTable).ToInt32();
 
 						sql = string.Format("execute etuser.Group_ItemInsert @id_group = {0}, @id_item = {1}", m_Groups.Car.IdGroupMain, grp.IdGroup);
-						q.Add(ProcType.NonQuery, sql);
+						q.Add(ProcType.None, sql);
 					}
 
 					sql = string.Format("execute etuser.DtDp_SaveGroup @id = {0}, @id_group = {1}, @flag = {2}, @period_home = {3}, @period_foreign = {4}",
 						grp.IdDtDpG, grp.IdGroup, grp.Flag, grp.PeriodHome, grp.PeriodForeign);
-					q.Add(ProcType.GetDr, sql);
+					q.Add(ProcType.OutputTable, sql);
 
 					// Items are replaced as a whole: all are deleted, then the current list is
 					// inserted.
-					q.Add(ProcType.NonQuery, "execute etuser.Group_ItemDelete @id_group = {0}", grp.IdGroup);
+					q.Add(ProcType.None, "execute etuser.Group_ItemDelete @id_group = {0}", grp.IdGroup);
 					foreach (int idi in grp.Items)
-						q.Add(ProcType.NonQuery, "execute etuser.Group_ItemInsert @id_group = {0}, @id_item = {1}", grp.IdGroup, idi);
+						q.Add(ProcType.None, "execute etuser.Group_ItemInsert @id_group = {0}, @id_item = {1}", grp.IdGroup, idi);
 				}
 
 				// A deleted group loses its items, the group itself, its link from the main group
 				// and its plan row.
 				foreach (int idg in m_GroupDelCar)
 				{
-					q.Add(ProcType.NonQuery, "execute etuser.Group_ItemDelete @id_group = {0}", idg);
-					q.Add(ProcType.NonQuery, "execute etuser.Group_Remove @id_group = {0}", idg);
-					q.Add(ProcType.NonQuery, "execute etuser.Group_ItemDelete @id_group = {0}, @id_item = {1}", m_Groups.Car.IdGroupMain, idg);
-					q.Add(ProcType.NonQuery, "execute etuser.DtDp_DeleteGroup @id_group = {0}", idg);
+					q.Add(ProcType.None, "execute etuser.Group_ItemDelete @id_group = {0}", idg);
+					q.Add(ProcType.None, "execute etuser.Group_Remove @id_group = {0}", idg);
+					q.Add(ProcType.None, "execute etuser.Group_ItemDelete @id_group = {0}, @id_item = {1}", m_Groups.Car.IdGroupMain, idg);
+					q.Add(ProcType.None, "execute etuser.DtDp_DeleteGroup @id_group = {0}", idg);
 				}
 
 				//execute and reset queue
@@ -985,30 +984,30 @@ namespace ATR
 					if (grp.IdGroup == -1)
 					{
 						sql = string.Format("execute etuser.Group_Add @type = {0}, @name = N'{1}', @id_user = {2}",
-						(int)EtCommonConstants.GROUP_TYPE.GDRIVER, SqlText(grp.Name), m_DBCP.UserID);
-						grp.IdGroup = c.GetScalar(m_DBCP, sql, ProcType.Scalar).ToInt32();
+						(int)EtCommonConstants.GROUP_TYPE.DtDrivers, SqlText(grp.Name), m_DBCP.UserID);
+						grp.IdGroup = c.GetScalar(m_DBCP, sql, ProcType.OutputTable).ToInt32();
 
 						// Car.IdGroupMain is used because it is also set when the main group was
 						// created above.
 						sql = string.Format("execute etuser.Group_ItemInsert @id_group = {0}, @id_item = {1}", m_Groups.Car.IdGroupMain, grp.IdGroup);
-						q.Add(ProcType.NonQuery, sql);
+						q.Add(ProcType.None, sql);
 					}
 
 					sql = string.Format("execute etuser.DtDp_SaveGroup @id = {0}, @id_group = {1}, @flag = {2}, @period_home = {3}, @period_foreign = {4}",
 						grp.IdDtDpG, grp.IdGroup, grp.Flag, grp.PeriodHome, grp.PeriodForeign);
-					q.Add(ProcType.GetDr, sql);
+					q.Add(ProcType.OutputTable, sql);
 
-					q.Add(ProcType.NonQuery, "execute etuser.Group_ItemDelete @id_group = {0}", grp.IdGroup);
+					q.Add(ProcType.None, "execute etuser.Group_ItemDelete @id_group = {0}", grp.IdGroup);
 					foreach (int idi in grp.Items)
-						q.Add(ProcType.NonQuery, "execute etuser.Group_ItemInsert @id_group = {0}, @id_item = {1}", grp.IdGroup, idi);
+						q.Add(ProcType.None, "execute etuser.Group_ItemInsert @id_group = {0}, @id_item = {1}", grp.IdGroup, idi);
 				}
 
 				foreach (int idg in m_GroupDelDri)
 				{
-					q.Add(ProcType.NonQuery, "execute etuser.Group_ItemDelete @id_group = {0}", idg);
-					q.Add(ProcType.NonQuery, "execute etuser.Group_Remove @id_group = {0}", idg);
-					q.Add(ProcType.NonQuery, "execute etuser.Group_ItemDelete @id_group = {0}, @id_item = {1}", m_Groups.Dri.IdGroupMain, idg);
-					q.Add(ProcType.NonQuery, "execute etuser.DtDp_DeleteGroup @id_group = {0}", idg);
+					q.Add(ProcType.None, "execute etuser.Group_ItemDelete @id_group = {0}", idg);
+					q.Add(ProcType.None, "execute etuser.Group_Remove @id_group = {0}", idg);
+					q.Add(ProcType.None, "execute etuser.Group_ItemDelete @id_group = {0}, @id_item = {1}", m_Groups.Dri.IdGroupMain, idg);
+					q.Add(ProcType.None, "execute etuser.DtDp_DeleteGroup @id_group = {0}", idg);
 				}
 
 				//execute

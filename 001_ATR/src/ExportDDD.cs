@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using System.IO;
 
 using Common;
-using Common.CommonObjects;
+using static Common.CommonObjects;
 using Common.Forms;
 
 namespace ATR

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Text;
 using System.Threading;
 using Common;
-using Common.CommonObjects;
-using UC_ATR;
+using static Common.CommonObjects;
+using static ATR.UC_ATR;
 using System.Diagnostics;
 
 namespace ATR

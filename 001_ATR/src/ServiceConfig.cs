@@ -58,7 +58,7 @@ namespace ATR
 			{
 				// Without a database of its own, a fixed server string is passed; with one, null
 				// is passed.
-				m_Settings = new ETSettings( true, "JalveRen.xml", m_boDB ? null : "db.fleet-data.example,1433" );
+				m_Settings = new ETSettings( true, "TachoTel.xml", m_boDB ? null : "db.fleet-data.example,1433" );
 
 				m_L = new Localizer( m_Settings.DBCP );
 				Lang = m_Settings.DBCP.Lang;

@@ -142,11 +142,11 @@ namespace ATR
                     cmbReader.Items.AddRange(allReaders);
                     // A non-null Tachotel reader setting takes precedence, even when empty. Only a
                     // null one falls back to the UCATR setting.
-                    if (m_Settings.Tachotel_SmartCardReader != null)
+                    if (m_Settings.Jalveren_SmartCardReader != null)
                     {
-                        if (m_Settings.Tachotel_SmartCardReader.Length > 0)
+                        if (m_Settings.Jalveren_SmartCardReader.Length > 0)
                         {
-                            cmbReader.SelectedItem = m_Settings.Tachotel_SmartCardReader;
+                            cmbReader.SelectedItem = m_Settings.Jalveren_SmartCardReader;
                         }
                     }
                     else if (m_Settings.UCATR_SmartCardReader.Length > 0)
@@ -277,7 +277,7 @@ namespace ATR
             }
             // The chosen reader is saved back to the UCATR setting only when no Tachotel reader
             // setting exists.
-            if (m_Settings.Tachotel_SmartCardReader == null)
+            if (m_Settings.Jalveren_SmartCardReader == null)
             {
                 m_Settings.UCATR_SmartCardReader = m_Card2.ActualReader;
                 m_Settings.Save();
@@ -453,7 +453,7 @@ namespace ATR
                         132
                         );
 
-                    m_IdCmd = SQL.GetScalar(m_DBCP, strSQL, ProcType.PT_COMMAND).ToInt32();
+                    m_IdCmd = SQL.GetScalar(m_DBCP, strSQL, ProcType.OutputTable).ToInt32();
                     // m_Udp.IdCmd is unsigned, so -1 is mapped to 0 rather than cast. A cast would
                     // give 4294967295. Any id that is not positive is then rejected below.
                     if (m_IdCmd == -1)
@@ -511,7 +511,7 @@ namespace ATR
                     // A positive result means a gateway line has locked the command and
                     // communication has started.
                     strSQL = String.Format("exec etuser.CommCommands_IsLocked @id_cmd = {0}", m_IdCmd);
-                    int IsLockedIdCmd = SQL.GetScalar(m_DBCP, strSQL, ProcType.PT_DATA).ToInt32();
+                    int IsLockedIdCmd = SQL.GetScalar(m_DBCP, strSQL, ProcType.OutputTable).ToInt32();
                     if (IsLockedIdCmd > 0)
                     {
                         AddInfo(m_L.GetString(43739, "Nalezena volná linka, zahájena komunikace"));
@@ -531,7 +531,7 @@ namespace ATR
 
                 // nacteni dat
                 strSQL = String.Format("exec etuser.CommCommands_GetInfo @id_log = {0}", m_IdCmd);
-                ETDataReader dr = SQL.GetDr(m_DBCP, strSQL, ProcType.PT_DATA);
+                ETDataReader dr = SQL.GetDr(m_DBCP, strSQL, ProcType.OutputTable);
                 if (dr.Read())
                 {
                     ci.IdCmd = dr.GetInt32("id_log");
@@ -637,7 +637,7 @@ namespace ATR
             if (m_Udp.IdCmd > 0 && !m_Udp.boActive)
             {
                 String strSQL = String.Format("exec etuser.CommCommands_Delete @id = {0}", m_Udp.IdCmd);
-                SQL.Exec(m_DBCP, strSQL, ProcType.PT_SYSTEM);
+                SQL.Exec(m_DBCP, strSQL, ProcType.None);
                 // Cleared here so that a later Stop does not issue the delete again.
                 m_Udp.IdCmd = 0;
             }

@@ -13,9 +13,9 @@ namespace ATR
   using System.Windows.Forms;
 
   using Common;
-  using Common.CommonObjects;
+  using static Common.CommonObjects;
   using Common.Forms;
-  using Common.SpedUtils;
+  using static Common.SpedUtils;
   #endregion using
 
   /// <summary>
@@ -79,10 +79,10 @@ namespace ATR
       {
         // Column names are matched by name in FillDataCars, FillDataDetails and M_MonthDetails.
         // Init then overlays the stored settings on these defaults.
-        Add(new CColumnSettings("Select", 30, 0, null, DataGridViewColumnSortMode.NotSortable, DataGridViewContentAlignment.MiddleCenter, true, typeof(bool), GridColumnTypes.ctCheckBox));
+        Add(new CColumnSettings("Select", 30, 0, null, DataGridViewColumnSortMode.NotSortable, DataGridViewContentAlignment.MiddleCenter, true, typeof(bool), GridColumnTypes.colCheckBox));
         Add(new CColumnSettings("Spz",    80, 10305, null, DataGridViewColumnSortMode.Automatic, DataGridViewContentAlignment.MiddleLeft, true, typeof(string)));
         for (int i = 0; i < 4; i++)
-          Add(new CColumnSettings("Month" + i.ToString(), 120, -1, null, DataGridViewColumnSortMode.NotSortable, DataGridViewContentAlignment.MiddleLeft, true, typeof(Image), GridColumnTypes.ctImage));
+          Add(new CColumnSettings("Month" + i.ToString(), 120, -1, null, DataGridViewColumnSortMode.NotSortable, DataGridViewContentAlignment.MiddleLeft, true, typeof(Image), GridColumnTypes.colImage));
         Add(new CColumnSettings("DateTo", 80, 43656, "dd.MM.yyyy", DataGridViewColumnSortMode.Automatic, DataGridViewContentAlignment.MiddleLeft, true, typeof(DateTime)));
         Add(new CColumnSettings("Card1",  100, 34661, null, DataGridViewColumnSortMode.Automatic, DataGridViewContentAlignment.MiddleLeft, true, typeof(string)));
         Add(new CColumnSettings("Card2",  100, 34663, null, DataGridViewColumnSortMode.Automatic, DataGridViewContentAlignment.MiddleLeft, true, typeof(string)));
@@ -255,7 +255,7 @@ namespace ATR
       {
         // Callers pass -1 when loading the whole list.
         string s = string.Format("execute etuser.CarDataDdd_GetActual @id_user = {0}, @id_car = {1}", DBCP.UserID, IdCar);
-        ETDataReader dr = new ETSQLClass().GetDr(DBCP, s, ProcType.ptText);
+        ETDataReader dr = new ETSQLClass().GetDr(DBCP, s, ProcType.OutputTable);
         while (dr.Read())
           Add(new CCar(dr));
         dr.Close();
@@ -299,7 +299,7 @@ namespace ATR
         // entirely rather than sending an end date.
         string s = string.Format("execute etuser.CarDataDDD_GetHistory @id_user = {0}, @type = {1}, @date_from = '{2:yyyyMMdd HH:mm:ss}'{3}, @id_car = {4}",
           DBCP.UserID, type, From.ToUniversalTime(), To == DateTime.MaxValue ? string.Empty : string.Format(", @date_to = '{0:yyyyMMdd HH:mm:ss}'", To.ToUniversalTime()), IdCar);
-          ETDataReader dr = new ETSQLClass().GetDr(DBCP, s, ProcType.ptText);
+          ETDataReader dr = new ETSQLClass().GetDr(DBCP, s, ProcType.OutputTable);
         while (dr.Read())
           this.Add(new UC_ATR.CCarsHis(dr));
         dr.Close();
@@ -472,7 +472,7 @@ namespace ATR
         string sFile = Path.GetFileName(Application.ExecutablePath);
         System.Diagnostics.FileVersionInfo info = System.Diagnostics.FileVersionInfo.GetVersionInfo(sFile);
 
-        UCSettings.WinType = WindSetType.wtStandAlone;
+        UCSettings.WinType = WindSetType.Window;
         Form window = new Form();
         this.Tag = window;   // Ukazatel na win
         m_ParentForm = window; // Ukazatel na win
@@ -490,7 +490,7 @@ namespace ATR
       }
       else if (wind.GetType() == typeof(SplitterPanel) || wind.GetType() == typeof(System.Windows.Forms.Panel))
       {
-        UCSettings.WinType = WindSetType.wtSplitterPanel;
+        UCSettings.WinType = WindSetType.Panel;
         Panel Window = (Panel)wind;
         this.Tag = Window; // Ukazatel na win
         m_ParentForm = ParentForm;
@@ -589,9 +589,9 @@ namespace ATR
         DataGridViewColumn dc;
         // The grid generates columns from the DataTable types, so bool gives a checkbox column and
         // Image gives an image column; the casts rely on that.
-        if (cs.ColumnType == GridColumnTypes.ctCheckBox)
+        if (cs.ColumnType == GridColumnTypes.colCheckBox)
           dc = (DataGridViewCheckBoxColumn)LV_Cars.Columns[cs.Name];
-        else if (cs.ColumnType == GridColumnTypes.ctImage)
+        else if (cs.ColumnType == GridColumnTypes.colImage)
         {
           dc = (DataGridViewImageColumn)LV_Cars.Columns[cs.Name];
           ((DataGridViewImageColumn)dc).ImageLayout = DataGridViewImageCellLayout.Stretch;
@@ -644,7 +644,7 @@ namespace ATR
 
       switch (ch.Type)
       {
-        case CHANGE_TYPE.ctSec_CarDataDDDSum: LoadDataDetails(ch.IdItem); break;
+        case CHANGE_TYPE.ATRCar: LoadDataDetails(ch.IdItem); break;
       }
     }
 
@@ -653,7 +653,7 @@ namespace ATR
       if (!m_boAllowRefresh) return;
       switch (ch.Type)
       {
-        case CHANGE_TYPE.ctSec_CarDataDDDSum: FillDataDetails(DateTime.MinValue); break;
+        case CHANGE_TYPE.ATRCar: FillDataDetails(DateTime.MinValue); break;
       }
     }
 
@@ -731,7 +731,7 @@ namespace ATR
       {
         DataRow row = ((DataRowView)dgRow.DataBoundItem).Row;
         CCar car = (CCar)row["tag"];
-        CGridSet gs = new CGridSet(LV_Cars.Columns.Count);
+        DataGridViewFilter.CGridSet gs = new DataGridViewFilter.CGridSet(LV_Cars.Columns.Count);
 
         Color clFC, clBC;
         if (car.DateTo == DateTime.MinValue)
@@ -1040,7 +1040,7 @@ namespace ATR
       {
         switch (m_Changes[0].Type)
         {
-          case CHANGE_TYPE.ctSec_CarDataDDDSum:
+          case CHANGE_TYPE.ATRCar:
             RefreshChangesWork(m_Changes[0]);
             break;
         }
@@ -1055,7 +1055,7 @@ namespace ATR
         {
           switch (m_Changes[0].Type)
           {
-            case CHANGE_TYPE.ctSec_CarDataDDDSum:
+            case CHANGE_TYPE.ATRCar:
               RefreshChangesBegin();
               RefreshChangesCompleted(m_Changes[0]);
               RefreshChangesEnd();
@@ -1172,7 +1172,7 @@ namespace ATR
     {
       SetProperties();
       if (ParentFunction != null)
-        ParentFunction(ParentTypes.ptUC, this);
+        ParentFunction(ParentTypes.Close, this);
     }
 
     /// <summary>
@@ -1184,7 +1184,7 @@ namespace ATR
       SetProperties();
       ((Panel)this.Tag).Controls.Remove(this);
       if (ParentFunction != null)
-        ParentFunction(ParentTypes.ptUC, this);
+        ParentFunction(ParentTypes.Close, this);
     }
     #endregion Export
   }

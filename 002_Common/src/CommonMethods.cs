@@ -2,6 +2,8 @@ using System;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
+using System.Net;
+using System.Security.Principal;
 using System.Windows.Forms;
 
 namespace Common
@@ -88,6 +90,37 @@ namespace Common
         public static string GenerateId()
         {
             return Guid.NewGuid().ToString("N").Substring(0, 8);
+        }
+
+        public static bool CompareByteArray(byte[] a, byte[] b)
+        {
+            if (a == null || b == null || a.Length != b.Length)
+                return a == b;
+            for (int i = 0; i < a.Length; i++)
+                if (a[i] != b[i])
+                    return false;
+            return true;
+        }
+
+        public static bool IsAdministrator()
+        {
+            return new WindowsPrincipal(WindowsIdentity.GetCurrent()).IsInRole(WindowsBuiltInRole.Administrator);
+        }
+
+        /// <summary>A dotted IPv4 address such as 127.0.0.1.</summary>
+        public static bool IsValidIp(string ip)
+        {
+            IPAddress a;
+            return ip != null && ip.Split('.').Length == 4 && IPAddress.TryParse(ip, out a);
+        }
+
+        /// <summary>"0A1bFF" gives { 0x0A, 0x1B, 0xFF }.</summary>
+        public static byte[] HexStringToBytes(this string s)
+        {
+            byte[] b = new byte[s.Length / 2];
+            for (int i = 0; i < b.Length; i++)
+                b[i] = Convert.ToByte(s.Substring(2 * i, 2), 16);
+            return b;
         }
 
         public static double StringToDoubleEx(this string s)

@@ -198,8 +198,8 @@ namespace Common
             UpdateInfo = null;
             if (boLoadDbSettings)
             {
-                m_sFilename = Path.Combine(Path.GetFullPath(Application.StartupPath), sNameSettings);
-                m_sFilenameOld = Path.Combine(Path.GetFullPath(Application.StartupPath), @"EchoTrack.xml");
+                m_sFilename = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, sNameSettings);
+                m_sFilenameOld = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"EchoTrack.xml");
 
                 // Migration runs only when the new file is absent; once SaveDb has written it, the
                 // old file is ignored on every later start.

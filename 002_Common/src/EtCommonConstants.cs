@@ -207,6 +207,8 @@ namespace Common
     /// These values are message ids, not ordinal positions.
     /// </summary>
     public enum ITIType { Simple = 43194, Joined = 43195, Divided = 43196, Combined = 43359, Unknown = 43360 };
+    /// <summary>Flags of a file in the update list.</summary>
+    public enum ATR_FILE_FLAG : uint { ALWAYS_REPLACE = 0x01 }
     public enum GridColumnTypes
     {
         colString,          //sloupec obsahuje øetìzce
