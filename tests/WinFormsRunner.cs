@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Runs a window's message loop on an STA thread the way the program does. Once a window of the
+    /// wanted type is idle, check runs on it and it is closed; any other window on top (a message
+    /// box) is closed and its text kept.
+    /// </summary>
+    internal static class WinFormsRunner
+    {
+        public static readonly Common.CommonObjects.DB_CP Db = new Common.CommonObjects.DB_CP
+        {
+            DB_Type = Common.DatabaseType.SQLServer, DB_Host = "127.0.0.1,14330", DB_DBName = "EchoTrack_Full",
+            DB_UserName = "ETUser", DB_UserPassword = "atr", Lang = "CSY"
+        };
+
+        public static int RunMain(string mode, Type window, Action<Form> check, List<string> messages = null)
+        {
+            return Run(() => (int)typeof(ATR.ATR).Assembly.EntryPoint.Invoke(null, new object[] { new[] { mode } }), window, check, messages);
+        }
+
+        public static void RunForm(Func<Form> create, Action<Form> check, List<string> messages = null)
+        {
+            Run(() => { Form f = create(); Application.Run(f); return 0; }, null, check, messages);
+        }
+
+        private static int Run(Func<int> start, Type window, Action<Form> check, List<string> messages)
+        {
+            int rc = -1;
+            Exception err = null;
+            Thread t = new Thread(() =>
+            {
+                Form main = null;
+                bool checking = false;
+                EventHandler idle = null;
+                idle = (s, e) =>
+                {
+                    if (Application.OpenForms.Count == 0)
+                        return;
+                    Form top = Application.OpenForms[Application.OpenForms.Count - 1];
+                    if (main == null && (window == null || top.GetType() == window))
+                        main = top;
+                    if (top != main)
+                    {
+                        FieldInfo text = top.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                        messages?.Add(text != null ? (string)text.GetValue(top) : top.Text);
+                        top.Close();
+                        return;
+                    }
+                    // Idle also comes from inside the window's Load (DoEvents); wait until Load is over.
+                    if (checking || Environment.StackTrace.Contains("OnLoad"))
+                        return;
+                    checking = true;
+                    try { check?.Invoke(main); }
+                    catch (Exception x) { err = x; }
+                    Application.Idle -= idle;
+                    main.Close();
+                };
+                Application.Idle += idle;
+                rc = start();
+            });
+            t.SetApartmentState(ApartmentState.STA);
+            t.Start();
+            Assert.True(t.Join(90000), "the window did not close");
+            if (err != null)
+                throw err;
+            return rc;
+        }
+
+        public static Control Find(Form f, string name)
+        {
+            return f.Controls.Find(name, true)[0];
+        }
+    }
+}
