@@ -39,3 +39,8 @@ CREATE TABLE etuser.users (id serial PRIMARY KEY, cid text NOT NULL UNIQUE, naze
 CREATE FUNCTION etuser.user_login(cid text)
 RETURNS TABLE (id int, prava int, cid text, nazev text, heslo text) LANGUAGE sql STABLE AS $$
   SELECT u.id, u.prava, u.cid, u.nazev, u.heslo FROM etuser.users u WHERE u.cid = user_login.cid $$;
+
+-- Cars and drivers, which every part refers to; each job's file adds the columns it needs (ALTER TABLE … ADD COLUMN)
+CREATE TABLE etuser.car (id serial PRIMARY KEY, spz text NOT NULL, nazev text NOT NULL DEFAULT '');
+CREATE TABLE etuser.driver (id serial PRIMARY KEY, surname text NOT NULL DEFAULT '', firstname text NOT NULL DEFAULT '',
+  card text NOT NULL DEFAULT '');
