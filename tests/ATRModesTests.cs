@@ -36,10 +36,41 @@ namespace Tests
         }
 
         [Fact]
-        public void ConfigListsTheReaders()
+        public void ServiceSettingsAreSavedAndReadBack()
         {
-            Assert.Equal(0, WinFormsRunner.RunMain("config", typeof(ATR.ServiceConfig), f =>
-                Assert.NotEmpty(((ComboBox)WinFormsRunner.Find(f, "LB_Reader")).Items)));
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TachoTel.xml");
+            byte[] shipped = File.ReadAllBytes(file);
+            try
+            {
+                WinFormsRunner.RunMain("configdb", typeof(ATR.ServiceConfig), f =>
+                {
+                    ((Button)WinFormsRunner.Find(f, "B_DbSet")).PerformClick();
+                    WinFormsRunner.Find(f, "T_TTUser").Text = "service";
+                    WinFormsRunner.Find(f, "T_TTPassword").Text = "secret";
+                    ((RadioButton)WinFormsRunner.Find(f, "RB_PL")).Checked = true;
+                    ((Button)WinFormsRunner.Find(f, "B_Save")).PerformClick();
+                }, null, dbset =>
+                {
+                    WinFormsRunner.Find(dbset, "cmbDB").Text = "EchoTrack_Full";
+                    ((Button)WinFormsRunner.Find(dbset, "B_OK")).PerformClick();
+                });
+                Common.ETSettings saved = new Common.ETSettings(true, "TachoTel.xml");
+                Assert.Equal("secret", saved.UserInfo.Password);
+                Assert.Equal("PLK", saved.DBCP.Lang);
+                Assert.Equal("Simulated Smart Card Reader 0", saved.Jalveren_SmartCardReader);
+
+                WinFormsRunner.RunMain("config", typeof(ATR.ServiceConfig), f =>
+                {
+                    Assert.Equal("service", WinFormsRunner.Find(f, "T_TTUser").Text);
+                    Assert.True(((RadioButton)WinFormsRunner.Find(f, "RB_PL")).Checked);
+                    Assert.False(WinFormsRunner.Find(f, "B_DbSet").Visible);
+                    Assert.True(WinFormsRunner.Find(f, "B_Install").Enabled);
+                });
+            }
+            finally
+            {
+                File.WriteAllBytes(file, shipped);
+            }
         }
 
         [Fact]

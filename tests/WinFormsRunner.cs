@@ -10,7 +10,7 @@ namespace Tests
     /// <summary>
     /// Runs a window's message loop on an STA thread the way the program does. Once a window of the
     /// wanted type is idle, check runs on it and it is closed; any other window on top (a message
-    /// box) is closed and its text kept.
+    /// box) is closed and its text kept, or handed to dialog (which answers it) when it is another window.
     /// </summary>
     internal static class WinFormsRunner
     {
@@ -20,17 +20,17 @@ namespace Tests
             DB_UserName = "ETUser", DB_UserPassword = "atr", Lang = "CSY"
         };
 
-        public static int RunMain(string mode, Type window, Action<Form> check, List<string> messages = null)
+        public static int RunMain(string mode, Type window, Action<Form> check, List<string> messages = null, Action<Form> dialog = null)
         {
-            return Run(() => (int)typeof(ATR.ATR).Assembly.EntryPoint.Invoke(null, new object[] { new[] { mode } }), window, check, messages);
+            return Run(() => (int)typeof(ATR.ATR).Assembly.EntryPoint.Invoke(null, new object[] { new[] { mode } }), window, check, messages, dialog);
         }
 
-        public static void RunForm(Func<Form> create, Action<Form> check, List<string> messages = null)
+        public static void RunForm(Func<Form> create, Action<Form> check, List<string> messages = null, Action<Form> dialog = null)
         {
-            Run(() => { Form f = create(); Application.Run(f); return 0; }, null, check, messages);
+            Run(() => { Form f = create(); Application.Run(f); return 0; }, null, check, messages, dialog);
         }
 
-        private static int Run(Func<int> start, Type window, Action<Form> check, List<string> messages)
+        private static int Run(Func<int> start, Type window, Action<Form> check, List<string> messages, Action<Form> dialog)
         {
             int rc = -1;
             Exception err = null;
@@ -49,6 +49,11 @@ namespace Tests
                     if (top != main)
                     {
                         FieldInfo text = top.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                        if (text == null && dialog != null)
+                        {
+                            dialog(top);
+                            return;
+                        }
                         messages?.Add(text != null ? (string)text.GetValue(top) : top.Text);
                         top.Close();
                         return;
