@@ -318,6 +318,8 @@ namespace Common
             {
                 switch (name)
                 {
+                    case null:
+                        return this[i];
                     case "select":
                         // The checkbox cell always starts unticked.
                         return false;
