@@ -575,7 +575,7 @@ namespace ATR
       // on that basis, and Hidden mapping keeps it out of the generated grid columns.
       dt.Columns.Add(new DataColumn("tag", typeof(object), null, MappingType.Hidden));
       foreach (CColumnSettings cs in m_UCSettings.ColumnsCars)
-        dt.Columns.Add(cs.Name, cs.DataType);
+        dt.Columns.Add(cs.Name, cs.DataType == typeof(Image) ? typeof(Bitmap) : cs.DataType); // Mono makes image columns for Bitmap only
 
       LV_Cars.DataSource = new BindingSource(dt, null);
       m_UCSettings.ColumnsCars[m_UCSettings.ColumnsCars.Count - 1].Width = 100;
@@ -595,6 +595,7 @@ namespace ATR
         {
           dc = (DataGridViewImageColumn)LV_Cars.Columns[cs.Name];
           ((DataGridViewImageColumn)dc).ImageLayout = DataGridViewImageCellLayout.Stretch;
+          dc.ValueType = cs.DataType;
         }
         else
           dc = (DataGridViewTextBoxColumn)LV_Cars.Columns[cs.Name];
@@ -609,6 +610,8 @@ namespace ATR
         dc.DefaultCellStyle.Format = cs.Format;
       }
       #endregion
+      // Mono's image cells don't take the layout from their column
+      LV_Cars.CellFormatting += (s, e) => { if (e.RowIndex >= 0 && LV_Cars[e.ColumnIndex, e.RowIndex] is DataGridViewImageCell c) c.ImageLayout = DataGridViewImageCellLayout.Stretch; };
 
       LV_Cars.SetAutofill();
     }

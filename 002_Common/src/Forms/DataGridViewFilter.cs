@@ -786,6 +786,7 @@ namespace Common.Forms
 				m_boRecolor = false;
 
 				dgv_AfterFilter(this, GridSettings);
+				Invalidate(); // Mono does not repaint a cell whose style changed
 			}
 
 			// The first paint ends the pre-init phase. After that, resize, scroll and column
