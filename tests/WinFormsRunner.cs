@@ -30,7 +30,7 @@ namespace Tests
             Run(() => { Form f = create(); Application.Run(f); return 0; }, null, check, messages);
         }
 
-        private static int Run(Func<int> start, Type window, Action<Form> check, List<string> messages)
+        public static int Run(Func<int> start, Type window, Action<Form> check, List<string> messages)
         {
             int rc = -1;
             Exception err = null;
@@ -63,7 +63,11 @@ namespace Tests
                     main.Close();
                 };
                 Application.Idle += idle;
-                rc = start();
+                // Mono's WindowsFormsSynchronizationContext posts to the process's first UI thread; post to this one.
+                WindowsFormsSynchronizationContext.AutoInstall = false;
+                SynchronizationContext.SetSynchronizationContext(new ThreadContext());
+                try { rc = start(); }
+                catch (Exception x) { err = err ?? x; }
             });
             t.SetApartmentState(ApartmentState.STA);
             t.Start();
@@ -71,6 +75,17 @@ namespace Tests
             if (err != null)
                 throw err;
             return rc;
+        }
+
+        private class ThreadContext : SynchronizationContext
+        {
+            private readonly Control m_Control = new Control();
+
+            public ThreadContext() { m_Control.CreateControl(); }
+
+            public override void Post(SendOrPostCallback d, object state) { m_Control.BeginInvoke(d, state); }
+
+            public override void Send(SendOrPostCallback d, object state) { m_Control.Invoke(d, state); }
         }
 
         public static Control Find(Form f, string name)
