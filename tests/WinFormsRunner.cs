@@ -10,7 +10,7 @@ namespace Tests
     /// <summary>
     /// Runs a window's message loop on an STA thread the way the program does. Once a window of the
     /// wanted type is idle, check runs on it and it is closed; any other window on top (a message
-    /// box) is closed and its text kept.
+    /// box) is closed, or given to answer to close, and its text kept.
     /// </summary>
     internal static class WinFormsRunner
     {
@@ -22,15 +22,15 @@ namespace Tests
 
         public static int RunMain(string mode, Type window, Action<Form> check, List<string> messages = null)
         {
-            return Run(() => (int)typeof(ATR.ATR).Assembly.EntryPoint.Invoke(null, new object[] { new[] { mode } }), window, check, messages);
+            return Run(() => (int)typeof(ATR.ATR).Assembly.EntryPoint.Invoke(null, new object[] { new[] { mode } }), window, check, messages, null);
         }
 
-        public static void RunForm(Func<Form> create, Action<Form> check, List<string> messages = null)
+        public static void RunForm(Func<Form> create, Action<Form> check, List<string> messages = null, Action<Form> answer = null)
         {
-            Run(() => { Form f = create(); Application.Run(f); return 0; }, null, check, messages);
+            Run(() => { Form f = create(); Application.Run(f); return 0; }, null, check, messages, answer);
         }
 
-        private static int Run(Func<int> start, Type window, Action<Form> check, List<string> messages)
+        private static int Run(Func<int> start, Type window, Action<Form> check, List<string> messages, Action<Form> answer)
         {
             int rc = -1;
             Exception err = null;
@@ -50,7 +50,10 @@ namespace Tests
                     {
                         FieldInfo text = top.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                         messages?.Add(text != null ? (string)text.GetValue(top) : top.Text);
-                        top.Close();
+                        if (answer != null)
+                            answer(top);
+                        else
+                            top.Close();
                         return;
                     }
                     // Idle also comes from inside the window's Load (DoEvents); wait until Load is over.
