@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
@@ -171,6 +173,32 @@ namespace Tests
     public class CommonJobsTests
     {
         private static readonly Localizer L = new Localizer();
+        private static readonly DateTime T0 = new DateTime(2021, 1, 11, 8, 0, 0, DateTimeKind.Utc);
+
+        private static DB_CP NewDb() { return Db.DeepCopy(); }
+        private static string Unique(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 10); }
+        private static void Exec(string sql) { new ETSQLClass().Exec(NewDb(), sql); }
+        private static int Insert(string sql) { return new ETSQLClass().GetScalar(NewDb(), sql + " returning id").ToInt32(); }
+        private static Dictionary<int, object> One(int id) { return new Dictionary<int, object> { { id, null } }; }
+
+        private static int NewCar(string name, string phone = "")
+        {
+            return Insert($"insert into etuser.car (spz, nazev, car_phone) values ('{name}', '{name}', '{phone}')");
+        }
+
+        private static int Sample(int car, double hours, int speed, int binIn, long distance, string locality = "", double consumption = 0)
+        {
+            return Insert(string.Format(CultureInfo.InvariantCulture, "insert into etuser.car_data (id_car, sample_time, speed, bin_in, distance, locality, consumption) " +
+                "values ({0}, '{1:yyyy-MM-dd HH:mm:ss}', {2}, {3}, {4}, '{5}', {6})", car, T0.AddHours(hours), speed, binIn, distance, locality, consumption));
+        }
+
+        private static Control FindIn(Control c, string name) { return c.Controls.Find(name, true)[0]; }
+
+        // The user's click on the row of the item id in a single-select grid.
+        private static void Choose(DataGridView g, int id)
+        {
+            Pick(g, g.Rows.Cast<DataGridViewRow>().First(r => ((IId)r.Tag).GetId == id).Index);
+        }
 
         private static void Yes(Form f) { f.DialogResult = DialogResult.Yes; }
 
@@ -285,6 +313,316 @@ namespace Tests
             Assert.Equal(new[] { "False", "None", "prejete si odlozit odeslani dohravky do jeho pripojeni?" }, seen);
             Assert.Equal(DialogResult.Yes, postpone);
             Assert.Equal(day.AddDays(1), until);
+        }
+
+        [Fact]
+        public void DbSetTestsTheConnectionChecksTheRightAndSaves()
+        {
+            string user = Unique("dbset");
+            int idUser = Insert($"insert into etuser.users (cid, nazev, heslo) values ('{user}', 'DBSet', '{CommonMethods.unconvert("pw")}')");
+            string flag = new ETSQLClass().GetScalar(NewDb(), "select value_text from etuser.system where name = 'APPFLAG'").ToString();
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CommonJobsDBSet.xml");
+            File.Delete(file);
+            ETSettings settings = new ETSettings(true, "CommonJobsDBSet.xml") { DBCP = NewDb() };
+            List<string> messages = new List<string>();
+            Action<string, string> ok = (server, lang) => RunForm(() => new DBSet(settings.DBCP, null, settings, user, "pw"), f =>
+            {
+                Find(f, "cmbDBServer").Text = server;
+                ((RadioButton)Find(f, lang)).Checked = true;
+                ((Button)Find(f, "B_OK")).PerformClick();
+            }, messages);
+
+            // The entered server is tried first: an unreachable one is refused.
+            ok("127.0.0.1,1", "RB_CZ");
+            Assert.Single(messages);
+            Assert.False(File.Exists(file));
+
+            // With the company's "save DB on right" flag, a user without the AllowSetDb right may not save.
+            Exec($"update etuser.system set value_text = '{ulong.Parse(flag) | 0x400}' where name = 'APPFLAG'");
+            try
+            {
+                ok(Db.DB_Host, "RB_EN");
+                Assert.Equal("User has no right to save database settings", messages[1]);
+                Assert.False(File.Exists(file));
+
+                Exec($"insert into etuser.sped_rights (id_user, id_right) values ({idUser}, {(int)SpedUtils.USER_RIGHT.AllowSetDb})");
+                ok(Db.DB_Host, "RB_SK");
+            }
+            finally
+            {
+                Exec($"update etuser.system set value_text = '{flag}' where name = 'APPFLAG'");
+            }
+            Assert.Equal(2, messages.Count);
+            ETSettings saved = new ETSettings(true, "CommonJobsDBSet.xml");
+            Assert.Equal(Db.DB_Host, saved.DBCP.DB_Host);
+            Assert.Equal("SKY", saved.DBCP.Lang);
+            Assert.Equal("atr", saved.DBCP.DB_UserPassword);
+        }
+
+        // Hosts a pick list in a form as a program does: loads it with one item chosen beforehand, filters it
+        // by the item's name and picks the one row left (a tick for every row in a multi-select list).
+        private static void PickList(Control list, Action<Form> init, bool multi, string name, int id)
+        {
+            RunForm(() => { Form f = new Form(); list.Dock = DockStyle.Fill; f.Controls.Add(list); return f; }, f =>
+            {
+                init(f);
+                GridFilter lv = (GridFilter)FindIn(list, "LV_Info");
+                if (multi)
+                    Assert.True(lv.SelectedItems.ContainsKey(id));
+                else
+                    Assert.Contains(lv.SelectedRows.Cast<DataGridViewRow>(), r => ((IId)r.Tag).GetId == id);
+                FindIn(list, "TB_name").Text = name;
+                DataGridViewRow row = Assert.Single(lv.Rows.Cast<DataGridViewRow>());
+                Assert.Equal(id, ((IId)row.Tag).GetId);
+                if (multi)
+                {
+                    ((Button)FindIn(list, "B_Nothing")).PerformClick();
+                    Assert.Empty(lv.SelectedItems);
+                    ((Button)FindIn(list, "B_All")).PerformClick();
+                    Assert.Equal(new[] { id }, lv.SelectedItems.Keys);
+                }
+                else
+                {
+                    Pick(lv, 0);
+                    Assert.Equal(id, ((IId)lv.SelectedRows[0].Tag).GetId);
+                }
+            });
+        }
+
+        [Fact]
+        public void PickListsLoadFilterAndSelect()
+        {
+            DB_CP db = NewDb();
+            string name = Unique("Pick");
+            int id = NewCar(name);
+            PickList(new UC_CarList(), f => ((UC_CarList)f.Controls[0]).Init(db, L, true, One(id), null, 0), true, name, id);
+            id = NewCar(name + "m", "+420600100200");
+            PickList(new UC_CarMobileList(), f => ((UC_CarMobileList)f.Controls[0]).Init(db, L, false, One(id), null, 0), false, name + "m", id);
+            id = Insert($"insert into etuser.car_centre (name) values ('{name}')");
+            PickList(new UC_CarCentreList(), f => ((UC_CarCentreList)f.Controls[0]).Init(db, L, true, One(id)), true, name, id);
+            id = Insert($"insert into etuser.sped_customer (name) values ('{name}')");
+            PickList(new UC_CustomerList(), f => ((UC_CustomerList)f.Controls[0]).Init(db, L, false, One(id)), false, name, id);
+            id = Insert($"insert into etuser.driver (surname, firstname) values ('{name}', 'Jan')");
+            PickList(new UC_DriverList(), f => ((UC_DriverList)f.Controls[0]).Init(db, L, false, One(id), null, 0), false, name, id);
+            id = Insert($"insert into etuser.sped_order (name) values ('{name}')");
+            PickList(new UC_OrderList(), f => ((UC_OrderList)f.Controls[0]).Init(db, L, null, One(id), false, f), false, name, id);
+            id = Insert($"insert into etuser.trailer (nazev, spz) values ('{name}', 'N1')");
+            PickList(new UC_TrailerList(), f => ((UC_TrailerList)f.Controls[0]).Init(db, L, false, One(id)), false, name, id);
+            id = Insert($"insert into etuser.users (cid, nazev, heslo) values ('{name}', '{name}', '')");
+            PickList(new UC_UserList(), f => ((UC_UserList)f.Controls[0]).Init(db, L, false, One(id), null), false, name, id);
+        }
+
+        // Opens a Select… dialog, picks the item in its list (single-select lists), confirms and reads it.
+        private static void Dialog<T>(T dialog, string list, int id, Action<T> read) where T : Form
+        {
+            RunForm(() => dialog, f =>
+            {
+                if (list != null)
+                    Choose((DataGridView)FindIn(Find(f, list), "LV_Info"), id);
+                ((Button)(f.Controls.Find("B_OK", true).FirstOrDefault() ?? Find(f, "btnOk"))).PerformClick();
+                Assert.Equal(DialogResult.OK, f.DialogResult);
+                read((T)f);
+            });
+        }
+
+        [Fact]
+        public void PeriodDialogsReturnTheChosenItemsAndPeriod()
+        {
+            DB_CP db = NewDb();
+            string name = Unique("Sel");
+            int car = NewCar(name), driver = Insert($"insert into etuser.driver (surname) values ('{name}')");
+            int trailer = Insert($"insert into etuser.trailer (nazev) values ('{name}')"), centre = Insert($"insert into etuser.car_centre (name) values ('{name}')");
+            int user = Insert($"insert into etuser.users (cid, nazev, heslo) values ('{name}', '{name}', '')");
+            DateTime from = new DateTime(2021, 3, 1), to = new DateTime(2021, 3, 31, 23, 59, 59);
+
+            Dialog(new SelectCarsAndPeriod(db, L, null, false, from, to), "UC_CarList", car, d => Assert.Equal((car, from, to), (d.Car, d.From, d.To)));
+            Dialog(new SelectCarsAndPeriodAndRadioButtons(db, L, null, false, from, to), "UC_CarList", car, d => Assert.Equal((car, "0"), (d.Car, d.SelectedRadioButton)));
+            Dialog(new SelectCarsAndPeriodAndUsers(db, L, One(car), One(user), from, to), null, 0, d =>
+            {
+                Assert.Equal(new[] { car }, d.SelectedCars.Keys);
+                Assert.Equal(new[] { user }, d.SelectedUsers.Keys);
+                Assert.Equal(to, d.To);
+            });
+            Dialog(new SelectCarCentresAndPeriod(db, L, null, false, from, to), "UC_CentreList", centre, d => Assert.Equal((centre, from), (d.Centre, d.From)));
+            Dialog(new SelectDriversAndPeriodAndNumber(db, L, null, false, "12", 0, from, to, (s, p) => int.Parse(s), null), "UC_DriverList", driver,
+                d => Assert.Equal((driver, "12", to), (d.Driver, d.Data, d.To)));
+            Dialog(new SelectDriversAndPeriodAndRadioButtons(db, L, null, false), "UC_DriverList", driver, d => Assert.Equal((driver, "0"), (d.Driver, d.SelectedRadioButton)));
+            Dialog(new SelectTrailersAndPeriod(db, L, null, false, from, to), "UC_TrailerList", trailer, d => Assert.Equal((trailer, to), (d.Trailer, d.To)));
+            Dialog(new SelectZpvndPeriod(db, L, from, to), null, 0, d => Assert.Equal((from, to, 0), (d.DateBegin, d.DateEnd, d.Type)));
+        }
+
+        [Fact]
+        public void CarStatusShowsTheCurrentOrAHistoricalSampleAndTwoSamplesCompare()
+        {
+            DB_CP db = NewDb();
+            string name = Unique("Status");
+            int car = NewCar(name);
+            int first = Sample(car, 0, 50, 0, 100000, "Praha", 10);
+            int last = Sample(car, 2, 72, 1, 300000, "Brno", 26);
+            Exec($"insert into etuser.car_signal values ({car}, 'BI_01', 'IGNITION', 'Zapalovani')");
+            List<string> messages = new List<string>();
+            Func<Form, string> ignition = f => f.Controls.Find("TP_BinIn", true)[0].Controls.OfType<CheckBox>().Single(c => c.Text == "Zapalovani").Checked.ToString();
+
+            RunForm(() => new Common.Forms.CarStatus(db, L, car, -1), f =>
+            {
+                Assert.Equal(new[] { name, "72.00", "Brno", "True" }, new[] { Find(f, "T_Name").Text, Find(f, "T_OSpeed").Text, Find(f, "T_OPlace").Text.Trim(), ignition(f) });
+                Assert.Equal(T0.AddHours(2).ToLocalTime().ToString("dd.MM.yyyy HH:mm:ss"), Find(f, "T_LastSample").Text);
+                Assert.Equal("OK", Find(f, "T_Status").Text);
+            }, messages);
+            RunForm(() => new Common.Forms.CarStatus(db, L, car, first), f =>
+            {
+                Assert.Equal(new[] { name, "50.00", "Praha", "False" }, new[] { Find(f, "T_Name").Text, Find(f, "T_OSpeed").Text, Find(f, "T_OPlace").Text.Trim(), ignition(f) });
+                Assert.Empty(f.Controls.Find("TP_Memory", true));
+                Assert.False(Find(f, "T_Status").Visible);
+            }, messages);
+            Assert.Empty(messages);
+
+            // 16 l over 200 km between the samples, whichever order they are given in.
+            RunForm(() => new FCompareSelected(db, L, new CommonObjects.CarStatus(db, car), last, first), f =>
+                Assert.Equal(new[] { "200", "8", CommonMethods.TimeSpanToString(TimeSpan.FromHours(2)) },
+                    new[] { Find(f, "T_Distance").Text, Find(f, "T_Consumption").Text, Find(f, "T_Duration").Text }));
+        }
+
+        private static string[] Items(ListView lv)
+        {
+            return lv.Items.Cast<ListViewItem>().Select(i => string.Join(" ", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Skip(1).Select(s => s.Text))).ToArray();
+        }
+
+        [Fact]
+        public void DistanceCorrectionsAreListedAddedAndEdited()
+        {
+            DB_CP db = NewDb();
+            int car = NewCar(Unique("Corr"));
+            int first = Sample(car, 0, 0, 0, 100000);
+            Sample(car, 2, 0, 0, 130000);
+            List<string> seen = new List<string>();
+            Action<Form> answer = top =>
+            {
+                if (top is FDistanceCorrection)
+                {
+                    ListView lv = (ListView)Find(top, "LV_Corrections");
+                    seen.AddRange(Items(lv));
+                    ((Button)Find(top, "B_Add")).PerformClick();
+                    seen.AddRange(Items(lv));
+                    lv.Items[0].Selected = true;
+                    ((Button)Find(top, "B_Edit")).PerformClick();
+                    seen.AddRange(Items(lv));
+                    top.Close();
+                }
+                else if (top is FDistanceCorrectionItem)
+                {
+                    DateTimePicker date = (DateTimePicker)Find(top, "DTP_Date");
+                    if (date.Enabled)
+                        date.Value = T0.AddHours(1).ToLocalTime();
+                    seen.Add(Find(top, "T_Distance").Text);
+                    Find(top, "T_NewDistance").Text = date.Enabled ? "150" : "160";
+                    ((Button)Find(top, "B_OK")).PerformClick();
+                }
+                else
+                    top.Close();
+            };
+            string result = "";
+            RunForm(() => new Form(), f => result = FDistanceCorrection.Correction(db, car, L), null, answer);
+
+            // The new correction sits on the sample before the chosen time: its distance 100 km becomes 150 km, then 160 km.
+            Assert.Null(result);
+            Assert.Equal(new[] { "100.00", "150.00 50.00 standardni", "100.00", "160.00 60.00 standardni" }, seen);
+            Assert.Equal(60000, new ETSQLClass().GetScalar(db, $"select distance_corr::int from etuser.car_data where id = {first}").ToInt32());
+        }
+
+        [Fact]
+        public void PrivateDriveBitIsRewrittenOverASpan()
+        {
+            DB_CP db = NewDb();
+            int car = NewCar(Unique("Private"));
+            int[] bins = { 0, 0, 4, 4, 0 };
+            long[] km = { 0, 10, 20, 35, 40 };
+            for (int i = 0; i < 5; i++)
+                Sample(car, i, 50, bins[i], km[i] * 1000);
+            Exec($"insert into etuser.car_signal values ({car}, 'BI_03', 'PRIVATE DRIVE', 'Soukroma jizda')");
+            List<string> seen = new List<string>();
+            Action<Form> answer = top =>
+            {
+                if (top is ReparePrivateDrive)
+                {
+                    DataGridView lv = (DataGridView)Find(top, "LV_Data");
+                    Action segments = () => seen.Add(string.Join(" ", lv.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["DISTANCE"].Value)));
+                    segments();
+                    ((DateTimePicker)Find(top, "DT_From")).Value = T0.AddHours(0.5).ToLocalTime();
+                    ((DateTimePicker)Find(top, "DT_To")).Value = T0.AddHours(1.5).ToLocalTime();
+                    ((Button)Find(top, "B_PrivateDrive")).PerformClick();
+                    segments();
+                    ((DateTimePicker)Find(top, "DT_From")).Value = T0.AddHours(2.5).ToLocalTime();
+                    ((DateTimePicker)Find(top, "DT_To")).Value = T0.AddHours(3.5).ToLocalTime();
+                    ((Button)Find(top, "B_OfficialDrive")).PerformClick();
+                    segments();
+                    top.Close();
+                }
+                else
+                    Yes(top);
+            };
+            string result = "";
+            RunForm(() => new Form(), f => result = ReparePrivateDrive.Repare(db, car, T0.AddHours(-1).ToLocalTime(), T0.AddHours(5).ToLocalTime(), L), null, answer);
+
+            Assert.Null(result);
+            Assert.Equal(new[] { "20 20 0", "10 30 0", "10 25 5" }, seen);
+        }
+
+        [Fact]
+        public void PrivateDriveRepairNeedsTheCarsPrivateDriveInput()
+        {
+            string result = "";
+            RunForm(() => new Form(), f => result = ReparePrivateDrive.Repare(NewDb(), NewCar(Unique("NoInput")), T0, T0.AddHours(1), L));
+            Assert.Equal("vozidlo nema nastaven vstup soukroma jizda", result);
+        }
+
+        [Fact]
+        public void FilterGroupsAreCreatedEditedAndDeleted()
+        {
+            DB_CP db = NewDb();
+            string group = Unique("Filter"), a = Unique("A"), b = Unique("B");
+            int idA = Insert($"insert into etuser.country (cid, name) values ('{a}', 'Alfa')");
+            int idB = Insert($"insert into etuser.country (cid, name) values ('{b}', 'Beta')");
+            Func<string> stored = () => new ETSQLClass().GetScalar(db, "select coalesce((select string_agg(i.id_item::text, ',') from etuser.sped_filter_group g " +
+                $"join etuser.sped_filter_item i on i.id_group = g.id where g.name = '{group}'), '-')").ToString();
+            List<string> seen = new List<string>();
+            Action<Form> answer = top =>
+            {
+                if (top is SpedFilter)
+                {
+                    ListBox groups = (ListBox)Find(top, "LB_Group");
+                    CheckedListBox items = (CheckedListBox)Find(top, "LB_Item");
+                    Func<int, int> at = idc => items.Items.Cast<Simple>().ToList().FindIndex(x => x.Id == idc);
+                    Action<string> click = n => ((Button)Find(top, n)).PerformClick();
+                    click("B_GroupAdd");
+                    items.SetItemChecked(at(idA), true);
+                    click("B_GroupSave");
+                    seen.Add(stored());
+                    items.SetItemChecked(at(idA), false);
+                    items.SetItemChecked(at(idB), true);
+                    click("B_GroupSave");
+                    seen.Add(stored());
+                    int mine = groups.SelectedIndex;
+                    groups.SelectedIndex = 0;
+                    groups.SelectedIndex = mine;
+                    seen.Add(items.GetItemChecked(at(idA)) + " " + items.GetItemChecked(at(idB)));
+                    click("B_GroupDelete");
+                    seen.Add(stored());
+                    top.Close();
+                }
+                else if (top is InputBox)
+                {
+                    Find(top, "T_Text").Text = group;
+                    ((Button)Find(top, "B_OK")).PerformClick();
+                }
+                else
+                    Yes(top);
+            };
+            int result = 0;
+            RunForm(() => new Form(), f => result = SpedFilter.Show(db, L, 21, -1, new SpedUtils.UserRights(db, L, 0, -1), new Countries(db), null), null, answer);
+
+            Assert.Equal(-2, result);
+            Assert.Equal(new[] { idA.ToString(), idB.ToString(), "False True", "-" }, seen);
         }
     }
 }

@@ -38,6 +38,7 @@ namespace Tests
             {
                 Form main = null;
                 bool checking = false;
+                HashSet<Form> answered = new HashSet<Form>();
                 EventHandler idle = null;
                 idle = (s, e) =>
                 {
@@ -48,9 +49,11 @@ namespace Tests
                         main = top;
                     if (top != main)
                     {
+                        if (answered.Contains(top))
+                            return;
                         FieldInfo text = top.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                         messages?.Add(text != null ? (string)text.GetValue(top) : top.Text);
-                        if (answer != null)
+                        if (answer != null && answered.Add(top))
                             answer(top);
                         else
                             top.Close();

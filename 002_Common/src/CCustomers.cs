@@ -226,6 +226,7 @@ namespace Common
             {
                 switch (name)
                 {
+                    case null: return this[i];
                     case "select": return false;
                     // The row number is 1-based, e.g. index 0 shows as 1.
                     case "order": return i + 1;

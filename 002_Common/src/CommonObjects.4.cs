@@ -873,9 +873,9 @@ namespace Common
                     case "phone":
                         return this[i].CarPhone;
                 }
-                // Any other column name, including null, returns the CarMobile itself, which the
-                // grid uses as the row object.
-                return this[i];
+                // A null column name returns the CarMobile itself, which the grid uses as the row
+                // object.
+                return name == null ? this[i] : null;
             }
             public int RowCountAll
             {
@@ -1099,8 +1099,8 @@ namespace Common
                     case "type":
                         return this[i].Type;
                 }
-                // Any other column name, including null, returns the TrailerInfo itself.
-                return this[i];
+                // A null column name returns the TrailerInfo itself.
+                return name == null ? this[i] : null;
             }
             public int RowCountAll
             {

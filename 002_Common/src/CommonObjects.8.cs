@@ -318,6 +318,8 @@ namespace Common
             {
                 switch (name)
                 {
+                    case null:
+                        return this[i];
                     case "select":
                         // The checkbox cell always starts unticked.
                         return false;
@@ -603,6 +605,8 @@ namespace Common
             {
                 switch (name)
                 {
+                    case null:
+                        return this[i];
                     case "select":
                         return false;
                     case "cid": 

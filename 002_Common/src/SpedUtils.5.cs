@@ -941,6 +941,8 @@ namespace Common
             {
                 switch (name)
                 {
+                    case null:
+                        return this[i];
                     case "order":
                         // The row number is 1-based, so the first row shows 1.
                         return i + 1;
