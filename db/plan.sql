@@ -105,7 +105,7 @@ RETURNS TABLE (id int, id_sped int, id_mj int, id_protocol int, id_settings_grou
   distance_method etuser.tinyint, fuel_source_analog text, mj_nazev text, sim_tel text, car_note text,
   settings_group_name text, settings_group_name2 text, lorlalor_centre text, car_phone text) LANGUAGE sql STABLE AS $$
   SELECT c.id, -1, -1, -1, -1, -1, c.nazev, c.spz, '', '', '', '', 0, 0, 0::etuser.tinyint, 0::etuser.tinyint, '', '', '', '',
-    '', '', '', ''
+    '', '', '', c.car_phone
   FROM etuser.car c WHERE car_getinfo.id IS NULL OR c.id = car_getinfo.id ORDER BY c.spz $$;
 CREATE OR REPLACE FUNCTION etuser.driver_get(id_user int DEFAULT NULL, flag int DEFAULT 0, id int DEFAULT NULL)
 RETURNS TABLE (id int, id_group int, name text, surname text, cid text, dallas bigint, card text, card_expiration timestamp,

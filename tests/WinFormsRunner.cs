@@ -10,7 +10,7 @@ namespace Tests
     /// <summary>
     /// Runs a window's message loop on an STA thread the way the program does. Once a window of the
     /// wanted type is idle, check runs on it and it is closed; any other window on top (a message
-    /// box) is closed and its text kept, or handed to dialog (which answers it) when it is another window.
+    /// box) is closed, or given to answer to close, and its text kept.
     /// </summary>
     internal static class WinFormsRunner
     {
@@ -20,17 +20,17 @@ namespace Tests
             DB_UserName = "ETUser", DB_UserPassword = "atr", Lang = "CSY"
         };
 
-        public static int RunMain(string mode, Type window, Action<Form> check, List<string> messages = null, Action<Form> dialog = null)
+        public static int RunMain(string mode, Type window, Action<Form> check, List<string> messages = null, Action<Form> answer = null)
         {
-            return Run(() => (int)typeof(ATR.ATR).Assembly.EntryPoint.Invoke(null, new object[] { new[] { mode } }), window, check, messages, dialog);
+            return Run(() => (int)typeof(ATR.ATR).Assembly.EntryPoint.Invoke(null, new object[] { new[] { mode } }), window, check, messages, answer);
         }
 
-        public static void RunForm(Func<Form> create, Action<Form> check, List<string> messages = null, Action<Form> dialog = null)
+        public static void RunForm(Func<Form> create, Action<Form> check, List<string> messages = null, Action<Form> answer = null)
         {
-            Run(() => { Form f = create(); Application.Run(f); return 0; }, null, check, messages, dialog);
+            Run(() => { Form f = create(); Application.Run(f); return 0; }, null, check, messages, answer);
         }
 
-        public static int Run(Func<int> start, Type window, Action<Form> check, List<string> messages, Action<Form> dialog = null)
+        public static int Run(Func<int> start, Type window, Action<Form> check, List<string> messages, Action<Form> answer = null)
         {
             int rc = -1;
             Exception err = null;
@@ -38,6 +38,7 @@ namespace Tests
             {
                 Form main = null;
                 bool checking = false;
+                HashSet<Form> answered = new HashSet<Form>();
                 EventHandler idle = null;
                 idle = (s, e) =>
                 {
@@ -48,14 +49,14 @@ namespace Tests
                         main = top;
                     if (top != main)
                     {
-                        FieldInfo text = top.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                        if (text == null && dialog != null)
-                        {
-                            dialog(top);
+                        if (answered.Contains(top))
                             return;
-                        }
+                        FieldInfo text = top.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                         messages?.Add(text != null ? (string)text.GetValue(top) : top.Text);
-                        top.Close();
+                        if (answer != null && answered.Add(top))
+                            answer(top);
+                        else
+                            top.Close();
                         return;
                     }
                     // Idle also comes from inside the window's Load (DoEvents); wait until Load is over.

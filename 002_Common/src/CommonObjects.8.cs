@@ -605,6 +605,8 @@ namespace Common
             {
                 switch (name)
                 {
+                    case null:
+                        return this[i];
                     case "select":
                         return false;
                     case "cid": 
