@@ -332,7 +332,8 @@ namespace Protocols
 
 				IntPtr hDevice = oDirectory.SafeFileHandle.DangerousGetHandle();
 
-				DeviceIoControl(hDevice , FSCTL_SET_COMPRESSION , ref Compress , 2 , (IntPtr)0, 0, ref BytesReturned, (IntPtr)0);
+				using (oDirectory)
+					DeviceIoControl(hDevice , FSCTL_SET_COMPRESSION , ref Compress , 2 , (IntPtr)0, 0, ref BytesReturned, (IntPtr)0);
 
 				oDirectory.Close();
 			}
