@@ -9,12 +9,11 @@ CREATE TABLE IF NOT EXISTS etuser.group_user (id_user int NOT NULL, type int NOT
 CREATE TABLE IF NOT EXISTS etuser.dtdp_user (id serial PRIMARY KEY, id_user int NOT NULL UNIQUE, emails text NOT NULL DEFAULT '');
 CREATE TABLE IF NOT EXISTS etuser.dtdp_group (id serial PRIMARY KEY, id_group int NOT NULL UNIQUE, flag int NOT NULL,
   period_home int NOT NULL, period_foreign int NOT NULL);
--- What "due" is computed from: a car's downloaded data range and the country it is in now (the home country is
--- the system's HOME_COUNTRY_CODE); a driver card's last download and the car whose tachograph holds the card.
--- Downloads (the gateway) keep them up to date.
-ALTER TABLE etuser.car ADD COLUMN IF NOT EXISTS ddd_date_from timestamp, ADD COLUMN IF NOT EXISTS ddd_date_to timestamp,
-  ADD COLUMN IF NOT EXISTS country text NOT NULL DEFAULT '';
-ALTER TABLE etuser.driver ADD COLUMN IF NOT EXISTS ddd_stamp timestamp, ADD COLUMN IF NOT EXISTS id_car int;
+-- What "due" is computed from: a car's downloaded data range (etuser.car_data_ddd, as the main view shows it) and the
+-- country it is in now (the home country is the system's HOME_COUNTRY_CODE); a driver card's last download (its type 6
+-- files) and the car whose tachograph holds the card.
+ALTER TABLE etuser.car ADD COLUMN IF NOT EXISTS country text NOT NULL DEFAULT '';
+ALTER TABLE etuser.driver ADD COLUMN IF NOT EXISTS id_car int;
 
 -- One row per item of each group in the user's main group (id_item -1: a group without items); a user with a main
 -- group or a plan but no groups gets one row with type -1.
@@ -66,15 +65,16 @@ CREATE OR REPLACE FUNCTION etuser.group_itemdelete(id_group int, id_item int DEF
 -- bit 0). alarm_days: days past period_foreign. One row per car or card, the most overdue of its groups. Items
 -- never downloaded have no date and are left to a download by hand. The columns are those of UC_ATR's CCar, plus
 -- emails and alarm_days for the Scheduler, plus card and stamp (drivers) for DownloadPlan.
+SET check_function_bodies = off; -- db/tachograph.sql loads later
 CREATE OR REPLACE FUNCTION etuser.dtdp_due(id_user int, type int)
 RETURNS TABLE (id int, id_car int, spz text, date_from timestamp, date_to timestamp, card1 text, card2 text,
   emails text, alarm_days int, card text, stamp timestamp) LANGUAGE sql STABLE AS $$
   SELECT y.id, y.id_car, y.spz, y.date_from, y.date_to, y.card1, y.card2, y.emails, y.age - y.period_foreign, y.card, y.stamp FROM (
     SELECT DISTINCT ON (x.id_car, x.card) x.* FROM (
-      SELECT CASE WHEN c.ddd_date_to IS NULL THEN -1 ELSE c.id END AS id, c.id AS id_car, c.spz, c.ddd_date_from AS date_from,
-        c.ddd_date_to AS date_to, coalesce(d.card, '') AS card1, '' AS card2, coalesce(u.emails, '') AS emails,
-        current_date - coalesce(d.ddd_stamp, c.ddd_date_to)::date AS age, p.flag, p.period_home, p.period_foreign,
-        coalesce(d.card, '') AS card, d.ddd_stamp AS stamp,
+      SELECT CASE WHEN a.date_to IS NULL THEN -1 ELSE c.id END AS id, c.id AS id_car, c.spz, a.date_from,
+        a.date_to, coalesce(d.card, '') AS card1, '' AS card2, coalesce(u.emails, '') AS emails,
+        current_date - coalesce(k.ddd_stamp, a.date_to)::date AS age, p.flag, p.period_home, p.period_foreign,
+        coalesce(d.card, '') AS card, k.ddd_stamp AS stamp,
         c.country = coalesce((SELECT s.value_text FROM etuser.system s WHERE s.name = 'HOME_COUNTRY_CODE'), '') AS home
       FROM etuser.group_user m
       JOIN etuser.group_item mi ON mi.id_group = m.id_group
@@ -83,9 +83,11 @@ RETURNS TABLE (id int, id_car int, spz text, date_from timestamp, date_to timest
       JOIN etuser.group_item i ON i.id_group = g.id
       LEFT JOIN etuser.driver d ON g.type = 9 AND d.id = i.id_item
       JOIN etuser.car c ON c.id = CASE WHEN g.type = 9 THEN d.id_car ELSE i.id_item END
+      CROSS JOIN LATERAL etuser.cardataddd_getactual(m.id_user, c.id) a
+      LEFT JOIN LATERAL (SELECT max(x.stamp) AS ddd_stamp FROM etuser.car_data_ddd x WHERE x.type = 6 AND x.id_driver = d.id) k ON true
       LEFT JOIN etuser.dtdp_user u ON u.id_user = m.id_user
-      WHERE m.id_user = dtdp_due.id_user AND m.type = 7 AND (g.type = 8 AND c.ddd_date_to IS NOT NULL
-        OR g.type = 9 AND d.card <> '' AND d.ddd_stamp IS NOT NULL)) x
+      WHERE m.id_user = dtdp_due.id_user AND m.type = 7 AND (g.type = 8 AND a.date_to IS NOT NULL
+        OR g.type = 9 AND d.card <> '' AND k.ddd_stamp IS NOT NULL)) x
     WHERE x.age >= x.period_foreign OR x.flag & 1 = 1 AND x.home AND x.age >= x.period_home
     ORDER BY x.id_car, x.card, x.age - x.period_foreign DESC) y
   ORDER BY y.spz, y.card $$;
@@ -97,6 +99,7 @@ CREATE OR REPLACE FUNCTION etuser.dtdp_gettodownloaddriver(id_user int)
 RETURNS TABLE (id int, id_car int, spz text, date_from timestamp, date_to timestamp, card1 text, card2 text,
   emails text, alarm_days int, card text, stamp timestamp) LANGUAGE sql STABLE AS $$
   SELECT * FROM etuser.dtdp_due(dtdp_gettodownloaddriver.id_user, 9) $$;
+RESET check_function_bodies;
 
 -- The pick lists (CommonObjects.Cars, CarInfo, Drivers, DriverInfo); what no table holds comes as "none".
 CREATE OR REPLACE FUNCTION etuser.car_getinfo(id_user int DEFAULT NULL, id int DEFAULT NULL)

@@ -138,10 +138,16 @@ namespace Tests
                 return g;
             };
             Func<string, string, string, int> car = (spz, country, age) =>
-                Insert(db, $"INSERT INTO etuser.car (spz, country, ddd_date_to) VALUES ('{tag}{spz}', '{country}', {(age == null ? "NULL" : "current_date - " + age)})");
+            {
+                int id = Insert(db, $"INSERT INTO etuser.car (spz, country) VALUES ('{tag}{spz}', '{country}')");
+                if (age != null)
+                    Sql.Exec(db, $"INSERT INTO etuser.car_data_ddd (id_car, type, day) VALUES ({id}, 2, current_date - {age})");
+                return id;
+            };
             int atHome = car("home40", home, "40"), abroad = car("abroad40", "XX", "40"), late = car("abroad61", "XX", "61"), never = car("never", home, null);
             int cars = group(8, 1, 30, 60, new[] { atHome, abroad, late, never });
-            int driver = Insert(db, $"INSERT INTO etuser.driver (surname, card, id_car, ddd_stamp) VALUES ('{tag}', 'C{tag}', {atHome}, current_date - 25)");
+            int driver = Insert(db, $"INSERT INTO etuser.driver (surname, card, id_car) VALUES ('{tag}', 'C{tag}', {atHome})");
+            Sql.Exec(db, $"INSERT INTO etuser.car_data_ddd (id_car, type, subtype, id_driver, stamp) VALUES ({atHome}, 6, 1, {driver}, current_date - 25)");
             group(9, 1, 24, 27, new[] { driver });
 
             Assert.Equal(new[] { $"Tacho {tag}abroad61", $"Tacho {tag}home40", $"Card C{tag}" }, Due(db));
