@@ -74,6 +74,10 @@ namespace ATR
                     // Run only returns once Stop is set, so the retry loop ends here.
                     break;
                 }
+                catch (ThreadAbortException)
+                {
+                    // Mono ends the process after OnStop by aborting this thread: STOPPED stays the last state.
+                }
                 catch (Exception ex)
                 {
                     try
