@@ -25,7 +25,7 @@ namespace Tests
         private static readonly DateTime Month = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
 
         // A user of the test's own (admin's password), so the layout it saves is its own.
-        private static CommonObjects.DB_CP Login()
+        internal static CommonObjects.DB_CP Login()
         {
             CommonObjects.DB_CP db = Db.DeepCopy();
             string cid = "tv" + Guid.NewGuid().ToString("N").Substring(0, 10);
@@ -34,25 +34,25 @@ namespace Tests
             return db;
         }
 
-        private static string NewSpz()
+        internal static string NewSpz()
         {
             return "T" + Guid.NewGuid().ToString("N").Substring(0, 6).ToUpper();
         }
 
-        private static int AddCar(CommonObjects.DB_CP db, string spz, string tco = "")
+        internal static int AddCar(CommonObjects.DB_CP db, string spz, string tco = "")
         {
             return Sql.GetScalar(db, string.Format("insert into etuser.car (spz, tco) values ('{0}', '{1}') returning id", spz, tco)).ToInt32();
         }
 
         // One file of a download (stamp in UTC)
-        private static void AddFile(CommonObjects.DB_CP db, int car, int type, int subtype, DateTime? day, string hex, DateTime stamp, string card = "")
+        internal static void AddFile(CommonObjects.DB_CP db, int car, int type, int subtype, DateTime? day, string hex, DateTime stamp, string card = "")
         {
             Sql.Exec(db, string.Format("insert into etuser.car_data_ddd (id_car, id_comm_commands, type, subtype, day, stamp, card_info, data) values ({0}, {0}, {1}, {2}, {3}, '{4:yyyy-MM-dd HH:mm:ss}', '{5}', '\\x{6}')",
                 car, type, subtype, day == null ? "null" : day.Value.ToString("\\'yyyy-MM-dd\\'"), stamp, card, hex));
         }
 
         // Opens the main view as the login does after a successful check; check runs once the bars of spz are drawn.
-        private static void OpenMainView(CommonObjects.DB_CP db, string spz, Action<Form, DataGridView> check, List<string> messages = null)
+        internal static void OpenMainView(CommonObjects.DB_CP db, string spz, Action<Form, DataGridView> check, List<string> messages = null, Action<Form> dialog = null)
         {
             ETSettings settings = new ETSettings(false) { SettingsStorage = ETSettings.SETTINGS_STORAGE.User, DBCP = db };
             settings.Load();
@@ -68,7 +68,7 @@ namespace Tests
                     for (DateTime end = DateTime.Now.AddSeconds(20); DateTime.Now < end && ((Image)Row(lv, "Spz", spz).Cells["Month3"].Value).Width == 1;)
                         Application.DoEvents();
                     check(f, lv);
-                }, messages);
+                }, messages, dialog);
             }
             finally
             {
@@ -76,7 +76,7 @@ namespace Tests
             }
         }
 
-        private static DataGridViewRow Row(DataGridView lv, string col, string value)
+        internal static DataGridViewRow Row(DataGridView lv, string col, string value)
         {
             return lv.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[col].Value == value);
         }
@@ -88,7 +88,7 @@ namespace Tests
         }
 
         // A click on a cell of the main view; a right click opens the menu, where item is clicked.
-        private static void Click(DataGridView lv, DataGridViewRow row, string col, string item = null)
+        internal static void Click(DataGridView lv, DataGridViewRow row, string col, string item = null)
         {
             Raise(lv, "OnCellMouseClick", new DataGridViewCellMouseEventArgs(lv.Columns[col].Index, row.Index, 1, 1, new MouseEventArgs(item == null ? MouseButtons.Left : MouseButtons.Right, 1, 0, 0, 0)));
             if (item != null)
