@@ -328,13 +328,12 @@ namespace Protocols
 				// the 2-byte Int16 input buffer selects the default format.
 				int FSCTL_SET_COMPRESSION = 0x9C040;
 
-                FileStream oDirectory = File.Open(FileNameToCompress, FileMode.Open, FileAccess.ReadWrite, FileShare.None);
-
+                using (FileStream oDirectory = File.Open(FileNameToCompress, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                {
 				IntPtr hDevice = oDirectory.SafeFileHandle.DangerousGetHandle();
 
 				DeviceIoControl(hDevice , FSCTL_SET_COMPRESSION , ref Compress , 2 , (IntPtr)0, 0, ref BytesReturned, (IntPtr)0);
-
-				oDirectory.Close();
+                }
 			}
 			catch
 			{}

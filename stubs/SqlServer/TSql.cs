@@ -113,7 +113,7 @@ namespace SqlServer
 
         private static bool IsWord(string s, int i) => i >= 0 && (char.IsLetterOrDigit(s[i]) || s[i] == '_' || s[i] == '@');
 
-        // N'…' becomes '…', 0x0A1B… becomes '\x0a1b…'::bytea; quoted text and comments stay as they are.
+        // N'…' becomes '…', 0x0A1B… becomes '\x0a1b…'::bytea (0x0 as 0x00); quoted text and comments stay as they are.
         public static string Literals(string s)
         {
             var b = new StringBuilder();
@@ -130,7 +130,7 @@ namespace SqlServer
                 else if (c == '0' && i + 1 < s.Length && (s[i + 1] == 'x' || s[i + 1] == 'X') && !IsWord(s, i - 1))
                 {
                     for (j = i + 2; j < s.Length && Uri.IsHexDigit(s[j]); j++) { }
-                    b.Append("'\\x").Append(s, i + 2, j - i - 2).Append("'::bytea");
+                    b.Append("'\\x").Append((j - i) % 2 == 1 ? "0" : "").Append(s, i + 2, j - i - 2).Append("'::bytea");
                     i = j - 1;
                     continue;
                 }
