@@ -14,9 +14,11 @@ ALTER TABLE etuser.car ADD COLUMN IF NOT EXISTS id_mj int NOT NULL DEFAULT -1,
 CREATE TABLE IF NOT EXISTS etuser.mj (id serial PRIMARY KEY, nazev text NOT NULL DEFAULT '',
   serial_number text NOT NULL DEFAULT '', ip text NOT NULL DEFAULT '', port int NOT NULL DEFAULT 0,
   phone_number text NOT NULL DEFAULT '', commgroup_name text NOT NULL DEFAULT '', note text NOT NULL DEFAULT '');
--- A car's named inputs and outputs (cid BI_01 …); id_car -1: the list for cars without their own.
+-- The units' inputs and outputs (cid BI_01 …) under id_car -1 (unnamed: ' '), and the names a car gives them.
 CREATE TABLE IF NOT EXISTS etuser.car_io (id serial PRIMARY KEY, id_car int NOT NULL, id_cis int NOT NULL DEFAULT 0,
-  id_signal int NOT NULL DEFAULT 0, cid text NOT NULL, nazev text NOT NULL DEFAULT '');
+  id_signal int NOT NULL DEFAULT 0, cid text NOT NULL, nazev text NOT NULL DEFAULT ' ', UNIQUE (id_car, cid));
+INSERT INTO etuser.car_io (id_car, id_cis, id_signal, cid) SELECT -1, n, n, 'BI_0' || n FROM generate_series(1, 8) n
+  ON CONFLICT DO NOTHING;
 -- A unit's parameters (BB params): the value edited here and the value the unit last reported, by name and index.
 CREATE TABLE IF NOT EXISTS etuser.mj_param (id serial PRIMARY KEY, id_mj int NOT NULL, name text NOT NULL,
   type text NOT NULL DEFAULT '', ndx int NOT NULL DEFAULT 0, edit_value text NOT NULL DEFAULT '', edit_time timestamp,
@@ -78,7 +80,8 @@ RETURNS TABLE (name text, serial_number text, ip text, port int, phone_number te
   FROM etuser.mj m LEFT JOIN etuser.car c ON c.id_mj = m.id WHERE m.id = bb_getinfo.id_mj $$;
 CREATE OR REPLACE FUNCTION etuser.car_getio(id_car int, id_lang int DEFAULT NULL)
 RETURNS TABLE (id int, id_cis int, id_signal int, cid text, nazev text) LANGUAGE sql STABLE AS $$
-  SELECT i.id, i.id_cis, i.id_signal, i.cid, i.nazev FROM etuser.car_io i WHERE i.id_car = car_getio.id_car ORDER BY i.cid $$;
+  SELECT i.id, i.id_cis, i.id_signal, i.cid, coalesce(c.nazev, i.nazev) FROM etuser.car_io i
+  LEFT JOIN etuser.car_io c ON c.id_car = car_getio.id_car AND c.cid = i.cid WHERE i.id_car = -1 ORDER BY i.cid $$;
 CREATE OR REPLACE FUNCTION etuser.car_setcomm(car_id int) RETURNS void LANGUAGE sql AS $$
   UPDATE etuser.car SET last_comm = now() WHERE id = car_id $$;
 CREATE OR REPLACE FUNCTION etuser.car_setstatus(id_car int, mask int, "set" int) RETURNS void LANGUAGE sql AS $$
@@ -102,15 +105,16 @@ RETURNS TABLE (id int, id_mj int, id_car int, name text, type text, ndx int, edi
     AND (bb_getmjparams.id_car IS NULL OR c.id = bb_getmjparams.id_car)
     AND (bb_getmjparams.name IS NULL OR lower(p.name) = lower(bb_getmjparams.name))
   ORDER BY p.type, p.name, p.ndx $$;
-CREATE OR REPLACE FUNCTION etuser.car_getmjparams(id_car int, name text)
+CREATE OR REPLACE FUNCTION etuser.car_getmjparams(id_car int, name text DEFAULT NULL)
 RETURNS TABLE (id int, id_mj int, id_car int, name text, type text, ndx int, edit_value text, edit_time float8,
   real_value text, real_time float8) LANGUAGE sql STABLE AS $$
   SELECT * FROM etuser.bb_getmjparams(id_car => car_getmjparams.id_car, name => car_getmjparams.name) $$;
--- A time not given is now when its value changes, else it stays.
+-- A time not given is now when its value changes (a new empty reported value has none), else it stays.
 CREATE OR REPLACE FUNCTION etuser.bb_setmjparams(id_mj int, name text, type text, ndx int, edit_value text,
   real_value text, edit_time timestamp DEFAULT NULL, real_time timestamp DEFAULT NULL) RETURNS void LANGUAGE sql AS $$
   INSERT INTO etuser.mj_param AS p (id_mj, name, type, ndx, edit_value, edit_time, real_value, real_time)
-  VALUES (id_mj, name, type, ndx, edit_value, coalesce(edit_time, now()), real_value, coalesce(real_time, now()))
+  VALUES (id_mj, name, type, ndx, edit_value, coalesce(edit_time, now()), real_value,
+    coalesce(real_time, CASE WHEN real_value <> '' THEN now() END))
   ON CONFLICT (id_mj, lower(name), ndx) DO UPDATE SET type = excluded.type,
     edit_time = coalesce(bb_setmjparams.edit_time, CASE WHEN p.edit_value = excluded.edit_value THEN p.edit_time ELSE now() END),
     real_time = coalesce(bb_setmjparams.real_time, CASE WHEN p.real_value = excluded.real_value THEN p.real_time ELSE now() END),

@@ -29,18 +29,19 @@ namespace ProtocolsExample
                 return Decode(db, L) ? 0 : 1;
 
             DemoUnit u = DemoUnit.Get(db, args.Length > 1 ? int.Parse(args[1]) : 29);
+            // Dialogs are modal, as the dispatcher's unit menu opens them.
             switch (args[0])
             {
                 case "config":
-                    Application.Run(u.Protocol == 28 ? (Form)new AltaliaMU_28(db, L, u.IdMj, u.IdCar) : new AltaliaMU_29(db, L, u.IdMj, u.IdCar));
+                    (u.Protocol == 28 ? (Form)new AltaliaMU_28(db, L, u.IdMj, u.IdCar) : new AltaliaMU_29(db, L, u.IdMj, u.IdCar)).ShowDialog();
                     return 0;
                 case "unit":
-                    Application.Run(new frmMobileUnit(db, L, u.IdMj, u.IdCar));
+                    new frmMobileUnit(db, L, u.IdMj, u.IdCar).ShowDialog();
                     return 0;
                 case "roaming":
                     return GPRSRoamingSettings.GPRSRoamingSettingsStart(db, u.IdMj) == null ? 0 : 1;
                 case "smartlite":
-                    Application.Run(new frmSmartLiteActivation(db, L, u.IdCar, true));
+                    new frmSmartLiteActivation(db, L, u.IdCar, true).ShowDialog();
                     return 0;
             }
             Console.Error.WriteLine("usage: ProtocolsExample [config|unit|roaming|smartlite [28|29]]");
