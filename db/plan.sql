@@ -102,14 +102,6 @@ RETURNS TABLE (id int, id_car int, spz text, date_from timestamp, date_to timest
 RESET check_function_bodies;
 
 -- The pick lists (CommonObjects.Cars, CarInfo, Drivers, DriverInfo); what no table holds comes as "none".
-CREATE OR REPLACE FUNCTION etuser.car_getinfo(id_user int DEFAULT NULL, id int DEFAULT NULL)
-RETURNS TABLE (id int, id_sped int, id_mj int, id_protocol int, id_settings_group int, id_settings_group2 int, nazev text,
-  spz text, model text, brand text, sk_nazev text, home_country text, id_blok int, id_model int, fuel_source etuser.tinyint,
-  distance_method etuser.tinyint, fuel_source_analog text, mj_nazev text, sim_tel text, car_note text,
-  settings_group_name text, settings_group_name2 text, lorlalor_centre text, car_phone text) LANGUAGE sql STABLE AS $$
-  SELECT c.id, -1, -1, -1, -1, -1, c.nazev, c.spz, '', '', '', '', 0, 0, 0::etuser.tinyint, 0::etuser.tinyint, '', '', '', '',
-    '', '', '', c.car_phone
-  FROM etuser.car c WHERE car_getinfo.id IS NULL OR c.id = car_getinfo.id ORDER BY c.spz $$;
 CREATE OR REPLACE FUNCTION etuser.driver_get(id_user int DEFAULT NULL, flag int DEFAULT 0, id int DEFAULT NULL)
 RETURNS TABLE (id int, id_group int, name text, surname text, cid text, dallas bigint, card text, card_expiration timestamp,
   home_country text, phone text, "group" text, expense_coeff float8, id_settings_group2 int, settings_group_name2 text)
