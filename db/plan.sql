@@ -1,4 +1,4 @@
--- The download plan (DownloadPlan, Scheduler) and the car and driver pick lists (UC_CarList, UC_DriverList).
+-- The download plan (DownloadPlan, Scheduler) and the driver pick list (UC_DriverList; the car list is in protocols.sql).
 -- A user's plan: his main group (type DtGroups 7, found through group_user) holds the car groups (DtCars 8) and
 -- driver groups (DtDrivers 9) as its items; their items are car or driver ids. dtdp_user keeps the alert e-mails,
 -- dtdp_group each group's flag (bit 0: prefer downloading in the home country) and periods in days.
@@ -101,7 +101,7 @@ RETURNS TABLE (id int, id_car int, spz text, date_from timestamp, date_to timest
   SELECT * FROM etuser.dtdp_due(dtdp_gettodownloaddriver.id_user, 9) $$;
 RESET check_function_bodies;
 
--- The pick lists (CommonObjects.Cars, CarInfo, Drivers, DriverInfo); what no table holds comes as "none".
+-- The driver pick list (CommonObjects.Drivers, DriverInfo); what no table holds comes as "none".
 CREATE OR REPLACE FUNCTION etuser.driver_get(id_user int DEFAULT NULL, flag int DEFAULT 0, id int DEFAULT NULL)
 RETURNS TABLE (id int, id_group int, name text, surname text, cid text, dallas bigint, card text, card_expiration timestamp,
   home_country text, phone text, "group" text, expense_coeff float8, id_settings_group2 int, settings_group_name2 text)
