@@ -344,17 +344,7 @@ namespace Tests
             foreach (string[] p in new[] { new[] { "FIRMWARE_VERSION", "2.9.14" }, new[] { "FIRMWARE_TYPE", "T1S" }, new[] { "MODEM", "SIM900" }, new[] { "GSM_IMEI", "3569" } })
                 new BBParam(db, u.IdMj, p[0], "MJ", 0, p[1], p[1]).Save();
             new ETSQLClass().Exec(db, "select etuser.sms_addtoarchive('IN', 45000.5, '', '', 'hw(2.9) sn(1)', null, '', 0, " + u.IdCar + ")");
-            // Mono posts every WinForms thread's callbacks to one control made on the first such thread (another
-            // test's); the lookup's result is shown through it, so this thread gets its own, as the program has.
-            FieldInfo invoke = typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static);
-            object first = invoke?.GetValue(null);
-            RunForm(() =>
-            {
-                Control c = new Control();
-                c.CreateControl();
-                invoke?.SetValue(null, c);
-                return new frmMobileUnit(db, new Localizer(db), u.IdMj, u.IdCar);
-            }, f =>
+            RunForm(() => new frmMobileUnit(db, new Localizer(db), u.IdMj, u.IdCar), f =>
             {
                 Assert.Equal(u.SerialNumber + " " + u.Phone + " 2.9.14 ALTALIA_29 SIM900 (IMEI = 3569)",
                     string.Join(" ", new[] { "txtSN", "txtSim", "txtFirmware", "txtProtocol", "txtModem" }.Select(n => Find(f, n).Text)));
@@ -366,7 +356,6 @@ namespace Tests
                 }
                 Assert.EndsWith(" -> hw(2.9) sn(1)", Find(f, "txtVER").Text);
             });
-            invoke?.SetValue(null, first);
         }
 
         [Fact]
