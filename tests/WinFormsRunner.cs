@@ -10,7 +10,7 @@ namespace Tests
     /// <summary>
     /// Runs a window's message loop on an STA thread the way the program does. Once a window of the
     /// wanted type is idle, check runs on it and it is closed; any other window on top (a message
-    /// box) is closed, or given to answer to close, and its text kept.
+    /// box) is given to answer or closed; a message box's text is kept, and another window's title when it is closed.
     /// </summary>
     internal static class WinFormsRunner
     {
@@ -52,11 +52,16 @@ namespace Tests
                         if (answered.Contains(top))
                             return;
                         FieldInfo text = top.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                        messages?.Add(text != null ? (string)text.GetValue(top) : top.Text);
+                        if (text != null)
+                            messages?.Add((string)text.GetValue(top));
                         if (answer != null && answered.Add(top))
                             answer(top);
                         else
+                        {
+                            if (text == null)
+                                messages?.Add(top.Text);
                             top.Close();
+                        }
                         return;
                     }
                     // Idle also comes from inside the window's Load (DoEvents); wait until Load is over.
