@@ -215,6 +215,8 @@ namespace Tests
             AddFile(db, car, 5, 0, null, "0505", stamp);
             AddFile(db, car, 6, 1, null, "0606", stamp, "v1|CZ" + car + "|Novak|Jan");
             string dir = Path.Combine(Path.GetTempPath(), "ddd" + car);
+            if (Directory.Exists(dir))
+                Directory.Delete(dir, true);
             List<string> messages = new List<string>();
 
             RunForm(() => new ExportDDD(db, new Localizer(db), new ETSettings(false) { DBCP = db }), f =>
