@@ -31,8 +31,8 @@ psql -d postgres -c 'CREATE DATABASE "EchoTrack_Full" OWNER "ETUser"'
 files="-f db/schema.sql"
 for f in $(ls db/*.sql | grep -v -e db/schema.sql -e db/data.sql); do files="$files -f $f"; done
 psql -d EchoTrack_Full -c 'SET ROLE "ETUser"' $files -f db/data.sql
-if ! pgrep -f "SqlServer.dll $TDSPORT" >/dev/null; then
-  dotnet build -v q -nologo stubs/SqlServer/SqlServer.csproj >/dev/null
-  nohup dotnet stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll $TDSPORT "Host=127.0.0.1;Port=$PGPORT" > /tmp/atr-sqlserver.log 2>&1 &
-  for i in $(seq 1 50); do (exec 3<>/dev/tcp/127.0.0.1/$TDSPORT) 2>/dev/null && break; sleep 0.2; done
-fi
+# (Re)started after the database is created anew, so it holds no connection to the dropped one.
+pkill -f "SqlServer.dll $TDSPORT" && sleep 0.5
+dotnet build -v q -nologo stubs/SqlServer/SqlServer.csproj >/dev/null
+nohup dotnet stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll $TDSPORT "Host=127.0.0.1;Port=$PGPORT" > /tmp/atr-sqlserver.log 2>&1 &
+for i in $(seq 1 50); do (exec 3<>/dev/tcp/127.0.0.1/$TDSPORT) 2>/dev/null && break; sleep 0.2; done
