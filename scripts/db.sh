@@ -1,8 +1,9 @@
 #!/usr/bin/env bash
 # Starts what the database jobs need, on loopback only:
 #  - Debian's PostgreSQL on 127.0.0.1:55432 (data in /tmp/atr-pgdata), with the database EchoTrack_Full created anew
-#    from db/schema.sql, the other db/*.sql files (each job's tables and procedures) and db/data.sql (the ETUser login,
-#    password "atr");
+#    from db/schema.sql, the other db/*.sql files in name order (each job's tables and procedures) and db/data.sql (the
+#    first-install data: the application user and the company settings); the database login ETUser (password "atr")
+#    is made here;
 #  - stubs/SqlServer, the SQL Server stand-in, on 127.0.0.1:14330, handing each statement to that database.
 # Usage: scripts/db.sh [start|stop]
 set -e
@@ -29,7 +30,7 @@ psql -d postgres -c 'DROP DATABASE IF EXISTS "EchoTrack_Full" WITH (FORCE)'
 psql -d postgres -c "DO \$\$BEGIN IF NOT EXISTS (SELECT FROM pg_roles WHERE rolname = 'ETUser') THEN CREATE ROLE \"ETUser\" LOGIN PASSWORD 'atr'; END IF; END\$\$"
 psql -d postgres -c 'CREATE DATABASE "EchoTrack_Full" OWNER "ETUser"'
 files="-f db/schema.sql"
-for f in $(ls db/*.sql | grep -v -e db/schema.sql -e db/data.sql); do files="$files -f $f"; done
+for f in $(LC_ALL=C ls db/*.sql | grep -v -e db/schema.sql -e db/data.sql); do files="$files -f $f"; done
 psql -d EchoTrack_Full -c 'SET ROLE "ETUser"' $files -f db/data.sql
 # (Re)started after the database is created anew, so it holds no connection to the dropped one.
 pkill -f "SqlServer.dll $TDSPORT" && sleep 0.5
