@@ -113,30 +113,43 @@ namespace Tests
             AddFile(db, old, 2, 0, DateTime.Today.AddDays(-87), "04", DateTime.UtcNow);
             AddCar(db, spz + "C");
 
+            List<string> messages = new List<string>();
             OpenMainView(db, spz + "A", (f, lv) =>
             {
-                Find(f, "TB_Spz").Text = spz;
+                // The DateTo colours, seen after each change that rebuilds the grid's rows
+                Action colours = () =>
+                {
+                    lv.Refresh();
+                    Assert.Equal(Color.LightGreen, Row(lv, "Spz", spz + "A").Cells["Spz"].Style.BackColor);
+                    Assert.Equal(Color.LightGreen, Row(lv, "Spz", spz + "A").Cells["DateTo"].Style.BackColor);
+                    Assert.Equal(Color.Red, Row(lv, "Spz", spz + "B").Cells["DateTo"].Style.BackColor);
+                };
                 lv.Refresh();
+                Find(f, "TB_Spz").Text = spz;
+                colours();
                 Assert.Equal(3, lv.Rows.Count);
                 DataGridViewRow a = Row(lv, "Spz", spz + "A");
                 Assert.Equal(new[] { Color.LightGreen, Color.Black, Color.Yellow, Color.Red }.Select(c => c.ToArgb()), Pixels(a.Cells["Month3"].Value, 4));
-                Assert.Equal(Color.LightGreen, a.Cells["Spz"].Style.BackColor);
-                Assert.Equal(Color.LightGreen, a.Cells["DateTo"].Style.BackColor);
-                Assert.Equal(Color.Red, Row(lv, "Spz", spz + "B").Cells["DateTo"].Style.BackColor);
                 Assert.Equal(DBNull.Value, Row(lv, "Spz", spz + "C").Cells["DateTo"].Value);
+                lv.Sort(lv.Columns["DateTo"], ListSortDirection.Descending);
+                colours();
 
+                a = Row(lv, "Spz", spz + "A");
                 Click(lv, a, "Select");
                 Assert.True((bool)a.Cells["Select"].Value);
 
                 AddFile(db, recent, 2, 0, Month.AddDays(3), "05", DateTime.UtcNow);
                 Click(lv, a, "Month3", "RefreshCar");
                 Assert.Equal(Color.LightGreen.ToArgb(), Pixels(Row(lv, "Spz", spz + "A").Cells["Month3"].Value, 4)[3]);
+                colours();
 
-                Find(f, "TB_Spz").Text = "";
+                // With text in the filter row, a new car comes in with its bars drawn
                 AddCar(db, spz + "D");
                 Click(lv, Row(lv, "Spz", spz + "A"), "Spz", "RefreshAll");
-                Row(lv, "Spz", spz + "D");
-            });
+                Assert.IsType<Bitmap>(Row(lv, "Spz", spz + "D").Cells["Month0"].Value);
+                colours();
+            }, messages);
+            Assert.Empty(messages);
         }
 
         [Fact]
@@ -144,7 +157,8 @@ namespace Tests
         {
             CommonObjects.DB_CP db = Login();
             string spz = NewSpz();
-            AddFile(db, AddCar(db, spz), 2, 0, Month, "01", DateTime.UtcNow);
+            AddFile(db, AddCar(db, spz), 2, 0, Month.AddDays(-20), "01", DateTime.UtcNow);
+            AddFile(db, AddCar(db, spz + "B"), 2, 0, Month, "01", DateTime.UtcNow);
             Func<DataGridView, string> order = lv => string.Join(",", lv.Columns.Cast<DataGridViewColumn>().OrderBy(c => c.DisplayIndex).Select(c => c.Name));
             string moved = null;
 
@@ -163,6 +177,7 @@ namespace Tests
                 Assert.Equal(150, lv.Columns["Spz"].Width);
                 Assert.Equal(moved, order(lv));
                 Assert.Equal("v2.0#DateTo#DESC", ((DataGridViewFilter)lv).SortedColumns);
+                Assert.Equal(new[] { spz + "B", spz }, lv.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["Spz"].Value).Where(p => p.StartsWith(spz)));
                 Assert.False(((DataGridViewFilter)lv).EnableFilters);
             });
         }

@@ -522,6 +522,7 @@ namespace ATR
           LoadDataCars(-1);      // Load cars.
           SetDataCars(false);    // Set data in cars (if not already there);
           FillDataCars();        // Fills data
+          LV_Cars.Sort();        // the restored sort, which FillDataCars lifted
 
           if (!m_bwMonths.IsBusy)
             m_bwMonths.RunWorkerAsync(-1);
@@ -977,13 +978,13 @@ namespace ATR
         using (CommonObjects.WaitCursor wc = new WaitCursor())
         {
           // Same load order as UC_ATR_Load, but the month history is loaded here on the UI thread.
+          LV_Cars.SaveState();
+          m_sFCars = ((BindingSource)LV_Cars.DataSource).Filter;
+          ((BindingSource)LV_Cars.DataSource).Filter = null;
           LoadDataCars(-1);      // Load cars.
           SetDataCars(false);    // Set data in cars (if not already there);
           FillDataCars();        // Fills data
           DateTime dtFrom = LoadDataDetails(-1);
-          LV_Cars.SaveState();
-          m_sFCars = ((BindingSource)LV_Cars.DataSource).Filter;
-          ((BindingSource)LV_Cars.DataSource).Filter = null;
           FillDataDetails(dtFrom);
           ((BindingSource)LV_Cars.DataSource).Filter = m_sFCars;
           LV_Cars.Sort();

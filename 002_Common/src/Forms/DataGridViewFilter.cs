@@ -777,10 +777,18 @@ namespace Common.Forms
 			m_boRecolor = true;
 		}
 
+		protected override void OnDataSourceChanged(EventArgs e)
+		{
+			base.OnDataSourceChanged(e);
+			// Mono raises DataBindingComplete only at binding; a filter or a sort resets the list and rebuilds the rows
+			if (DataSource is BindingSource bs)
+				bs.ListChanged += (s, a) => { if (a.ListChangedType == ListChangedType.Reset) m_boRecolor = true; };
+		}
+
 		private void DataGridViewFilter_Paint(object sender, PaintEventArgs e)
 		{
-			// Recolouring waits until the first paint after data binding finishes, and it runs
-			// once per binding.
+			// Recolouring waits until the first paint after data binding finishes or the list is
+			// reset, and it runs once for each.
 			if (m_boRecolor)
 			{
 				m_boRecolor = false;
