@@ -1,5 +1,10 @@
 using System;
+using System.ComponentModel;
+using System.Configuration.Install;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.ServiceProcess;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -74,9 +79,17 @@ namespace Tests
         }
 
         [Fact]
-        public void InstallRunsTheAssemblyInstaller()
+        public void InstallRunsTheInstallerThatRegistersTheServiceUnderItsOwnName()
         {
             Assert.Equal(0, WinFormsRunner.RunMain("install", null, null));
+            // What AssemblyInstaller runs on Windows (Mono's runs none): the exe's installers marked RunInstaller(true)
+            Assembly exe = typeof(ATR.ATR).Assembly;
+            Installer[] found = exe.GetTypes().Where(t => typeof(Installer).IsAssignableFrom(t) && t.GetCustomAttribute<RunInstallerAttribute>()?.RunInstaller == true)
+                .Select(t => (Installer)Activator.CreateInstance(t)).ToArray();
+            ServiceInstaller service = found.SelectMany(i => i.Installers.OfType<ServiceInstaller>()).Single();
+            Assert.Equal(((ServiceBase)Activator.CreateInstance(exe.GetType("ATR.ATRService"))).ServiceName, service.ServiceName);
+            Assert.Equal(ServiceStartMode.Automatic, service.StartType);
+            Assert.Single(found.SelectMany(i => i.Installers.OfType<ServiceProcessInstaller>()));
         }
 
         [Fact]

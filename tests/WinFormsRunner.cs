@@ -33,6 +33,7 @@ namespace Tests
         public static int Run(Func<int> start, Type window, Action<Form> check, List<string> messages, Action<Form> answer = null)
         {
             int rc = -1;
+            bool ran = false;
             Exception err = null;
             Thread t = new Thread(() =>
             {
@@ -67,7 +68,7 @@ namespace Tests
                     // Idle also comes from inside the window's Load (DoEvents); wait until Load is over.
                     if (checking || Environment.StackTrace.Contains("OnLoad"))
                         return;
-                    checking = true;
+                    checking = ran = true;
                     try { check?.Invoke(main); }
                     catch (Exception x) { err = x; }
                     Application.Idle -= idle;
@@ -85,6 +86,7 @@ namespace Tests
             Assert.True(t.Join(90000), "the window did not close");
             if (err != null)
                 throw err;
+            Assert.True(ran || check == null, "the window did not come up");
             return rc;
         }
 
