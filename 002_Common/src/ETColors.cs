@@ -141,7 +141,7 @@ namespace Common
                   "execute etuser.Colors_Save @cid = '{0}', @id_user = {1}\r\n", new object[] { SqlText(CID), m_DBCP.UserID });
             foreach (ETColor col in data) {
                 q.Add(Common.ProcType.None,
-                      "execute etuser.Colors_SaveItem @cid = '{0}', @id_order = {1}, @fc = {2}, @bc = {3}, @id_user = {4}\r\n", new object[] {SqlText(CID), i, col.FC, col.BC, m_DBCP.UserID});
+                      "execute etuser.Colors_SaveItem @cid = '{0}', @id_order = {1}, @fc = {2}, @bc = {3}, @id_user = {4}\r\n", new object[] {SqlText(CID), i, col.FC.ToArgb(), col.BC.ToArgb(), m_DBCP.UserID});
                 i++;
             }
             q.Flush();

@@ -17,6 +17,8 @@ namespace SqlServer
     static class TSql
     {
         private static readonly Regex ExecRx = new(@"^\s*exec(ute)?\s+(?<name>[^\s(;]+)(?<args>.*?)[\s;]*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+        // A batch's first statement may call a procedure without exec: "schema.Proc @a = v, …"
+        private static readonly Regex BareExecRx = new(@"^\s*(?<name>[\w\[\]]+\.[\w\[\]]+)(?<args>(\s+@.*?)?)[\s;]*$", RegexOptions.Singleline);
         private static readonly Regex ArgRx = new(@"^\s*(@(?<name>\w+)\s*=)?\s*(?<value>.*?)(\s+out(put)?)?\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
         private static readonly Regex NumberRx = new(@"^[+-]?(\d+\.?\d*|\.\d+)(e[+-]?\d+)?$", RegexOptions.IgnoreCase);
         private static readonly Regex CallRx = new(@"\b([A-Za-z_]\w*)\s*\.\s*([A-Za-z_]\w*)\s*\(");
@@ -37,6 +39,8 @@ namespace SqlServer
             foreach (var piece in Pieces(batch, "\n;"))
             {
                 var m = ExecRx.Match(piece);
+                if (!m.Success && list.Count == 0 && plain.ToString().Trim() == "")
+                    m = BareExecRx.Match(piece);
                 if (!m.Success)
                     plain.Append(piece);
                 else
