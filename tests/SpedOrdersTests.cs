@@ -1,0 +1,86 @@
+using System;
+using System.Linq;
+using Common;
+using Xunit;
+using static Common.CommonObjects;
+using static Common.SpedUtils;
+
+namespace Tests
+{
+    /// <summary>
+    /// Common's freight-forwarding model (SpedUtils): orders by car and the incoming orders they carry, hauliers and
+    /// their cars, drivers' evaluations.
+    /// </summary>
+    public class SpedOrdersTests
+    {
+        private static readonly Localizer L = new Localizer();
+
+        private static DB_CP NewDb() { return WinFormsRunner.Db.DeepCopy(); }
+        private static string Unique(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 10); }
+        private static int Insert(string sql) { return new ETSQLClass().GetScalar(NewDb(), sql + " returning id").ToInt32(); }
+
+        [Fact]
+        public void ACarsOrderCarriesAnIncomingOrderWithTheirLines()
+        {
+            DB_CP db = NewDb();
+            string name = Unique("Iti");
+            int car = Insert($"insert into etuser.car (spz, nazev) values ('{name}', '{name}')");
+            int other = Insert($"insert into etuser.car (spz) values ('{name}x')");
+            int inLine = Insert($"insert into etuser.sped_codelist (list, name, \"desc\") values ('orderinline', '{name}in', 'in')");
+            int outLine = Insert($"insert into etuser.sped_codelist (list, name, \"desc\") values ('ordersline', '{name}out', 'out')");
+            int order = Insert("insert into etuser.sped_order (name, id_car, id_order_out_line, date_from, date_to) " +
+                $"values ('{name}', {car}, {outLine}, '2021-03-01 06:00', '2021-03-01 18:00')");
+            Insert($"insert into etuser.sped_order (name, id_car) values ('{name}x', {other})");
+            int orderIn = Insert("insert into etuser.sped_order_in (name, id_order_out, id_order_in_line, date_from, date_to) " +
+                $"values ('{name}in', {order}, {inLine}, '2021-03-01 06:00', '2021-03-01 18:00')");
+
+            OrderInfo o = new Orders(db, L, car).Single();
+            Assert.Equal((order, name, car, name, outLine), (o.ID, o.Name, o.CarID, o.CarSpz, o.IdOrderOutLine));
+            foreach (COrdersIn list in new[] { new COrdersIn(db, L, null, -1, order), new COrdersIn(db, L, null, car) })
+            {
+                COrderIn i = list.Single();
+                Assert.Equal((orderIn, name + "in", order, car, name), (i.Id, i.Name, i.IdOrderOut, i.IdCar, i.NameCar));
+                Assert.Equal(name + "in - in", new COrderInLines(db, L).Find(i.IdOrderInLine).ToString());
+                Assert.Equal(name + "out - out", new COrderOutLines(db, L).Find(i.IdOrderOutLine).ToString());
+            }
+        }
+
+        [Fact]
+        public void HauliersAreListedWithTheirCars()
+        {
+            DB_CP db = NewDb();
+            string name = Unique("Haulier");
+            int haulier = Insert($"insert into etuser.sped_customer (name, ic, haulier) values ('{name}', '123', true)");
+            int customer = Insert($"insert into etuser.sped_customer (name) values ('{name}c')");
+            int car = Insert($"insert into etuser.sped_haulier_car (id_sped_customers, spz, name) values ({haulier}, '{name}', 'Tatra')");
+
+            CHauliers hauliers = new CHauliers(db, L);
+            Assert.Equal((name, "123"), (hauliers.Find(haulier).Name, hauliers.Find(haulier).Ic));
+            Assert.Equal(-1, hauliers.GetIndexById(customer));
+            CHaulierCar c = new CHaulierCars(db, L).Find(car);
+            Assert.Equal((haulier, name, "Tatra"), (c.IdHaulier, c.Spz, c.Name));
+        }
+
+        [Fact]
+        public void ADriversEvaluationIsSavedReadAndDeleted()
+        {
+            DB_CP db = NewDb();
+            string name = Unique("Eval");
+            int driver = Insert($"insert into etuser.driver (surname) values ('{name}')");
+            int car = Insert($"insert into etuser.car (spz) values ('{name}')");
+            int zpv = Insert($"insert into etuser.sped_zpvnd (name, id_car, date_begin, date_end) values ('{name}', {car}, '2021-03-01', '2021-03-05')");
+            int grade = Insert($"insert into etuser.driver_evaluation (evaluation, name) values (3, '{name}')");
+
+            new DriverEvaluationHistory(db) { IdZpv = zpv, IdDriver = driver, IdEvaluation = grade, Note = "on time", IdUser = -1 }.Save();
+            DriverEvaluationHistory h = new DriverEvaluationHistories(db, zpv).Single();
+            Assert.Equal((driver, 3, name, "on time", name), (h.IdDriver, h.Evaluation, h.EvaluationName, h.Note, h.ZpvndName));
+            Assert.Equal(3, new DriverEvaluations(db).Find(grade).Evaluation);
+            DriverEvaluationHistories report = new DriverEvaluationHistories();
+            report.LoadReport(db, driver, new DateTime(2021, 3, 1), new DateTime(2021, 3, 31));
+            Assert.Equal(h.Id, report.Single().Id);
+
+            h.Delete();
+            Assert.Empty(new DriverEvaluationHistories(db, zpv));
+        }
+    }
+}
