@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using ATR;
@@ -62,7 +63,7 @@ namespace Tests
             int car1 = Insert(db, $"INSERT INTO etuser.car (spz) VALUES ('{tag}A')"), car2 = Insert(db, $"INSERT INTO etuser.car (spz) VALUES ('{tag}B')");
             int driver = Insert(db, $"INSERT INTO etuser.driver (surname, card) VALUES ('{tag}', 'C{tag}')");
             Localizer l = new Localizer(db);
-            Queue<string> names = new Queue<string>(new[] { "cars " + tag, "drivers " + tag });
+            Queue<string> names = new Queue<string>(new[] { "cars " + tag, "more " + tag, "drivers " + tag });
             List<string> messages = new List<string>();
 
             RunForm(() => new DownloadPlan(db, l, null), f =>
@@ -71,6 +72,7 @@ namespace Tests
                 Find(f, "T_CarPeriodHome").Text = "30";
                 Find(f, "T_CarPeriodForeign").Text = "60";
                 ((Button)Find(f, "B_CarGroupEdit")).PerformClick();
+                ((Button)Find(f, "B_CarGroupAdd")).PerformClick();
                 ((Button)Find(f, "B_DriverGroupAdd")).PerformClick();
                 ((CheckBox)Find(f, "CB_DriverHome")).Checked = false;
                 ((Button)Find(f, "B_DriverGroupEdit")).PerformClick();
@@ -90,7 +92,8 @@ namespace Tests
 
             DownloadPlan.CGroupsCarDriver read = new DownloadPlan.CGroupsCarDriver(db);
             Assert.Equal("a@example.cz;b@example.cz", read.Email);
-            DownloadPlan.CGroup cars = Assert.Single(read.Car), drivers = Assert.Single(read.Dri);
+            Assert.Equal(2, read.Car.Count);
+            DownloadPlan.CGroup cars = read.Car.Single(g => g.Name == "cars " + tag), drivers = Assert.Single(read.Dri);
             Assert.Equal(new object[] { "cars " + tag, 30, 60, true }, new object[] { cars.Name, cars.PeriodHome, cars.PeriodForeign, cars.FavorHome });
             Assert.Equal(new[] { car1, car2 }, cars.Items.OrderBy(i => i));
             Assert.Equal(new object[] { "drivers " + tag, 24, 27, false }, new object[] { drivers.Name, drivers.PeriodHome, drivers.PeriodForeign, drivers.FavorHome });
@@ -100,17 +103,22 @@ namespace Tests
             {
                 Assert.Equal("a@example.cz;b@example.cz", Find(f, "T_Email").Text);
                 ((ComboBox)Find(f, "LB_CarGroup")).SelectedIndex = 0;
+                ComboBox groups = (ComboBox)Find(f, "LB_CarGroup");
+                groups.SelectedItem = groups.Items.Cast<DownloadPlan.CGroup>().Single(g => g.Name == "cars " + tag);
                 Assert.Equal("30", Find(f, "T_CarPeriodHome").Text);
                 AnswerYes yes = new AnswerYes();
                 Application.AddMessageFilter(yes);
                 ((Button)Find(f, "B_CarGroupDelete")).PerformClick();
                 Application.RemoveMessageFilter(yes);
+                // The boxes now show the group left, and an edit there is saved
+                Assert.Equal(read.Car.Single(g => g.Name == "more " + tag).PeriodHome.ToString(), Find(f, "T_CarPeriodHome").Text);
+                Find(f, "T_CarPeriodHome").Text = "45";
                 ((Button)Find(f, "B_Save")).PerformClick();
             }, messages);
 
             Assert.Empty(messages);
             read = new DownloadPlan.CGroupsCarDriver(db);
-            Assert.Empty(read.Car);
+            Assert.Equal(new object[] { "more " + tag, 45 }, new object[] { read.Car.Single().Name, read.Car.Single().PeriodHome });
             Assert.Single(read.Dri);
             Assert.Equal(0, Sql.GetScalar(db, $"SELECT count(*)::int FROM etuser.groups WHERE id = {cars.IdGroup}").ToInt32());
         }
@@ -118,9 +126,24 @@ namespace Tests
         private static string[] Due(CommonObjects.DB_CP db)
         {
             string[] due = null;
-            RunForm(() => new DownloadPlan(db, new Localizer(db), null), f => due = ((DataGridView)Find(f, "LV_Downloads")).Rows
-                .Cast<DataGridViewRow>().Select(r => r.Cells["type"].Value + " " + r.Cells["spz"].Value).ToArray());
+            RunForm(() => new DownloadPlan(db, new Localizer(db), null), f =>
+            {
+                DataGridView lv = (DataGridView)Find(f, "LV_Downloads");
+                due = lv.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["type"].Value + " " + r.Cells["spz"].Value).ToArray();
+                Assert.All(lv.Rows.Cast<DataGridViewRow>(), r => Assert.True(Drawn(lv, r.Cells["spz"]), "no text drawn in " + r.Cells["spz"].Value));
+            });
             return due;
+        }
+
+        // Whether the cell shows more than its background (text), as the grid draws it
+        private static bool Drawn(DataGridView lv, DataGridViewCell cell)
+        {
+            Rectangle r = lv.GetCellDisplayRectangle(cell.ColumnIndex, cell.RowIndex, false);
+            using (Bitmap b = new Bitmap(lv.Width, lv.Height))
+            {
+                lv.DrawToBitmap(b, new Rectangle(0, 0, lv.Width, lv.Height));
+                return Enumerable.Range(r.Left + 1, r.Width - 2).SelectMany(x => Enumerable.Range(r.Top + 1, r.Height - 2).Select(y => b.GetPixel(x, y))).Distinct().Count() > 1;
+            }
         }
 
         [Fact]

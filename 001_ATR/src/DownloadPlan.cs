@@ -385,7 +385,7 @@ namespace ATR
 			this.LV_Downloads.Name = "LV_Downloads";
 			this.LV_Downloads.ReadOnly = true;
 			this.LV_Downloads.RowHeadersVisible = false;
-			this.LV_Downloads.RowTemplate.Height = 17;
+			this.LV_Downloads.RowTemplate.Height = 18; // Mono draws no text in a row lower than 18
 			this.LV_Downloads.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
 			this.LV_Downloads.Size = new System.Drawing.Size(698, 271);
 			this.LV_Downloads.TabIndex = 7;
@@ -854,6 +854,7 @@ namespace ATR
 				else LB_CarGroup.SelectedIndex++;
 
 				LB_CarGroup.Items.Remove(grp);
+				LB_CarGroup_SelectedIndexChanged(LB_CarGroup, EventArgs.Empty); // Mono raised it while grp still read as selected
 				m_Groups.Car.Remove(grp);
 			}
 		}
@@ -871,6 +872,7 @@ namespace ATR
 				else LB_DriverGroup.SelectedIndex++;
 
 				LB_DriverGroup.Items.Remove(grp);
+				LB_DriverGroup_SelectedIndexChanged(LB_DriverGroup, EventArgs.Empty); // Mono raised it while grp still read as selected
 				m_Groups.Dri.Remove(grp);
 			}
 		}
