@@ -368,7 +368,7 @@ namespace Tests
                 init(f);
                 GridFilter lv = (GridFilter)FindIn(list, "LV_Info");
                 if (multi)
-                    Assert.True(lv.SelectedItems.ContainsKey(id));
+                    Assert.True(lv.Columns["select"].Visible && lv.SelectedItems.ContainsKey(id));
                 else
                     Assert.Contains(lv.SelectedRows.Cast<DataGridViewRow>(), r => ((IId)r.Tag).GetId == id);
                 FindIn(list, "TB_name").Text = name;
@@ -407,7 +407,7 @@ namespace Tests
             id = Insert($"insert into etuser.sped_order (name) values ('{name}')");
             PickList(new UC_OrderList(), f => ((UC_OrderList)f.Controls[0]).Init(db, L, null, One(id), false, f), false, name, id);
             id = Insert($"insert into etuser.trailer (nazev, spz) values ('{name}', 'N1')");
-            PickList(new UC_TrailerList(), f => ((UC_TrailerList)f.Controls[0]).Init(db, L, false, One(id)), false, name, id);
+            PickList(new UC_TrailerList(), f => ((UC_TrailerList)f.Controls[0]).Init(db, L, true, One(id)), true, name, id);
             id = Insert($"insert into etuser.users (cid, nazev, heslo) values ('{name}', '{name}', '')");
             PickList(new UC_UserList(), f => ((UC_UserList)f.Controls[0]).Init(db, L, false, One(id), null), false, name, id);
         }

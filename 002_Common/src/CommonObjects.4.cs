@@ -1010,7 +1010,7 @@ namespace Common
             public Trailers(DB_CP DBCP, int iUserID):
                 this(DBCP, iUserID,0){}
 
-            public enum TrailerFilter { TF_ALLACCESS, TF_WITHOUTORPHANS }
+            public enum TrailerFilter { TF_WITHOUTORPHANS, TF_ALLACCESS } // TF_ALLACCESS: flag 1, the tick column of a multi-select list
 
             public Trailers(DB_CP DBCP, int iUserID, TrailerFilter Filter) :
                 this(DBCP, iUserID, (int)Filter) { }
