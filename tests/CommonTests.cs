@@ -207,4 +207,29 @@ namespace Tests
             Assert.Equal("00000101", INPUTS.sBinIn(0x105));
         }
     }
+
+    [Collection("WinForms")]
+    public class SettingsMigrationTests
+    {
+        [Fact]
+        public void OldSettingsBesideTheAssemblyGiveTheConnectionOfANewSettingsFile()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory, old = System.IO.Path.Combine(dir, "EchoTrack.xml"), name = "Migrated" + Guid.NewGuid().ToString("N") + ".xml";
+            System.IO.File.WriteAllText(old, "<EchoTrack><DBConnection DatabaseType=\"SQLServer\" SQLServer=\"127.0.0.1,14330\" Database=\"OldDb\" UID=\"u\" Password=\"p\" /><Global Language=\"CSY\" /></EchoTrack>");
+            try
+            {
+                ETSettings settings = null;
+                System.Collections.Generic.List<string> messages = new System.Collections.Generic.List<string>();
+                WinFormsRunner.RunForm(() => new System.Windows.Forms.Form(), f => settings = new ETSettings(true, name), messages);
+                Assert.Empty(messages);
+                Assert.Equal(("127.0.0.1,14330", "OldDb"), (settings.DBCP.DB_Host, settings.DBCP.DB_DBName));
+                Assert.True(System.IO.File.Exists(System.IO.Path.Combine(dir, name)));
+            }
+            finally
+            {
+                System.IO.File.Delete(old);
+                System.IO.File.Delete(System.IO.Path.Combine(dir, name));
+            }
+        }
+    }
 }

@@ -1,6 +1,6 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Windows.Forms;
 using System.Xml;
 
 namespace Common
@@ -16,7 +16,7 @@ namespace Common
         public ETSettingsOld()
             : base(false)
         {
-            string file = Path.Combine(Path.GetFullPath(Application.StartupPath), "EchoTrack.xml");
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "EchoTrack.xml");
             if (!File.Exists(file))
                 return;
 
