@@ -109,14 +109,15 @@ CREATE OR REPLACE FUNCTION etuser.car_getmjparams(id_car int, name text DEFAULT 
 RETURNS TABLE (id int, id_mj int, id_car int, name text, type text, ndx int, edit_value text, edit_time float8,
   real_value text, real_time float8) LANGUAGE sql STABLE AS $$
   SELECT * FROM etuser.bb_getmjparams(id_car => car_getmjparams.id_car, name => car_getmjparams.name) $$;
--- A time not given is now when its value changes (a new empty reported value has none), else it stays.
+-- The edit time is now when the edited value changes (the time passed is the one loaded with the old value); a
+-- reported time not given is now when its value changes (a new empty reported value has none); else they stay.
 CREATE OR REPLACE FUNCTION etuser.bb_setmjparams(id_mj int, name text, type text, ndx int, edit_value text,
   real_value text, edit_time timestamp DEFAULT NULL, real_time timestamp DEFAULT NULL) RETURNS void LANGUAGE sql AS $$
   INSERT INTO etuser.mj_param AS p (id_mj, name, type, ndx, edit_value, edit_time, real_value, real_time)
   VALUES (id_mj, name, type, ndx, edit_value, coalesce(edit_time, now()), real_value,
     coalesce(real_time, CASE WHEN real_value <> '' THEN now() END))
   ON CONFLICT (id_mj, lower(name), ndx) DO UPDATE SET type = excluded.type,
-    edit_time = coalesce(bb_setmjparams.edit_time, CASE WHEN p.edit_value = excluded.edit_value THEN p.edit_time ELSE now() END),
+    edit_time = CASE WHEN p.edit_value = excluded.edit_value THEN coalesce(bb_setmjparams.edit_time, p.edit_time) ELSE now() END,
     real_time = coalesce(bb_setmjparams.real_time, CASE WHEN p.real_value = excluded.real_value THEN p.real_time ELSE now() END),
     edit_value = excluded.edit_value, real_value = excluded.real_value $$;
 CREATE OR REPLACE FUNCTION etuser.bb_deletemjparams(id_mj int, name text, ndx int) RETURNS void LANGUAGE sql AS $$

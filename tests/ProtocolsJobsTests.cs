@@ -163,7 +163,9 @@ namespace Tests
             Assert.Equal("ALTALIA_29", new BBParam(db, u.IdCar, "COMM_PROTOCOL").EditValue);
 
             ip.Save("10.0.0.2");
-            Assert.Equal("10.0.0.2", new BBParam(db, ip.Id).EditValue);
+            BBParam changed = new BBParam(db, ip.Id);
+            // Save sends the edit time loaded with the old value; the changed value gets a new one.
+            Assert.True(changed.EditValue == "10.0.0.2" && changed.EditTime > ip.EditTime);
             ip.Delete();
             Assert.True(new BBParam(db, ip.Id).IsNew);
 
