@@ -133,6 +133,8 @@ RETURNS TABLE (protocol_number int, protocol text, memloadlastsample text) LANGU
   FROM (SELECT 1) one
   LEFT JOIN etuser.mj_param p ON p.id_mj = bb_gprskaload.id_mj AND upper(p.name) = 'COMM_PROTOCOL' AND p.ndx = 0
   LEFT JOIN etuser.mj_gprs g ON g.id_mj = bb_gprskaload.id_mj $$;
+-- The time the unit confirmed its configuration is also its parameter CONFIG_SAVED_TO_MJ (reported time), which
+-- the unit dialogs read.
 CREATE OR REPLACE FUNCTION etuser.bb_gprskasave(id_mj int, config_save_to_mj timestamp DEFAULT NULL,
   mem_clear timestamp DEFAULT NULL, mem_fill int DEFAULT NULL, mem_load timestamp DEFAULT NULL,
   mem_record_count int DEFAULT NULL, sms_count int DEFAULT NULL, mem_load_last_sample timestamp DEFAULT NULL)
@@ -144,7 +146,11 @@ RETURNS void LANGUAGE sql AS $$
     mem_load = coalesce(excluded.mem_load, g.mem_load),
     mem_record_count = coalesce(excluded.mem_record_count, g.mem_record_count),
     sms_count = coalesce(excluded.sms_count, g.sms_count),
-    mem_load_last_sample = coalesce(excluded.mem_load_last_sample, g.mem_load_last_sample) $$;
+    mem_load_last_sample = coalesce(excluded.mem_load_last_sample, g.mem_load_last_sample);
+  INSERT INTO etuser.mj_param AS p (id_mj, name, type, ndx, real_time)
+  SELECT bb_gprskasave.id_mj, 'CONFIG_SAVED_TO_MJ', 'MJ', 0, bb_gprskasave.config_save_to_mj
+  WHERE bb_gprskasave.config_save_to_mj IS NOT NULL
+  ON CONFLICT (id_mj, lower(name), ndx) DO UPDATE SET real_time = excluded.real_time $$;
 
 -- Samples
 CREATE OR REPLACE FUNCTION etuser.tachodata_add(id_car int, "date" float8, data text, source int, protocol int, "type" int,

@@ -76,6 +76,8 @@ namespace Tests
             // An SMS the unit sent (not read from its memory) reports its state; Icp 0x10: the configuration is written.
             Assert.Equal("SMS", Sql(db, "select string_agg(event_type, ' ') from etuser.event_log where id_car = " + u.IdCar));
             Assert.Equal("2024-03-05 10:20:30 40", Sql(db, "select config_save_to_mj || ' ' || mem_fill from etuser.mj_gprs where id_mj = " + u.IdMj));
+            // The unit dialogs show that time as the confirmation of the configuration (AltaliaMU_28/29 FillData).
+            Assert.Equal(T, new BBParams(db, u.IdMj).Find("CONFIG_SAVED_TO_MJ").RealTime);
         }
 
         [Fact]
