@@ -389,6 +389,10 @@ namespace Tests
             {
                 Assert.True(((RadioButton)Find(f, "rbOtherCountries")).Checked);
                 Assert.Equal("15", Find(f, "lblChangeLimit").Text);
+                // The boxes as drawn (Mono ticks only a bool): 228 and 230 ticked, 262 and 255 not.
+                DataGridView dg = (DataGridView)Find(f, "dgGPRS");
+                Assert.Equal("True False True False", string.Join(" ", new[] { 228, 262, 230, 255 }.Select(code =>
+                    true.Equals(dg.Rows.Cast<DataGridViewRow>().First(r => (int)r.Cells["code"].Value == code).Cells["roaming"].FormattedValue))));
                 f.Close();
             });
             Assert.Null(GPRSRoamingSettings.GPRSRoamingSettingsImport(db, a.IdMj, b.IdMj));

@@ -109,7 +109,7 @@ namespace Protocols
             {
                 dgGPRS.Rows.Add();
                 dgGPRS.Rows[i].Cells["country"].Value = DR.GetString("country_name");
-                dgGPRS.Rows[i].Cells["roaming"].Value = DR.GetInt32("roaming");
+                dgGPRS.Rows[i].Cells["roaming"].Value = DR.GetInt32("roaming") > 0;
                 dgGPRS.Rows[i].Cells["code"].Value = DR.GetInt32("country_code");
                 if (DR.GetInt32("roaming_default") > 0)
                 {
