@@ -109,14 +109,15 @@ CREATE OR REPLACE FUNCTION etuser.car_getmjparams(id_car int, name text DEFAULT 
 RETURNS TABLE (id int, id_mj int, id_car int, name text, type text, ndx int, edit_value text, edit_time float8,
   real_value text, real_time float8) LANGUAGE sql STABLE AS $$
   SELECT * FROM etuser.bb_getmjparams(id_car => car_getmjparams.id_car, name => car_getmjparams.name) $$;
--- A time not given is now when its value changes (a new empty reported value has none), else it stays.
+-- The edit time is now when the edited value changes (the time passed is the one loaded with the old value); a
+-- reported time not given is now when its value changes (a new empty reported value has none); else they stay.
 CREATE OR REPLACE FUNCTION etuser.bb_setmjparams(id_mj int, name text, type text, ndx int, edit_value text,
   real_value text, edit_time timestamp DEFAULT NULL, real_time timestamp DEFAULT NULL) RETURNS void LANGUAGE sql AS $$
   INSERT INTO etuser.mj_param AS p (id_mj, name, type, ndx, edit_value, edit_time, real_value, real_time)
   VALUES (id_mj, name, type, ndx, edit_value, coalesce(edit_time, now()), real_value,
     coalesce(real_time, CASE WHEN real_value <> '' THEN now() END))
   ON CONFLICT (id_mj, lower(name), ndx) DO UPDATE SET type = excluded.type,
-    edit_time = coalesce(bb_setmjparams.edit_time, CASE WHEN p.edit_value = excluded.edit_value THEN p.edit_time ELSE now() END),
+    edit_time = CASE WHEN p.edit_value = excluded.edit_value THEN coalesce(bb_setmjparams.edit_time, p.edit_time) ELSE now() END,
     real_time = coalesce(bb_setmjparams.real_time, CASE WHEN p.real_value = excluded.real_value THEN p.real_time ELSE now() END),
     edit_value = excluded.edit_value, real_value = excluded.real_value $$;
 CREATE OR REPLACE FUNCTION etuser.bb_deletemjparams(id_mj int, name text, ndx int) RETURNS void LANGUAGE sql AS $$
@@ -132,6 +133,8 @@ RETURNS TABLE (protocol_number int, protocol text, memloadlastsample text) LANGU
   FROM (SELECT 1) one
   LEFT JOIN etuser.mj_param p ON p.id_mj = bb_gprskaload.id_mj AND upper(p.name) = 'COMM_PROTOCOL' AND p.ndx = 0
   LEFT JOIN etuser.mj_gprs g ON g.id_mj = bb_gprskaload.id_mj $$;
+-- The time the unit confirmed its configuration is also its parameter CONFIG_SAVED_TO_MJ (reported time), which
+-- the unit dialogs read.
 CREATE OR REPLACE FUNCTION etuser.bb_gprskasave(id_mj int, config_save_to_mj timestamp DEFAULT NULL,
   mem_clear timestamp DEFAULT NULL, mem_fill int DEFAULT NULL, mem_load timestamp DEFAULT NULL,
   mem_record_count int DEFAULT NULL, sms_count int DEFAULT NULL, mem_load_last_sample timestamp DEFAULT NULL)
@@ -143,7 +146,11 @@ RETURNS void LANGUAGE sql AS $$
     mem_load = coalesce(excluded.mem_load, g.mem_load),
     mem_record_count = coalesce(excluded.mem_record_count, g.mem_record_count),
     sms_count = coalesce(excluded.sms_count, g.sms_count),
-    mem_load_last_sample = coalesce(excluded.mem_load_last_sample, g.mem_load_last_sample) $$;
+    mem_load_last_sample = coalesce(excluded.mem_load_last_sample, g.mem_load_last_sample);
+  INSERT INTO etuser.mj_param AS p (id_mj, name, type, ndx, real_time)
+  SELECT bb_gprskasave.id_mj, 'CONFIG_SAVED_TO_MJ', 'MJ', 0, bb_gprskasave.config_save_to_mj
+  WHERE bb_gprskasave.config_save_to_mj IS NOT NULL
+  ON CONFLICT (id_mj, lower(name), ndx) DO UPDATE SET real_time = excluded.real_time $$;
 
 -- Samples
 CREATE OR REPLACE FUNCTION etuser.tachodata_add(id_car int, "date" float8, data text, source int, protocol int, "type" int,

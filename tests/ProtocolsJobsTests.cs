@@ -76,6 +76,8 @@ namespace Tests
             // An SMS the unit sent (not read from its memory) reports its state; Icp 0x10: the configuration is written.
             Assert.Equal("SMS", Sql(db, "select string_agg(event_type, ' ') from etuser.event_log where id_car = " + u.IdCar));
             Assert.Equal("2024-03-05 10:20:30 40", Sql(db, "select config_save_to_mj || ' ' || mem_fill from etuser.mj_gprs where id_mj = " + u.IdMj));
+            // The unit dialogs show that time as the confirmation of the configuration (AltaliaMU_28/29 FillData).
+            Assert.Equal(T, new BBParams(db, u.IdMj).Find("CONFIG_SAVED_TO_MJ").RealTime);
         }
 
         [Fact]
@@ -163,7 +165,9 @@ namespace Tests
             Assert.Equal("ALTALIA_29", new BBParam(db, u.IdCar, "COMM_PROTOCOL").EditValue);
 
             ip.Save("10.0.0.2");
-            Assert.Equal("10.0.0.2", new BBParam(db, ip.Id).EditValue);
+            BBParam changed = new BBParam(db, ip.Id);
+            // Save sends the edit time loaded with the old value; the changed value gets a new one.
+            Assert.True(changed.EditValue == "10.0.0.2" && changed.EditTime > ip.EditTime);
             ip.Delete();
             Assert.True(new BBParam(db, ip.Id).IsNew);
 
@@ -385,6 +389,10 @@ namespace Tests
             {
                 Assert.True(((RadioButton)Find(f, "rbOtherCountries")).Checked);
                 Assert.Equal("15", Find(f, "lblChangeLimit").Text);
+                // The boxes as drawn (Mono ticks only a bool): 228 and 230 ticked, 262 and 255 not.
+                DataGridView dg = (DataGridView)Find(f, "dgGPRS");
+                Assert.Equal("True False True False", string.Join(" ", new[] { 228, 262, 230, 255 }.Select(code =>
+                    true.Equals(dg.Rows.Cast<DataGridViewRow>().First(r => (int)r.Cells["code"].Value == code).Cells["roaming"].FormattedValue))));
                 f.Close();
             });
             Assert.Null(GPRSRoamingSettings.GPRSRoamingSettingsImport(db, a.IdMj, b.IdMj));
