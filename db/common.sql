@@ -125,6 +125,8 @@ RETURNS TABLE (cid text, cid2 text, nazev text) LANGUAGE sql STABLE AS $$
   SELECT s.cid, s.cid2, s.nazev FROM etuser.car_signal s WHERE s.id_car = car_getsignals.id_car ORDER BY s.cid $$;
 
 -- The cars' samples (times in UTC, distances in metres); distance_corr and corr_type mark a distance correction.
+-- The decoders write them (etuser.cardata_add, chnl_gps*_add in protocols.sql): what the unit measured, and the driver,
+-- codriver and trailer (-1: none). speed_can and the like keep the unit's "not measured" values (0xFF, 0xFFFF, …).
 -- car_phone: the phone in the car (UC_CarMobileList lists the cars that have one).
 ALTER TABLE etuser.car ADD COLUMN IF NOT EXISTS car_phone text NOT NULL DEFAULT '';
 CREATE TABLE IF NOT EXISTS etuser.car_data (id serial PRIMARY KEY);
@@ -135,35 +137,59 @@ ALTER TABLE etuser.car_data ADD COLUMN IF NOT EXISTS id_car int NOT NULL, ADD CO
   ADD COLUMN IF NOT EXISTS loc_country_code text NOT NULL DEFAULT '', ADD COLUMN IF NOT EXISTS locality text NOT NULL DEFAULT '',
   ADD COLUMN IF NOT EXISTS status int NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS distance_corr bigint,
   ADD COLUMN IF NOT EXISTS corr_type etuser.tinyint;
+ALTER TABLE etuser.car_data ADD COLUMN IF NOT EXISTS id_driver int NOT NULL DEFAULT -1,
+  ADD COLUMN IF NOT EXISTS id_codriver int NOT NULL DEFAULT -1, ADD COLUMN IF NOT EXISTS id_trailer int NOT NULL DEFAULT -1,
+  ADD COLUMN IF NOT EXISTS sample_send timestamp, ADD COLUMN IF NOT EXISTS sample_saved timestamp,
+  ADD COLUMN IF NOT EXISTS gps_valid etuser.tinyint NOT NULL DEFAULT 1, ADD COLUMN IF NOT EXISTS gps_time timestamp,
+  ADD COLUMN IF NOT EXISTS bin_out int NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS ana_in_1 float8 NOT NULL DEFAULT 0,
+  ADD COLUMN IF NOT EXISTS ana_in_2 float8 NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS ana_in_3 float8 NOT NULL DEFAULT 0,
+  ADD COLUMN IF NOT EXISTS ana_in_4 float8 NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS power_main float8 NOT NULL DEFAULT 0,
+  ADD COLUMN IF NOT EXISTS power_bak float8 NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS elevation float8 NOT NULL DEFAULT 0,
+  ADD COLUMN IF NOT EXISTS azimuth float8 NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS revolutions int NOT NULL DEFAULT 0,
+  ADD COLUMN IF NOT EXISTS weight int NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS temperature real NOT NULL DEFAULT 0,
+  ADD COLUMN IF NOT EXISTS speed_can etuser.tinyint NOT NULL DEFAULT 255, ADD COLUMN IF NOT EXISTS engine_status int NOT NULL DEFAULT 0,
+  ADD COLUMN IF NOT EXISTS engine_load etuser.tinyint NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS transmission etuser.tinyint NOT NULL DEFAULT 0,
+  ADD COLUMN IF NOT EXISTS critical_braking etuser.tinyint NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS accelerator bigint NOT NULL DEFAULT 0,
+  ADD COLUMN IF NOT EXISTS pto_time bigint NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS braking_count etuser.tinyint NOT NULL DEFAULT 0,
+  ADD COLUMN IF NOT EXISTS engine_temperature smallint NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS adblue real NOT NULL DEFAULT 0,
+  ADD COLUMN IF NOT EXISTS speed_change_counter etuser.tinyint NOT NULL DEFAULT 0,
+  ADD COLUMN IF NOT EXISTS accelerator_counter etuser.tinyint NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS motootacky bigint NOT NULL DEFAULT 0,
+  ADD COLUMN IF NOT EXISTS cooling_temperature smallint NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS fuel_temperature smallint NOT NULL DEFAULT 0,
+  ADD COLUMN IF NOT EXISTS oil_temperature smallint NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS outside_temperature smallint NOT NULL DEFAULT 0,
+  ADD COLUMN IF NOT EXISTS outside_pressure etuser.tinyint NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS battery_can real NOT NULL DEFAULT 0,
+  ADD COLUMN IF NOT EXISTS brake_pads bigint NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS engine_brake_counter etuser.tinyint NOT NULL DEFAULT 0;
 CREATE INDEX IF NOT EXISTS car_data_car_time ON etuser.car_data (id_car, sample_time);
 
 CREATE OR REPLACE FUNCTION etuser.oadate(t timestamp) RETURNS float8 LANGUAGE sql IMMUTABLE AS $$
   SELECT extract(epoch FROM t)::float8 / 86400 + 25569 $$;
 
--- One sample with the car: every column the status, history and correction windows read
+-- One sample with the car and its driver, codriver and trailer: every column the status, history and correction
+-- windows read ("date": the sample time again, as CarData_GetNextRecord's readers name it)
 DROP VIEW IF EXISTS etuser.car_sample CASCADE;
-CREATE VIEW etuser.car_sample AS SELECT d.id, d.id_car, 0 AS sk_id, d.status AS car_status, d.status, 0 AS revolutions,
-  0 AS weight, 1::etuser.tinyint AS gps_valid, ''::text AS sim_tel, c.spz, c.nazev, ''::text AS model, ''::text AS sk_nazev,
+CREATE VIEW etuser.car_sample AS SELECT d.id, d.id_car, 0 AS sk_id, d.status AS car_status, d.status, d.revolutions,
+  d.weight, d.gps_valid, ''::text AS sim_tel, c.spz, c.nazev, ''::text AS model, ''::text AS sk_nazev,
   d.loc_country_code, d.loc_country_code AS loc_country, d.locality, ''::text AS loc_point, -1 AS loc_point_id,
-  ''::text AS loc_street, d.locality AS loc_city, ''::text AS trailer_ident, ''::text AS trailer_nazev, ''::text AS trailer_spz,
-  -1 AS trailer_id, ''::text AS driver_ident, ''::text AS driver_nazev, -1 AS driver_id, ''::text AS codriver_ident,
-  ''::text AS codriver_nazev, -1 AS codriver_id, ''::text AS driver_name, ''::text AS codriver_name, ''::text AS trailer_name,
-  -1 AS id_driver, -1 AS id_codriver, -1 AS id_trailer, ''::text AS driver_cid, ''::text AS codriver_cid, d.sample_time,
-  d.sample_time AS sample_send, d.sample_time AS sample_saved, etuser.oadate(d.sample_time) AS gps_time, 0::float8 AS elevation,
-  0::float8 AS azimuth, 0::float8 AS fuel, 0::float8 AS power_main, 0::float8 AS power_bak, 0::real AS temperature,
+  ''::text AS loc_street, d.locality AS loc_city, coalesce(t.cid, '') AS trailer_ident, coalesce(t.nazev, '') AS trailer_nazev,
+  coalesce(t.spz, '') AS trailer_spz, d.id_trailer AS trailer_id, coalesce(dr.card, '') AS driver_ident,
+  coalesce(trim(dr.surname || ' ' || dr.firstname), '') AS driver_nazev, d.id_driver AS driver_id,
+  coalesce(co.card, '') AS codriver_ident, coalesce(trim(co.surname || ' ' || co.firstname), '') AS codriver_nazev,
+  d.id_codriver AS codriver_id, coalesce(trim(dr.surname || ' ' || dr.firstname), '') AS driver_name,
+  coalesce(trim(co.surname || ' ' || co.firstname), '') AS codriver_name, coalesce(t.nazev, '') AS trailer_name,
+  d.id_driver, d.id_codriver, d.id_trailer, coalesce(dr.card, '') AS driver_cid, coalesce(co.card, '') AS codriver_cid,
+  d.sample_time, d.sample_time AS "date", coalesce(d.sample_send, d.sample_time) AS sample_send,
+  coalesce(d.sample_saved, d.sample_time) AS sample_saved, etuser.oadate(coalesce(d.gps_time, d.sample_time)) AS gps_time,
+  d.elevation, d.azimuth, 0::float8 AS fuel, d.power_main, d.power_bak, d.temperature,
   d.consumption, d.distance + coalesce(d.distance_corr, 0) AS tachograph, d.distance + coalesce(d.distance_corr, 0) AS distance,
   d.distance AS distance_gps, d.distance AS distance_tach, -1 AS id_mj, -1 AS id_protocol, 0 AS terminal_info_status,
   NULL::timestamp AS terminal_info_time, ''::text AS mu_firmware, d.sample_time AS last_communication, d.speed,
-  d.speed AS speed_can, 0 AS engine_status, 0::etuser.tinyint AS engine_load, 0::etuser.tinyint AS transmission,
-  0::etuser.tinyint AS critical_braking, 0::bigint AS accelerator, 0::bigint AS pto_time, 0::etuser.tinyint AS braking_count,
-  0::smallint AS engine_temperature, 0::real AS adblue, 0::etuser.tinyint AS speed_change_counter,
-  0::etuser.tinyint AS accelerator_counter, 0::bigint AS motootacky, 0::smallint AS cooling_temperature,
-  0::smallint AS fuel_temperature, 0::smallint AS oil_temperature, 0::smallint AS outside_temperature,
-  0::etuser.tinyint AS outside_pressure, 0::real AS battery_can, 0::bigint AS brake_pads, 0::etuser.tinyint AS engine_brake_counter,
-  d.wgs_x, d.wgs_y, d.bin_in, 0 AS bin_out, 0::float8 AS ana_in_1, 0::float8 AS ana_in_2, 0::float8 AS ana_in_3,
-  0::float8 AS ana_in_4, ''::text AS signals, ''::text AS signals_ana, 1::etuser.tinyint AS convert_fuel,
+  d.speed_can, d.engine_status, d.engine_load, d.transmission, d.critical_braking, d.accelerator, d.pto_time,
+  d.braking_count, d.engine_temperature, d.adblue, d.speed_change_counter, d.accelerator_counter, d.motootacky,
+  d.cooling_temperature, d.fuel_temperature, d.oil_temperature, d.outside_temperature, d.outside_pressure, d.battery_can,
+  d.brake_pads, d.engine_brake_counter, d.wgs_x, d.wgs_y, d.bin_in, d.bin_out, d.ana_in_1, d.ana_in_2, d.ana_in_3,
+  d.ana_in_4, ''::text AS signals, ''::text AS signals_ana, 1::etuser.tinyint AS convert_fuel,
   1::etuser.tinyint AS recalc_point, '0'::text AS "MAP_POINT_TYPE_ID_EXTERNAL"
-  FROM etuser.car_data d JOIN etuser.car c ON c.id = d.id_car;
+  FROM etuser.car_data d JOIN etuser.car c ON c.id = d.id_car LEFT JOIN etuser.driver dr ON dr.id = d.id_driver
+  LEFT JOIN etuser.driver co ON co.id = d.id_codriver LEFT JOIN etuser.trailer t ON t.id = d.id_trailer;
 
 CREATE FUNCTION etuser.cardata_getactualstatus(icar int, id_lang int DEFAULT 0) RETURNS SETOF etuser.car_sample
 LANGUAGE sql STABLE AS $$
@@ -174,7 +200,7 @@ LANGUAGE sql STABLE AS $$
 -- The car's last sample at or before date
 CREATE FUNCTION etuser.cardata_getprevrecord(id_car int, date timestamp, language int DEFAULT 0) RETURNS SETOF etuser.car_sample
 LANGUAGE sql STABLE AS $$
-  SELECT * FROM etuser.car_sample s WHERE s.id_car = cardata_getprevrecord.id_car AND s.sample_time <= date
+  SELECT * FROM etuser.car_sample s WHERE s.id_car = cardata_getprevrecord.id_car AND s.sample_time <= cardata_getprevrecord."date"
   ORDER BY s.sample_time DESC LIMIT 1 $$;
 -- date_from, date_to: OLE Automation dates (UTC)
 CREATE FUNCTION etuser.cardata_gethistory(id_car int, date_from float8, date_to float8, step int DEFAULT 0, flags int DEFAULT 0,

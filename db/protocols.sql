@@ -1,8 +1,9 @@
 -- Protocols (004): the mobile units in the cars, their parameters, the samples the decoders write, the command
 -- queue, the SMS archive and GPRS roaming. Times the code passes as OLE Automation dates (days since 1899-12-30)
 -- arrive as float8 and are stored as timestamp; BB params give theirs back as OLE dates.
+-- (to the millisecond: a double's days are off by microseconds)
 CREATE OR REPLACE FUNCTION etuser.from_oadate(d float8) RETURNS timestamp LANGUAGE sql IMMUTABLE AS $$
-  SELECT timestamp '1899-12-30' + d * interval '1 day' $$;
+  SELECT timestamp '1899-12-30' + round(d * 86400000) * interval '1 millisecond' $$;
 CREATE OR REPLACE FUNCTION etuser.to_oadate(t timestamp) RETURNS float8 LANGUAGE sql IMMUTABLE AS $$
   SELECT coalesce(extract(epoch FROM t - timestamp '1899-12-30') / 86400, 0)::float8 $$;
 
@@ -27,10 +28,43 @@ CREATE UNIQUE INDEX IF NOT EXISTS mj_param_key ON etuser.mj_param (id_mj, lower(
 -- A unit's memory and SMS counters as the gateway saw them (BBGPRSParams).
 CREATE TABLE IF NOT EXISTS etuser.mj_gprs (id_mj int PRIMARY KEY, config_save_to_mj timestamp, mem_clear timestamp,
   mem_fill int, mem_load timestamp, mem_record_count int, sms_count int, mem_load_last_sample timestamp);
--- Every sample a decoder wrote: the procedure, the common fields and the procedure's other arguments.
-CREATE TABLE IF NOT EXISTS etuser.unit_sample (id serial PRIMARY KEY, proc text NOT NULL, id_car int NOT NULL,
-  sample_time timestamp, sample_source int, sample_data text NOT NULL DEFAULT '', vals jsonb NOT NULL,
-  created timestamp NOT NULL DEFAULT now());
+-- What the decoders write besides the cars' samples (etuser.car_data, common.sql), each as its procedure gets it:
+-- the tachograph's states and cards, the fuel statistics of fifteen driving modes (named as CStatistics reads them:
+-- time s, distance m, amount), the terminal's messages, the pedal tables (Tab1D, read by CTab1DsAll) and the records
+-- nothing reads here (card data, version and diagnostics, VIN and plate, Tab2D).
+CREATE TABLE IF NOT EXISTS etuser.tacho_data (id serial PRIMARY KEY, id_car int NOT NULL, "date" timestamp NOT NULL,
+  data text NOT NULL DEFAULT '', source int, protocol int, type int, work_states int NOT NULL, driver1_states int,
+  driver2_states int, tacho_states int, additional_info bigint, driver1 text NOT NULL DEFAULT '',
+  driver2 text NOT NULL DEFAULT '', spz text NOT NULL DEFAULT '');
+CREATE TABLE IF NOT EXISTS etuser.car_statistic (id serial PRIMARY KEY, id_car int NOT NULL, "date" timestamp NOT NULL,
+  count int NOT NULL, spz text NOT NULL DEFAULT '', vin text NOT NULL DEFAULT '', sample_data text NOT NULL DEFAULT '',
+  sample_source int,
+  jizda_cas int, jizda_vzdalenost int, jizda_palivo int, volnobeh_cas int, volnobeh_vzdalenost int,
+  volnobeh_palivo int, volny_dojezd_cas int, volny_dojezd_vzdalenost int, volny_dojezd_palivo int,
+  volny_neutral_cas int, volny_neutral_vzdalenost int, volny_neutral_palivo int, usporna_cas int,
+  usporna_vzdalenost int, usporna_palivo int, tempomat_cas int, tempomat_vzdalenost int, tempomat_palivo int,
+  omezovac_cas int, omezovac_vzdalenost int, omezovac_palivo int, retarder_cas int, retarder_vzdalenost int,
+  retarder_palivo int, pto_cas int, pto_vzdalenost int, pto_palivo int, prekroceni_rychl_cas int,
+  prekroceni_rychl_vzdalenost int, prekroceni_rychl_palivo int, prekroceni_otacek_cas int,
+  prekroceni_otacek_vzdalenost int, prekroceni_otacek_palivo int, vyssi_prevod_cas int, vyssi_prevod_vzdalenost int,
+  vyssi_prevod_palivo int, brzda_cas int, brzda_vzdalenost int, brzda_palivo int, motorovka_cas int,
+  motorovka_vzdalenost int, motorovka_palivo int, motor_tah_cas int, motor_tah_vzdalenost int, motor_tah_palivo int);
+CREATE TABLE IF NOT EXISTS etuser.terminal_data (id serial PRIMARY KEY, id_car int NOT NULL, "date" timestamp NOT NULL,
+  id_order_short int, protocol int, type int NOT NULL, sub_type int NOT NULL, param_1 text NOT NULL DEFAULT '',
+  param_2 text NOT NULL DEFAULT '', param_3 text NOT NULL DEFAULT '', param_4 text NOT NULL DEFAULT '',
+  param_5 text NOT NULL DEFAULT '', param_6 text NOT NULL DEFAULT '', comm_type int, stari_polohy int, wgs_x int, wgs_y int);
+-- data: the table's bytes as the text '0x…'
+CREATE TABLE IF NOT EXISTS etuser.tab1d (id serial PRIMARY KEY, id_car int NOT NULL, "date" timestamp NOT NULL,
+  sample_data text NOT NULL DEFAULT '', sample_source int, type int NOT NULL, counter int NOT NULL, count int NOT NULL,
+  data text NOT NULL, duration int NOT NULL);
+CREATE TABLE IF NOT EXISTS etuser.tab2d (id serial PRIMARY KEY, id_car int NOT NULL, "date" timestamp NOT NULL,
+  sample_data text NOT NULL DEFAULT '', sample_source int, type int, counter int, "columns" int, "rows" int, data text);
+CREATE TABLE IF NOT EXISTS etuser.card_data (id serial PRIMARY KEY, id_car int NOT NULL, sample_time timestamp NOT NULL,
+  sample_data text NOT NULL DEFAULT '', sample_source int, id_record int, size int, packet int, data bytea);
+CREATE TABLE IF NOT EXISTS etuser.car_data_other (id serial PRIMARY KEY, id_car int NOT NULL, sample_time timestamp NOT NULL,
+  version1 int, version2 int, car_data text NOT NULL DEFAULT '', error text NOT NULL DEFAULT '');
+CREATE TABLE IF NOT EXISTS etuser.car_info (id serial PRIMARY KEY, id_car int NOT NULL, "date" timestamp NOT NULL,
+  sample_data text NOT NULL DEFAULT '', sample_source int, vin text NOT NULL DEFAULT '', spz text NOT NULL DEFAULT '');
 -- The queue of commands for the units and for ATR (the gateway locks a line and leaves its info).
 CREATE TABLE IF NOT EXISTS etuser.comm_commands (id serial PRIMARY KEY, id_car int NOT NULL, cmd_order int NOT NULL DEFAULT 0,
   command_type text NOT NULL, command_data bytea, command_text text NOT NULL DEFAULT '',
@@ -105,7 +139,8 @@ RETURNS TABLE (id int, id_mj int, id_car int, name text, type text, ndx int, edi
     AND (bb_getmjparams.id_car IS NULL OR c.id = bb_getmjparams.id_car)
     AND (bb_getmjparams.name IS NULL OR lower(p.name) = lower(bb_getmjparams.name))
   ORDER BY p.type, p.name, p.ndx $$;
-CREATE OR REPLACE FUNCTION etuser.car_getmjparams(id_car int, name text DEFAULT NULL)
+-- id_car left out: every car's (CarMJParamsCollection)
+CREATE OR REPLACE FUNCTION etuser.car_getmjparams(id_car int DEFAULT NULL, name text DEFAULT NULL)
 RETURNS TABLE (id int, id_mj int, id_car int, name text, type text, ndx int, edit_value text, edit_time float8,
   real_value text, real_time float8) LANGUAGE sql STABLE AS $$
   SELECT * FROM etuser.bb_getmjparams(id_car => car_getmjparams.id_car, name => car_getmjparams.name) $$;
@@ -149,10 +184,14 @@ RETURNS void LANGUAGE sql AS $$
 CREATE OR REPLACE FUNCTION etuser.tachodata_add(id_car int, "date" float8, data text, source int, protocol int, "type" int,
   work_states int, driver1_states int, driver2_states int, tacho_states int, additional_info bigint, driver1 text,
   driver2 text, spz text) RETURNS void LANGUAGE sql AS $$
-  INSERT INTO etuser.unit_sample (proc, id_car, sample_time, sample_source, sample_data, vals)
-  VALUES ('TachoData_Add', id_car, etuser.from_oadate("date"), source, data, jsonb_build_object('protocol', protocol,
-    'type', "type", 'work_states', work_states, 'driver1_states', driver1_states, 'driver2_states', driver2_states,
-    'tacho_states', tacho_states, 'additional_info', additional_info, 'driver1', driver1, 'driver2', driver2, 'spz', spz)) $$;
+  INSERT INTO etuser.tacho_data (id_car, "date", data, source, protocol, type, work_states, driver1_states, driver2_states,
+    tacho_states, additional_info, driver1, driver2, spz)
+  VALUES (id_car, etuser.from_oadate("date"), data, source, protocol, "type", work_states, driver1_states, driver2_states,
+    tacho_states, additional_info, driver1, driver2, spz) $$;
+-- A position and what the unit measured, as a sample of the car (etuser.car_data): tacho counts 10 m and the flow
+-- meter half litres (the history takes tacho·10 = 0xFFFFFFFF·10 and flowmeter/2 = 0xFFFFFFFF/2 for "not measured").
+-- The driver is the unit's (cid_driver), else the holder of the card in the tachograph's first slot as the car's
+-- last tachograph record before the sample has it; the codriver the second slot's.
 CREATE OR REPLACE FUNCTION etuser.cardata_add(sample_source int, sample_protocol text, sample_data text,
   sample_send float8, sample_saved float8, sample_time float8, id_car int, id_blackbox int, status bigint, wgs_x float8,
   wgs_y float8, jtsk_x float8, jtsk_y float8, gps_valid int, gps_time float8, bin_in int, bin_out int, ana_in_1 int,
@@ -164,102 +203,98 @@ CREATE OR REPLACE FUNCTION etuser.cardata_add(sample_source int, sample_protocol
   fuel_temperature int, oil_temperature int, outside_temperature int, outside_pressure int, battery_can int,
   brake_pads bigint, engine_brake_counter int, cid_trailer int DEFAULT NULL, cid_driver int DEFAULT NULL)
 RETURNS void LANGUAGE sql AS $$
-  INSERT INTO etuser.unit_sample (proc, id_car, sample_time, sample_source, sample_data, vals)
-  VALUES ('CarData_Add', id_car, etuser.from_oadate(sample_time), sample_source, sample_data, jsonb_build_object(
-    'sample_protocol', sample_protocol, 'sample_send', etuser.from_oadate(sample_send),
-    'sample_saved', etuser.from_oadate(sample_saved), 'id_blackbox', id_blackbox, 'status', status, 'wgs_x', wgs_x,
-    'wgs_y', wgs_y, 'jtsk_x', jtsk_x, 'jtsk_y', jtsk_y, 'gps_valid', gps_valid, 'gps_time', etuser.from_oadate(gps_time),
-    'bin_in', bin_in, 'bin_out', bin_out, 'ana_in_1', ana_in_1, 'ana_in_2', ana_in_2, 'ana_in_3', ana_in_3,
-    'ana_in_4', ana_in_4, 'power_main', power_main, 'power_bak', power_bak, 'speed', speed, 'elevation', elevation,
-    'tacho', tacho, 'flowmeter', flowmeter, 'revolutions', revolutions, 'weight', weight, 'service', service,
-    'temperature', temperature, 'engine_run', engine_run, 'sensors', sensors, 'flag_items', flag_items,
-    'flag_hwd', flag_hwd, 'azimuth', azimuth, 'cid_trailer', cid_trailer, 'cid_driver', cid_driver)
-    || jsonb_build_object('speed_can', speed_can, 'engine_status', engine_status, 'accelerator', accelerator,
-    'engine_load', engine_load, 'transmission', transmission, 'pto_time', pto_time, 'critical_braking', critical_braking,
-    'braking_count', braking_count, 'engine_temperature', engine_temperature, 'adblue', adblue,
-    'flag_items_hi', flag_items_hi, 'speed_change_counter', speed_change_counter,
-    'accelerator_counter', accelerator_counter, 'motootacky', motootacky, 'cooling_temperature', cooling_temperature,
-    'fuel_temperature', fuel_temperature, 'oil_temperature', oil_temperature, 'outside_temperature', outside_temperature,
-    'outside_pressure', outside_pressure, 'battery_can', battery_can, 'brake_pads', brake_pads,
-    'engine_brake_counter', engine_brake_counter)) $$;
+  INSERT INTO etuser.car_data (id_car, sample_time, sample_send, sample_saved, status, wgs_x, wgs_y, gps_valid, gps_time,
+    bin_in, bin_out, ana_in_1, ana_in_2, ana_in_3, ana_in_4, power_main, power_bak, speed, elevation, distance,
+    consumption, revolutions, weight, temperature, azimuth, speed_can, engine_status, accelerator, engine_load,
+    transmission, pto_time, critical_braking, braking_count, engine_temperature, adblue, speed_change_counter,
+    accelerator_counter, motootacky, cooling_temperature, fuel_temperature, oil_temperature, outside_temperature,
+    outside_pressure, battery_can, brake_pads, engine_brake_counter, id_trailer, id_driver, id_codriver)
+  SELECT cardata_add.id_car, etuser.from_oadate(cardata_add.sample_time), etuser.from_oadate(sample_send),
+    etuser.from_oadate(sample_saved), status, wgs_x, wgs_y, gps_valid, etuser.from_oadate(gps_time), bin_in, bin_out,
+    ana_in_1, ana_in_2, ana_in_3, ana_in_4, power_main, power_bak, speed, elevation, tacho * 10, flowmeter / 2.0,
+    revolutions, weight, temperature, azimuth, speed_can, engine_status, accelerator, engine_load, transmission, pto_time,
+    critical_braking, braking_count, engine_temperature, adblue, speed_change_counter, accelerator_counter, motootacky,
+    cooling_temperature, fuel_temperature, oil_temperature, outside_temperature, outside_pressure, battery_can,
+    brake_pads, engine_brake_counter, coalesce(cid_trailer, -1), coalesce(cid_driver, tc.d1, -1), coalesce(tc.d2, -1)
+  FROM (SELECT 1) one LEFT JOIN LATERAL (
+    SELECT (SELECT max(dr.id) FROM etuser.driver dr WHERE dr.card = t.driver1 AND dr.card <> '') AS d1,
+      (SELECT max(dr.id) FROM etuser.driver dr WHERE dr.card = t.driver2 AND dr.card <> '') AS d2
+    FROM etuser.tacho_data t WHERE t.id_car = cardata_add.id_car AND t."date" <= etuser.from_oadate(cardata_add.sample_time)
+    ORDER BY t."date" DESC, t.id DESC LIMIT 1) tc ON true $$;
 -- Fuel statistics: time, distance and amount of fifteen driving modes.
 CREATE OR REPLACE FUNCTION etuser.cardata_addstatistic(id_car int, sample_time float8, count int, spz text, vin text,
-  jizda_cas int, jizda_vzdalenost int, jizda_palivo int, volnobeh_cas int, volnobeh_vzdalenost int, volnobeh_palivo int,
-  usporna_cas int, usporna_vzdalenost int, usporna_palivo int, volny_dojezd_cas int, volny_dojezd_vzdalenost int,
-  volny_dojezd_palivo int, volny_neutral_cas int, volny_neutral_vzdalenost int, volny_neutral_palivo int,
-  tempomat_cas int, tempomat_vzdalenost int, tempomat_palivo int, omezovac_cas int, omezovac_vzdalenost int,
-  omezovac_palivo int, retarder_cas int, retarder_vzdalenost int, retarder_palivo int, pto_cas int, pto_vzdalenost int,
-  pto_palivo int, prekroceni_rychlosti_cas int, prekroceni_rychlosti_vzdalenost int, prekroceni_rychlosti_palivo int,
-  prekroceni_otacek_cas int, prekroceni_otacek_vzdalenost int, prekroceni_otacek_palivo int, vyssi_prevod_cas int,
-  vyssi_prevod_vzdalenost int, vyssi_prevod_palivo int, brzda_cas int, brzda_vzdalenost int, brzda_palivo int,
-  motorovka_cas int, motorovka_vzdalenost int, motorovka_palivo int, motor_tah_cas int, motor_tah_vzdalenost int,
-  motor_tah_palivo int, sample_data text, sample_source int) RETURNS void LANGUAGE sql AS $$
-  INSERT INTO etuser.unit_sample (proc, id_car, sample_time, sample_source, sample_data, vals)
-  VALUES ('CarData_AddStatistic', id_car, etuser.from_oadate(sample_time), sample_source, sample_data, jsonb_build_object(
-    'count', count, 'spz', spz, 'vin', vin, 'jizda', ARRAY[jizda_cas, jizda_vzdalenost, jizda_palivo],
-    'volnobeh', ARRAY[volnobeh_cas, volnobeh_vzdalenost, volnobeh_palivo],
-    'usporna', ARRAY[usporna_cas, usporna_vzdalenost, usporna_palivo],
-    'volny_dojezd', ARRAY[volny_dojezd_cas, volny_dojezd_vzdalenost, volny_dojezd_palivo],
-    'volny_neutral', ARRAY[volny_neutral_cas, volny_neutral_vzdalenost, volny_neutral_palivo],
-    'tempomat', ARRAY[tempomat_cas, tempomat_vzdalenost, tempomat_palivo],
-    'omezovac', ARRAY[omezovac_cas, omezovac_vzdalenost, omezovac_palivo],
-    'retarder', ARRAY[retarder_cas, retarder_vzdalenost, retarder_palivo], 'pto', ARRAY[pto_cas, pto_vzdalenost, pto_palivo],
-    'prekroceni_rychlosti', ARRAY[prekroceni_rychlosti_cas, prekroceni_rychlosti_vzdalenost, prekroceni_rychlosti_palivo],
-    'prekroceni_otacek', ARRAY[prekroceni_otacek_cas, prekroceni_otacek_vzdalenost, prekroceni_otacek_palivo],
-    'vyssi_prevod', ARRAY[vyssi_prevod_cas, vyssi_prevod_vzdalenost, vyssi_prevod_palivo],
-    'brzda', ARRAY[brzda_cas, brzda_vzdalenost, brzda_palivo],
-    'motorovka', ARRAY[motorovka_cas, motorovka_vzdalenost, motorovka_palivo],
-    'motor_tah', ARRAY[motor_tah_cas, motor_tah_vzdalenost, motor_tah_palivo])) $$;
+  jizda_cas int, jizda_vzdalenost int, jizda_palivo int, volnobeh_cas int, volnobeh_vzdalenost int,
+  volnobeh_palivo int, usporna_cas int, usporna_vzdalenost int, usporna_palivo int, volny_dojezd_cas int,
+  volny_dojezd_vzdalenost int, volny_dojezd_palivo int, volny_neutral_cas int, volny_neutral_vzdalenost int,
+  volny_neutral_palivo int, tempomat_cas int, tempomat_vzdalenost int, tempomat_palivo int, omezovac_cas int,
+  omezovac_vzdalenost int, omezovac_palivo int, retarder_cas int, retarder_vzdalenost int, retarder_palivo int,
+  pto_cas int, pto_vzdalenost int, pto_palivo int, prekroceni_rychlosti_cas int, prekroceni_rychlosti_vzdalenost int,
+  prekroceni_rychlosti_palivo int, prekroceni_otacek_cas int, prekroceni_otacek_vzdalenost int,
+  prekroceni_otacek_palivo int, vyssi_prevod_cas int, vyssi_prevod_vzdalenost int, vyssi_prevod_palivo int,
+  brzda_cas int, brzda_vzdalenost int, brzda_palivo int, motorovka_cas int, motorovka_vzdalenost int,
+  motorovka_palivo int, motor_tah_cas int, motor_tah_vzdalenost int, motor_tah_palivo int,
+  sample_data text, sample_source int) RETURNS void LANGUAGE sql AS $$
+  INSERT INTO etuser.car_statistic (id_car, "date", count, spz, vin, sample_data, sample_source,
+    jizda_cas, jizda_vzdalenost, jizda_palivo, volnobeh_cas, volnobeh_vzdalenost, volnobeh_palivo, usporna_cas,
+    usporna_vzdalenost, usporna_palivo, volny_dojezd_cas, volny_dojezd_vzdalenost, volny_dojezd_palivo,
+    volny_neutral_cas, volny_neutral_vzdalenost, volny_neutral_palivo, tempomat_cas, tempomat_vzdalenost,
+    tempomat_palivo, omezovac_cas, omezovac_vzdalenost, omezovac_palivo, retarder_cas, retarder_vzdalenost,
+    retarder_palivo, pto_cas, pto_vzdalenost, pto_palivo, prekroceni_rychl_cas, prekroceni_rychl_vzdalenost,
+    prekroceni_rychl_palivo, prekroceni_otacek_cas, prekroceni_otacek_vzdalenost, prekroceni_otacek_palivo,
+    vyssi_prevod_cas, vyssi_prevod_vzdalenost, vyssi_prevod_palivo, brzda_cas, brzda_vzdalenost, brzda_palivo,
+    motorovka_cas, motorovka_vzdalenost, motorovka_palivo, motor_tah_cas, motor_tah_vzdalenost, motor_tah_palivo)
+  VALUES (id_car, etuser.from_oadate(sample_time), count, spz, vin, sample_data, sample_source,
+    jizda_cas, jizda_vzdalenost, jizda_palivo, volnobeh_cas, volnobeh_vzdalenost, volnobeh_palivo, usporna_cas,
+    usporna_vzdalenost, usporna_palivo, volny_dojezd_cas, volny_dojezd_vzdalenost, volny_dojezd_palivo,
+    volny_neutral_cas, volny_neutral_vzdalenost, volny_neutral_palivo, tempomat_cas, tempomat_vzdalenost,
+    tempomat_palivo, omezovac_cas, omezovac_vzdalenost, omezovac_palivo, retarder_cas, retarder_vzdalenost,
+    retarder_palivo, pto_cas, pto_vzdalenost, pto_palivo, prekroceni_rychlosti_cas, prekroceni_rychlosti_vzdalenost,
+    prekroceni_rychlosti_palivo, prekroceni_otacek_cas, prekroceni_otacek_vzdalenost, prekroceni_otacek_palivo,
+    vyssi_prevod_cas, vyssi_prevod_vzdalenost, vyssi_prevod_palivo, brzda_cas, brzda_vzdalenost, brzda_palivo,
+    motorovka_cas, motorovka_vzdalenost, motorovka_palivo, motor_tah_cas, motor_tah_vzdalenost, motor_tah_palivo) $$;
 CREATE OR REPLACE FUNCTION etuser.carddata_add(id_car int, sample_time float8, sample_data text, sample_source int,
   id int, size int, packet int, data bytea) RETURNS void LANGUAGE sql AS $$
-  INSERT INTO etuser.unit_sample (proc, id_car, sample_time, sample_source, sample_data, vals)
-  VALUES ('CardData_Add', id_car, etuser.from_oadate(sample_time), sample_source, sample_data,
-    jsonb_build_object('id', id, 'size', size, 'packet', packet, 'data', encode(data, 'hex'))) $$;
+  INSERT INTO etuser.card_data (id_car, sample_time, sample_data, sample_source, id_record, size, packet, data)
+  VALUES (id_car, etuser.from_oadate(sample_time), sample_data, sample_source, id, size, packet, data) $$;
 CREATE OR REPLACE FUNCTION etuser.cardata_addother(version1 int, version2 int, sample_time float8, car_id int,
   car_data text, error text) RETURNS void LANGUAGE sql AS $$
-  INSERT INTO etuser.unit_sample (proc, id_car, sample_time, sample_data, vals)
-  VALUES ('CarData_AddOther', car_id, etuser.from_oadate(sample_time), car_data,
-    jsonb_build_object('version1', version1, 'version2', version2, 'error', error)) $$;
+  INSERT INTO etuser.car_data_other (id_car, sample_time, version1, version2, car_data, error)
+  VALUES (car_id, etuser.from_oadate(sample_time), version1, version2, car_data, error) $$;
 CREATE OR REPLACE FUNCTION etuser.terminaldata_add(sample_time float8, id_car int, id_order_short int, protocol int,
   id_msg_type int, id_msg_subtype int, param_1 text, param_2 text, param_3 text, param_4 text, param_5 text,
   param_6 text, comm_type int, stari_polohy int, wgs_x int, wgs_y int) RETURNS void LANGUAGE sql AS $$
-  INSERT INTO etuser.unit_sample (proc, id_car, sample_time, sample_source, vals)
-  VALUES ('TerminalData_Add', id_car, etuser.from_oadate(sample_time), comm_type, jsonb_build_object(
-    'id_order_short', id_order_short, 'protocol', protocol, 'id_msg_type', id_msg_type, 'id_msg_subtype', id_msg_subtype,
-    'params', ARRAY[param_1, param_2, param_3, param_4, param_5, param_6], 'stari_polohy', stari_polohy,
-    'wgs_x', wgs_x, 'wgs_y', wgs_y)) $$;
+  INSERT INTO etuser.terminal_data (id_car, "date", id_order_short, protocol, type, sub_type, param_1, param_2, param_3,
+    param_4, param_5, param_6, comm_type, stari_polohy, wgs_x, wgs_y)
+  VALUES (id_car, etuser.from_oadate(sample_time), id_order_short, protocol, id_msg_type, id_msg_subtype, param_1, param_2,
+    param_3, param_4, param_5, param_6, comm_type, stari_polohy, wgs_x, wgs_y) $$;
 CREATE OR REPLACE FUNCTION etuser.carinfo_add(id_car int, "date" timestamp, sample_data text, sample_source int,
   vin text, spz text) RETURNS void LANGUAGE sql AS $$
-  INSERT INTO etuser.unit_sample (proc, id_car, sample_time, sample_source, sample_data, vals)
-  VALUES ('CarInfo_Add', id_car, "date", sample_source, sample_data, jsonb_build_object('vin', vin, 'spz', spz)) $$;
--- data: the table's bytes as the text '0x…'
+  INSERT INTO etuser.car_info (id_car, "date", sample_data, sample_source, vin, spz)
+  VALUES (id_car, "date", sample_data, sample_source, vin, spz) $$;
 CREATE OR REPLACE FUNCTION etuser.tab2d_add(id_car int, "date" timestamp, sample_data text, sample_source int,
   "type" int, counter int, "columns" int, "rows" int, data text) RETURNS void LANGUAGE sql AS $$
-  INSERT INTO etuser.unit_sample (proc, id_car, sample_time, sample_source, sample_data, vals)
-  VALUES ('Tab2D_Add', id_car, "date", sample_source, sample_data, jsonb_build_object('type', "type",
-    'counter', counter, 'columns', "columns", 'rows', "rows", 'data', data)) $$;
+  INSERT INTO etuser.tab2d (id_car, "date", sample_data, sample_source, type, counter, "columns", "rows", data)
+  VALUES (id_car, "date", sample_data, sample_source, "type", counter, "columns", "rows", data) $$;
 CREATE OR REPLACE FUNCTION etuser.tab1d_add(id_car int, "date" timestamp, sample_data text, sample_source int,
   "type" int, counter int, count int, data text, duration int) RETURNS void LANGUAGE sql AS $$
-  INSERT INTO etuser.unit_sample (proc, id_car, sample_time, sample_source, sample_data, vals)
-  VALUES ('Tab1D_Add', id_car, "date", sample_source, sample_data, jsonb_build_object('type', "type",
-    'counter', counter, 'count', count, 'data', data, 'duration', duration)) $$;
--- ChinaLite trackers (protocol 50): a position with trip statistics, and a bare position.
+  INSERT INTO etuser.tab1d (id_car, "date", sample_data, sample_source, type, counter, count, data, duration)
+  VALUES (id_car, "date", sample_data, sample_source, "type", counter, count, data, duration) $$;
+-- ChinaLite trackers (protocol 50): a position with trip statistics, and a bare position, as samples of the car.
+-- latitude, longitude: 1/3600000 degree, positive where bit 1 (latitude) or bit 0 (longitude) of flag is set. The
+-- trip's mileage and fuel counters are the tracker's own (units not known here) and are not kept.
 CREATE OR REPLACE FUNCTION etuser.chnl_gpsdata_add(id_car int, "date" timestamp, gps_date timestamp, latitude bigint,
   longitude bigint, speed int, direction int, flag int, rpm float8, total_trip_mileage bigint,
   current_trip_mileage bigint, total_fuel bigint, current_fuel int, vstate bigint, jtsk_x float8, jtsk_y float8,
   sample_data text) RETURNS void LANGUAGE sql AS $$
-  INSERT INTO etuser.unit_sample (proc, id_car, sample_time, sample_data, vals)
-  VALUES ('CHNL_GpsData_Add', id_car, "date", sample_data, jsonb_build_object('gps_date', gps_date,
-    'latitude', latitude, 'longitude', longitude, 'speed', speed, 'direction', direction, 'flag', flag, 'rpm', rpm,
-    'total_trip_mileage', total_trip_mileage, 'current_trip_mileage', current_trip_mileage, 'total_fuel', total_fuel,
-    'current_fuel', current_fuel, 'vstate', vstate, 'jtsk_x', jtsk_x, 'jtsk_y', jtsk_y)) $$;
+  INSERT INTO etuser.car_data (id_car, sample_time, gps_time, wgs_x, wgs_y, speed, azimuth, revolutions)
+  VALUES (id_car, "date", gps_date, longitude / 3600000.0 * CASE WHEN flag & 1 <> 0 THEN 1 ELSE -1 END,
+    latitude / 3600000.0 * CASE WHEN flag & 2 <> 0 THEN 1 ELSE -1 END, speed, direction, rpm) $$;
 CREATE OR REPLACE FUNCTION etuser.chnl_gpsitem_add(id_car int, "date" timestamp, gps_date timestamp, latitude bigint,
   longitude bigint, speed int, direction int, flag int, jtsk_x float8, jtsk_y float8, sample_data text)
 RETURNS void LANGUAGE sql AS $$
-  INSERT INTO etuser.unit_sample (proc, id_car, sample_time, sample_data, vals)
-  VALUES ('CHNL_GpsItem_Add', id_car, "date", sample_data, jsonb_build_object('gps_date', gps_date,
-    'latitude', latitude, 'longitude', longitude, 'speed', speed, 'direction', direction, 'flag', flag,
-    'jtsk_x', jtsk_x, 'jtsk_y', jtsk_y)) $$;
+  INSERT INTO etuser.car_data (id_car, sample_time, gps_time, wgs_x, wgs_y, speed, azimuth)
+  VALUES (id_car, "date", gps_date, longitude / 3600000.0 * CASE WHEN flag & 1 <> 0 THEN 1 ELSE -1 END,
+    latitude / 3600000.0 * CASE WHEN flag & 2 <> 0 THEN 1 ELSE -1 END, speed, direction) $$;
 
 -- Commands
 CREATE OR REPLACE FUNCTION etuser.commcommands_add(id_car int, cmd_order int, command_type text, command_data bytea,

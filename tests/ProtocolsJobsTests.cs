@@ -36,18 +36,15 @@ namespace Tests
             return new ETSQLClass().GetScalar(db, sql).ToString();
         }
 
-        // The samples written for a car, in order, and one value of the first sample of a procedure.
-        private static string Samples(DB_CP db, DemoUnit u)
+        // A span around the messages' time, and what a table nobody reads in Common keeps of a car's records.
+        private static readonly DateTime From = T.AddHours(-1), To = T.AddHours(1);
+
+        private static string Stored(DB_CP db, DemoUnit u, string table, string column)
         {
-            return Sql(db, "select string_agg(proc, ' ' order by id) from etuser.unit_sample where id_car = " + u.IdCar);
+            return Sql(db, string.Format("select string_agg({0}::text, ' ' order by id) from etuser.{1} where id_car = {2}", column, table, u.IdCar));
         }
 
-        private static string Val(DB_CP db, DemoUnit u, string proc, string path)
-        {
-            return Sql(db, string.Format("select vals #>> '{{{0}}}' from etuser.unit_sample where id_car = {1} and proc = '{2}' order by id limit 1", path, u.IdCar, proc));
-        }
-
-        private static UDP_OnePacket.Command_Info Receive(DB_CP db, DemoUnit u, byte[] m)
+        internal static UDP_OnePacket.Command_Info Receive(DB_CP db, DemoUnit u, byte[] m)
         {
             ProtocolGeneral pg = new ProtocolGeneral(db, new Localizer(db), Log);
             Assert.True(pg.LoadByPhoneOrCar(u.Phone, 0));
@@ -66,13 +63,16 @@ namespace Tests
             DemoUnit u = Unit(db, 28);
             Receive(db, u, UnitMessages.Altalia(28, T, 0x10));
             Receive(db, u, UnitMessages.TerminalSms(28));
-            Assert.Equal("TachoData_Add CarData_AddStatistic CardData_Add CarData_AddOther TerminalData_Add CarData_Add TerminalData_Add", Samples(db, u));
-            Assert.Equal(UnitMessages.DriverCard, Val(db, u, "TachoData_Add", "driver1"));
-            Assert.Equal(UnitMessages.Vin, Val(db, u, "CarData_AddStatistic", "vin"));
-            Assert.Equal("cafebabe", Val(db, u, "CardData_Add", "data"));
-            Assert.Equal("OK", Val(db, u, "TerminalData_Add", "params,0"));
-            Assert.Equal("50.0833 1500 777", Val(db, u, "CarData_Add", "wgs_y") + " " + Val(db, u, "CarData_Add", "revolutions") + " " + Val(db, u, "CarData_Add", "flowmeter"));
-            Assert.Equal("zruseno", Sql(db, "select vals #>> '{params,0}' from etuser.unit_sample where id_car = " + u.IdCar + " order by id desc limit 1"));
+            // The position is the car's state in Common's status window (odometer in 10 m, flow meter in half litres).
+            CarStatus cs = new CarStatus(db, u.IdCar);
+            Assert.Equal(new object[] { T.ToLocalTime(), 50.0833, 1500, 388.5, 1234.56, (byte)52 }, new object[] { cs.SampleTime, cs.Wgs.y, cs.Revolutions, cs.Consumption, cs.DistanceCan, cs.Speed });
+            // The tachograph's, the statistics' and the terminal's records where Common reads them.
+            Assert.Equal(TachoData.Types.Avail, new TachoDataCollection(db, u.IdCar, -1, From, To).Single().DriverState);
+            CStatistic st = new CStatistics(db, u.IdCar, From, To, TimeSpan.FromMinutes(15)).Single();
+            CStatStruct drive = st.aValue[(int)CStatistic.VALUES.jizda];
+            Assert.Equal("2 3600 0.05 20", string.Join(" ", st.Count, drive.Duration.TotalSeconds, drive.Distance, drive.Consumption));
+            Assert.Equal(new[] { "128 0 OK", "128 1 zruseno" }, new TerminalDataCollection(db, u.IdCar, From, To).Select(t => t.type + " " + t.subtype + " " + t.Params2));
+            Assert.Equal("cafebabe", Stored(db, u, "card_data", "encode(data, 'hex')"));
             // An SMS the unit sent (not read from its memory) reports its state; Icp 0x10: the configuration is written.
             Assert.Equal("SMS", Sql(db, "select string_agg(event_type, ' ') from etuser.event_log where id_car = " + u.IdCar));
             Assert.Equal("2024-03-05 10:20:30 40", Sql(db, "select config_save_to_mj || ' ' || mem_fill from etuser.mj_gprs where id_mj = " + u.IdMj));
@@ -84,12 +84,13 @@ namespace Tests
             DB_CP db = Db.DeepCopy();
             DemoUnit u = Unit(db, 29);
             Receive(db, u, UnitMessages.Altalia(29, T, 17));
-            Assert.Equal("TachoData_Add CarData_AddStatistic CardData_Add CarData_AddOther TerminalData_Add CarInfo_Add Tab1D_Add Tab2D_Add CarData_Add", Samples(db, u));
-            Assert.Equal("2 3600", Val(db, u, "CarData_AddStatistic", "count") + " " + Val(db, u, "CarData_AddStatistic", "jizda,0"));
-            Assert.Equal(UnitMessages.Spz, Val(db, u, "CarInfo_Add", "spz"));
-            Assert.Equal("0x0A141E 60", Val(db, u, "Tab1D_Add", "data") + " " + Val(db, u, "Tab1D_Add", "duration"));
-            Assert.Equal("0x01020304", Val(db, u, "Tab2D_Add", "data"));
-            Assert.Equal("1500 60", Val(db, u, "CarData_Add", "revolutions") + " " + Val(db, u, "CarData_Add", "fuel_temperature"));
+            CarStatus cs = new CarStatus(db, u.IdCar);
+            Assert.Equal("1500 60 255", cs.Revolutions + " " + cs.TempFuel + " " + cs.SpeedCan);
+            // The accelerator pedal's table: 10, 20 and 30 % of its 60 s.
+            CTab1Ds pedal = new CTab1DsAll(db, u.IdCar, From, To, TimeSpan.FromMinutes(15))[CTab1D.VALUES.Accelerator];
+            Assert.Equal("2 36 6 12 18", pedal.Single().Count + " " + pedal.Single().Time.TotalSeconds + " " + string.Join(" ", pedal.Single().Data.Select(d => d.TotalSeconds)));
+            Assert.Equal(UnitMessages.Vin + " " + UnitMessages.Spz, Stored(db, u, "car_info", "vin || ' ' || spz"));
+            Assert.Equal("0x01020304", Stored(db, u, "tab2d", "data"));
             Assert.Equal("0", Sql(db, "select count(*)::text from etuser.event_log where id_car = " + u.IdCar));
             Assert.Equal("2024-03-05 10:20:30", Sql(db, "select mem_load_last_sample::text from etuser.mj_gprs where id_mj = " + u.IdMj));
         }
@@ -111,9 +112,10 @@ namespace Tests
                 replies.Add((Protocol50Type)p.ProtocolType + ":" + p.Content_Byte.Length);
             }
             Assert.Equal(new[] { "LoginResponse:10", "HeartbeatResponse:0", "AlarmChangeResponse:4" }, replies);
-            // Position packets are stored; the sleeping tracker's fix is stored while decoding and again as the packet.
-            Assert.Equal("CHNL_GpsData_Add CHNL_GpsData_Add CHNL_GpsItem_Add CHNL_GpsItem_Add", Samples(db, u));
-            Assert.Equal("1500 180299880 52", Val(db, u, "CHNL_GpsData_Add", "rpm") + " " + Val(db, u, "CHNL_GpsData_Add", "latitude") + " " + Val(db, u, "CHNL_GpsData_Add", "speed"));
+            // Position packets are the car's samples; the sleeping tracker's fix is stored while decoding and again as the packet.
+            Assert.Equal("4", Sql(db, "select count(*)::text from etuser.car_data where id_car = " + u.IdCar));
+            HistoryEntry first = History.GetEntryN(db, u.IdCar, T.AddSeconds(-1).ToLocalTime());
+            Assert.Equal("1500 50.0833 14.4167 52 90", string.Join(" ", first.Revolutions, first.Wgs.y, first.Wgs.x, first.Speed, first.Azimuth));
         }
 
         [Fact]
@@ -123,8 +125,9 @@ namespace Tests
             DemoUnit u = Unit(db, 99);
             Receive(db, u, UnitMessages.Queclink(T));
             Receive(db, u, System.Text.Encoding.ASCII.GetBytes("+RESP:GTXYZ,1,2"));
-            Assert.Equal("CarData_Add", Samples(db, u));
-            Assert.Equal("14.4167 52 90 250 12000 1", string.Join(" ", new[] { "wgs_x", "speed", "azimuth", "elevation", "ana_in_4", "gps_valid" }.Select(k => Val(db, u, "CarData_Add", k))));
+            CarStatus cs = new CarStatus(db, u.IdCar);
+            Assert.Equal("14.4167 52 90 250 12000 1", string.Join(" ", cs.Wgs.x, cs.Speed, cs.Azimuth, cs.Elevation, cs.Inputs.Ana[3], cs.GpsValid));
+            Assert.Equal("1", Sql(db, "select count(*)::text from etuser.car_data where id_car = " + u.IdCar));
             Assert.Equal("2024-03-05 10:20:30", Sql(db, "select mem_load_last_sample::text from etuser.mj_gprs where id_mj = " + u.IdMj));
         }
 

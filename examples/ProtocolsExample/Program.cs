@@ -65,7 +65,7 @@ namespace ProtocolsExample
                 byte[][] messages = protocol == 50 ? Array.ConvertAll(UnitMessages.ChinaTypes, t => UnitMessages.China(u.SerialNumber, t, now))
                     : protocol == 99 ? new[] { UnitMessages.Queclink(now) }
                     : new[] { UnitMessages.Altalia(protocol, now, 0x10), UnitMessages.TerminalSms(protocol) };
-                int last = LastSample(db);
+                int[] last = Array.ConvertAll(Tables, LastId(db));
                 foreach (byte[] m in messages)
                 {
                     UDP_OnePacket.Command_Info ci = new UDP_OnePacket.Command_Info
@@ -80,24 +80,33 @@ namespace ProtocolsExample
                         Console.WriteLine("-> reply {0}", ProtocolAltalia.GetHexData(ci.baResponsePacket.Bytes));
                     ci.TcpClient?.Close();
                 }
-                ETDataReader rd = DemoUnit.Reader(db, "select proc, sample_time, vals::text from etuser.unit_sample where id > @last::int and id_car = @car::int order by id",
-                    "@last", last, "@car", u.IdCar);
-                while (rd.Read())
-                    Console.WriteLine("   {0} {1:yyyy-MM-dd HH:mm:ss} {2}", rd.GetString(0), rd.GetDateTime(1), rd.GetString(2));
-                rd.Close();
+                for (int i = 0; i < Tables.Length; i++)
+                {
+                    ETDataReader rd = DemoUnit.Reader(db, "select (to_jsonb(x) - 'id' - 'id_car')::text from etuser." + Tables[i] + " x where id > @last::int and id_car = @car::int order by id",
+                        "@last", last[i], "@car", u.IdCar);
+                    while (rd.Read())
+                        Console.WriteLine("   {0} {1}", Tables[i], rd.GetString(0));
+                    rd.Close();
+                }
             }
             log.Close();
             Console.WriteLine("log: {0}", log.FileName);
             return ok;
         }
 
-        static int LastSample(DB_CP db)
+        // Where the decoders write: the cars' samples (what the status and history windows read) and the other records.
+        static readonly string[] Tables = { "car_data", "tacho_data", "car_statistic", "card_data", "car_data_other", "terminal_data", "car_info", "tab1d", "tab2d" };
+
+        static Converter<string, int> LastId(DB_CP db)
         {
-            ETDataReader rd = DemoUnit.Reader(db, "select coalesce(max(id), 0) from etuser.unit_sample");
-            rd.Read();
-            int id = rd.GetInt32(0);
-            rd.Close();
-            return id;
+            return table =>
+            {
+                ETDataReader rd = DemoUnit.Reader(db, "select coalesce(max(id), 0) from etuser." + table);
+                rd.Read();
+                int id = rd.GetInt32(0);
+                rd.Close();
+                return id;
+            };
         }
     }
 }
