@@ -80,6 +80,7 @@ namespace Tests
                 SynchronizationContext.SetSynchronizationContext(new ThreadContext());
                 try { rc = start(); }
                 catch (Exception x) { err = err ?? x; }
+                Application.Idle -= idle; // Mono's Idle is one event for all threads: a run without its window leaves no handler behind
             });
             t.SetApartmentState(ApartmentState.STA);
             t.Start();
