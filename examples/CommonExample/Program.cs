@@ -21,12 +21,13 @@ namespace CommonExample
             DB_UserName = "ETUser", DB_UserPassword = "atr", Lang = "CSY" };
 
         [STAThread]
-        static void Main(string[] a)
+        static int Main(string[] a)
         {
             if (a[0] == "ddd")
             {
-                Print(new DDD.CDtFile(a[1]));
-                return;
+                try { Print(new DDD.CDtFile(a[1])); }
+                catch (Exception e) { Console.Error.WriteLine(e.Message); return 1; }
+                return 0;
             }
             new ETSQLClass().CheckLogin("admin", "admin", Db);
             Localizer L = new Localizer(Db);
@@ -35,8 +36,9 @@ namespace CommonExample
             switch (a[0])
             {
                 case "dbset":
-                    ETSettings settings = new ETSettings(true) { DBCP = Db };
-                    Console.WriteLine("{0}: {1} {2}", new DBSet(Db, L, settings, "admin", "admin").ShowDialog(), Db.DB_Host, Db.Lang);
+                    ETSettings settings = new ETSettings(true);
+                    using (DBSet dbset = new DBSet(settings.DBCP, L, settings, "admin", "admin"))
+                        Console.WriteLine("{0}: {1} {2}", dbset.ShowDialog(), settings.DBCP.DB_Host, settings.DBCP.Lang);
                     break;
                 case "cars": Pick(new UC_CarList(), l => l.Init(Db, L, true, null, null, 0)); break;
                 case "carmobiles": Pick(new UC_CarMobileList(), l => l.Init(Db, L, false, null, null, 0)); break;
@@ -47,60 +49,60 @@ namespace CommonExample
                 case "trailers": Pick(new UC_TrailerList(), l => l.Init(Db, L, false, null)); break;
                 case "users": Pick(new UC_UserList(), l => l.Init(Db, L, true, null, null)); break;
                 case "selectcars":
-                    SelectCarsAndPeriod sc = new SelectCarsAndPeriod(Db, L, null, false, from, to);
-                    if (sc.ShowDialog() == DialogResult.OK)
-                        Console.WriteLine("car {0}, {1} - {2}", sc.Car, sc.From, sc.To);
+                    using (SelectCarsAndPeriod sc = new SelectCarsAndPeriod(Db, L, null, false, from, to))
+                        if (sc.ShowDialog() == DialogResult.OK)
+                            Console.WriteLine("car {0}, {1} - {2}", sc.Car, sc.From, sc.To);
                     break;
                 case "selectcarsradio":
-                    SelectCarsAndPeriodAndRadioButtons sr = new SelectCarsAndPeriodAndRadioButtons(Db, L, null, true, from, to);
-                    if (sr.ShowDialog() == DialogResult.OK)
-                        Console.WriteLine("cars {0}, option {1}, {2} - {3}", string.Join(",", sr.SelectedCars.Keys), sr.SelectedRadioButton, sr.From, sr.To);
+                    using (SelectCarsAndPeriodAndRadioButtons sr = new SelectCarsAndPeriodAndRadioButtons(Db, L, null, true, from, to))
+                        if (sr.ShowDialog() == DialogResult.OK)
+                            Console.WriteLine("cars {0}, option {1}, {2} - {3}", string.Join(",", sr.SelectedCars.Keys), sr.SelectedRadioButton, sr.From, sr.To);
                     break;
                 case "selectcarsusers":
-                    SelectCarsAndPeriodAndUsers su = new SelectCarsAndPeriodAndUsers(Db, L, null, null, from, to);
-                    if (su.ShowDialog() == DialogResult.OK)
-                        Console.WriteLine("cars {0}, users {1}, {2} - {3}", string.Join(",", su.SelectedCars.Keys), string.Join(",", su.SelectedUsers.Keys), su.From, su.To);
+                    using (SelectCarsAndPeriodAndUsers su = new SelectCarsAndPeriodAndUsers(Db, L, null, null, from, to))
+                        if (su.ShowDialog() == DialogResult.OK)
+                            Console.WriteLine("cars {0}, users {1}, {2} - {3}", string.Join(",", su.SelectedCars.Keys), string.Join(",", su.SelectedUsers.Keys), su.From, su.To);
                     break;
                 case "selectcentres":
-                    SelectCarCentresAndPeriod ce = new SelectCarCentresAndPeriod(Db, L, null, false, from, to);
-                    if (ce.ShowDialog() == DialogResult.OK)
-                        Console.WriteLine("centre {0}, {1} - {2}", ce.Centre, ce.From, ce.To);
+                    using (SelectCarCentresAndPeriod ce = new SelectCarCentresAndPeriod(Db, L, null, false, from, to))
+                        if (ce.ShowDialog() == DialogResult.OK)
+                            Console.WriteLine("centre {0}, {1} - {2}", ce.Centre, ce.From, ce.To);
                     break;
                 case "selectdrivers":
-                    SelectDriversAndPeriodAndNumber dn = new SelectDriversAndPeriodAndNumber(Db, L, null, false, "1", 0, DateTime.MinValue, DateTime.MinValue, (t, p) => int.Parse(t), null);
-                    if (dn.ShowDialog() == DialogResult.OK)
-                        Console.WriteLine("driver {0}, number {1}, {2} - {3}", dn.Driver, dn.Data, dn.From, dn.To);
+                    using (SelectDriversAndPeriodAndNumber dn = new SelectDriversAndPeriodAndNumber(Db, L, null, false, "1", 0, DateTime.MinValue, DateTime.MinValue, (t, p) => int.Parse(t), null))
+                        if (dn.ShowDialog() == DialogResult.OK)
+                            Console.WriteLine("driver {0}, number {1}, {2} - {3}", dn.Driver, dn.Data, dn.From, dn.To);
                     break;
                 case "selectdriversradio":
-                    SelectDriversAndPeriodAndRadioButtons dr = new SelectDriversAndPeriodAndRadioButtons(Db, L, null, false);
-                    if (dr.ShowDialog() == DialogResult.OK)
-                        Console.WriteLine("driver {0}, option {1}, {2} - {3}", dr.Driver, dr.SelectedRadioButton, dr.From, dr.To);
+                    using (SelectDriversAndPeriodAndRadioButtons dr = new SelectDriversAndPeriodAndRadioButtons(Db, L, null, false))
+                        if (dr.ShowDialog() == DialogResult.OK)
+                            Console.WriteLine("driver {0}, option {1}, {2} - {3}", dr.Driver, dr.SelectedRadioButton, dr.From, dr.To);
                     break;
                 case "selecttrailers":
-                    SelectTrailersAndPeriod tr = new SelectTrailersAndPeriod(Db, L, null, false, from, to);
-                    if (tr.ShowDialog() == DialogResult.OK)
-                        Console.WriteLine("trailer {0}, {1} - {2}", tr.Trailer, tr.From, tr.To);
+                    using (SelectTrailersAndPeriod tr = new SelectTrailersAndPeriod(Db, L, null, false, from, to))
+                        if (tr.ShowDialog() == DialogResult.OK)
+                            Console.WriteLine("trailer {0}, {1} - {2}", tr.Trailer, tr.From, tr.To);
                     break;
                 case "selectzpvnd":
-                    SelectZpvndPeriod z = new SelectZpvndPeriod(Db, L, from, to);
-                    if (z.ShowDialog() == DialogResult.OK)
-                        Console.WriteLine("type {0}, {1} - {2}", z.Type, z.DateBegin, z.DateEnd);
+                    using (SelectZpvndPeriod z = new SelectZpvndPeriod(Db, L, from, to))
+                        if (z.ShowDialog() == DialogResult.OK)
+                            Console.WriteLine("type {0}, {1} - {2}", z.Type, z.DateBegin, z.DateEnd);
                     break;
-                case "carstatus": new Common.Forms.CarStatus(Db, L, car, s1).ShowDialog(); break;
-                case "compare": new FCompareSelected(Db, L, new CommonObjects.CarStatus(Db, car), s1, s2).ShowDialog(); break;
+                case "carstatus": using (Form w = new Common.Forms.CarStatus(Db, L, car, s1)) w.ShowDialog(); break;
+                case "compare": using (Form w = new FCompareSelected(Db, L, new CommonObjects.CarStatus(Db, car), s1, s2)) w.ShowDialog(); break;
                 case "correction": Console.WriteLine(FDistanceCorrection.Correction(Db, car, L) ?? "closed"); break;
                 case "privatedrive": Console.WriteLine(ReparePrivateDrive.Repare(Db, car, from, to, L) ?? "closed"); break;
                 case "filter":
                     Console.WriteLine("group {0}", SpedFilter.Show(Db, L, 21, -1, new SpedUtils.UserRights(Db, L, Db.UserID, -1), new Countries(Db), null));
                     break;
                 case "list":
-                    FETList list = new FETList(L, new Cars(Db, Db.UserID), false, -1, 10302, null);
-                    Console.WriteLine(list.ShowDialog());
+                    using (FETList list = new FETList(L, new Cars(Db, Db.UserID), false, -1, 10302, null))
+                        Console.WriteLine(list.ShowDialog());
                     break;
                 case "select":
-                    FETSelect select = new FETSelect(L, new Cars(Db, Db.UserID), -1, 10302);
-                    if (select.ShowDialog() == DialogResult.OK && select.LV.SelectedRows.Count > 0)
-                        Console.WriteLine("car {0}", select.LV.SelectedRows[0].Tag);
+                    using (FETSelect select = new FETSelect(L, new Cars(Db, Db.UserID), -1, 10302))
+                        if (select.ShowDialog() == DialogResult.OK && select.LV.SelectedRows.Count > 0)
+                            Console.WriteLine("car {0}", select.LV.SelectedRows[0].Tag);
                     break;
                 case "calendar":
                     DateTime day = DateTime.Today;
@@ -115,6 +117,7 @@ namespace CommonExample
                     Console.WriteLine("{0} {1}", frmPostponeSending.Run(L, new SpedUtils.OrderInfo(), new CommonObjects.CarStatus(Db, car), ref until), until);
                     break;
             }
+            return 0;
         }
 
         // A pick list on a form of its own; what was picked (ticked or highlighted) is printed when it closes.
@@ -127,6 +130,7 @@ namespace CommonExample
             f.ShowDialog();
             GridFilter lv = (GridFilter)list.Controls.Find("LV_Info", true)[0];
             Console.WriteLine("picked: {0}", string.Join(", ", lv.SelectedItems.Values.Concat(lv.SelectedRows.Cast<DataGridViewRow>().Select(r => r.Tag)).Distinct()));
+            f.Dispose();
         }
 
         static void Print(DDD.CDtFile f)

@@ -48,10 +48,12 @@ namespace Common.Forms
         {
             try
             {
-                FDistanceCorrection dC = new FDistanceCorrection(DBCP, iCarID, L);
-                dC.Localize();
-                dC.LoadValues();
-                dC.ShowDialog();
+                using (FDistanceCorrection dC = new FDistanceCorrection(DBCP, iCarID, L)) // Mono's finalizer of an undisposed dialog crashes
+                {
+                    dC.Localize();
+                    dC.LoadValues();
+                    dC.ShowDialog();
+                }
                 return null;
             }
             catch (Exception ex)
@@ -184,6 +186,7 @@ namespace Common.Forms
             {
                 LoadValues();
             }
+            d.Dispose();
 
             // The list was reloaded and the selection lost, so the buttons are recomputed.
             LV_Corrections_SelectedIndexChanged(null, null);
@@ -205,6 +208,7 @@ namespace Common.Forms
             {
                 LoadValues();
             }
+            d.Dispose();
 
             LV_Corrections_SelectedIndexChanged(null, null);
         }
