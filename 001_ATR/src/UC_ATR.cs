@@ -589,7 +589,7 @@ namespace ATR
       {
         DataGridViewColumn dc;
         // The grid generates columns from the DataTable types, so bool gives a checkbox column and
-        // Image gives an image column; the casts rely on that.
+        // Bitmap an image column; the casts rely on that.
         if (cs.ColumnType == GridColumnTypes.colCheckBox)
           dc = (DataGridViewCheckBoxColumn)LV_Cars.Columns[cs.Name];
         else if (cs.ColumnType == GridColumnTypes.colImage)

@@ -121,8 +121,8 @@ namespace Protocols
             if (this.dgvAsync.SelectedCells.Count != 0)
             {
                 AsyncEvent tag = (AsyncEvent)this.dgvAsync.Rows[this.dgvAsync.SelectedCells[0].RowIndex].Tag;
-                // New events stay New, so the save still inserts them; only Unchanged events
-                // become Modified.
+                // Inserted events stay Insert, so the save still inserts them; only events in
+                // state None become Update.
                 if (tag.DbStatus == Common.DBStatus.None)
                 {
                     tag.DbStatus = Common.DBStatus.Update;

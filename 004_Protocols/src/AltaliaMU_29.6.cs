@@ -13,8 +13,8 @@ namespace Protocols
 		{
 			if (dgvAsync.SelectedCells.Count == 0) { return; };
 			AsyncEvent async = (AsyncEvent)dgvAsync.Rows[dgvAsync.SelectedCells[0].RowIndex].Tag;
-			// New rules keep their New status, so a rule that was never saved is not marked
-			// Modified on edit.
+			// Inserted rules keep their Insert status, so a rule that was never saved is not
+			// marked Update on edit.
 			if (async.DbStatus == DBStatus.None) { async.DbStatus = DBStatus.Update; }
 			async.Name = txtAsyncName.Text.Trim();
 			async.Active = chbAsyncActive.Checked;

@@ -641,7 +641,7 @@ namespace Protocols
                 {
                     if (boWriteEvent)
                     {
-                        // This is logged with the CommandClear flag, the same flag used for
+                        // This is logged with the ClearMemMU flag, the same flag used for
                         // clearing memory.
                         m_Events.AddOB(IdCar, "", "zadan pozadavek na uspani Mj", OBFlags.ClearMemMU,
                             Lt.sZadanPozadavekNaUspaniMj);
