@@ -33,6 +33,7 @@ namespace ATR
 
         private String m_OldMessage;
         public String m_Info = String.Empty;
+        private readonly object m_InfoLock = new object();
 
         /// <summary>
         /// Process-wide guard used by RemoteTachoDownload.
@@ -140,8 +141,8 @@ namespace ATR
                 if (allReaders != null)
                 {
                     cmbReader.Items.AddRange(allReaders);
-                    // A non-null Tachotel reader setting takes precedence, even when empty. Only a
-                    // null one falls back to the UCATR setting.
+                    // A non-null Jalveren_SmartCardReader setting (the service's reader) takes
+                    // precedence, even when empty. Only a null one falls back to the UCATR setting.
                     if (m_Settings.Jalveren_SmartCardReader != null)
                     {
                         if (m_Settings.Jalveren_SmartCardReader.Length > 0)
@@ -275,8 +276,8 @@ namespace ATR
                     break;
                 }
             }
-            // The chosen reader is saved back to the UCATR setting only when no Tachotel reader
-            // setting exists.
+            // The chosen reader is saved back to the UCATR setting only when no
+            // Jalveren_SmartCardReader setting exists.
             if (m_Settings.Jalveren_SmartCardReader == null)
             {
                 m_Settings.UCATR_SmartCardReader = m_Card2.ActualReader;
@@ -836,39 +837,43 @@ namespace ATR
         /// </summary>
         public void AddInfo(String message)
         {
-            if (Info_Listner != null)
+            // In a silent download (no window handle) the UDP client's send and receive threads call it at once
+            lock (m_InfoLock)
             {
-                Info_Listner.WriteLine(String.Format("{0:HH:mm:ss} {1}", DateTime.Now, message));
-            }
-
-            // An identical repeated message adds a dot to the newest line instead of a new line.
-            // E.g. "10:00:00 A" followed by A again becomes "10:00:00 A.", and the first timestamp
-            // is kept.
-            if (message == m_OldMessage)
-            {
-                int i = m_Info.IndexOf(Environment.NewLine);
-                if (i == -1)
+                if (Info_Listner != null)
                 {
-                    m_Info += ".";
+                    Info_Listner.WriteLine(String.Format("{0:HH:mm:ss} {1}", DateTime.Now, message));
+                }
+
+                // An identical repeated message adds a dot to the newest line instead of a new line.
+                // E.g. "10:00:00 A" followed by A again becomes "10:00:00 A.", and the first timestamp
+                // is kept.
+                if (message == m_OldMessage)
+                {
+                    int i = m_Info.IndexOf(Environment.NewLine);
+                    if (i == -1)
+                    {
+                        m_Info += ".";
+                    }
+                    else
+                    {
+                        m_Info = m_Info.Substring(0, i) + "." + m_Info.Substring(i);
+                    }
                 }
                 else
                 {
-                    m_Info = m_Info.Substring(0, i) + "." + m_Info.Substring(i);
+                    m_Info = String.Format("{0:HH:mm:ss} {1}", DateTime.Now, message) + Environment.NewLine + m_Info;
                 }
+                m_OldMessage = message;
+                // Because newest text is at the front, truncating to InfoMaxLength drops the oldest
+                // text, possibly mid-line.
+                if (m_Info.Length > InfoMaxLength)
+                {
+                    m_Info = m_Info.Remove(InfoMaxLength);
+                }
+                txtInfo.Text = m_Info;
+                Application.DoEvents();
             }
-            else
-            {
-                m_Info = String.Format("{0:HH:mm:ss} {1}", DateTime.Now, message) + Environment.NewLine + m_Info;
-            }
-            m_OldMessage = message;
-            // Because newest text is at the front, truncating to InfoMaxLength drops the oldest
-            // text, possibly mid-line.
-            if (m_Info.Length > InfoMaxLength)
-            {
-                m_Info = m_Info.Remove(InfoMaxLength);
-            }
-            txtInfo.Text = m_Info;
-            Application.DoEvents();
         }
 
         private void OnCardRemoved(String reader)
