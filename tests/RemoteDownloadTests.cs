@@ -147,6 +147,8 @@ namespace Tests
 
             Assert.Equal($"1 4,2 {from:yyyy-MM-dd} 0,2 {from.AddDays(1):yyyy-MM-dd} 0,3 0", Files(db, car));
             Assert.Equal(0, Sql.GetScalar(db, $"select count(*)::int from etuser.comm_commands_ddd where id = {cmd}").ToInt32());
+            // The service's state names ATR's version, not the host process's
+            Assert.StartsWith("VER: 1.0.0.0,", Sql.GetScalar(db, $"select info from etuser.service_ddd where id_user = {db.UserID}").ToString());
         }
 
         [Fact]

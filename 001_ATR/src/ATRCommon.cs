@@ -528,7 +528,7 @@ namespace ATR
 
 		public static string Version(bool boFull)
 		{
-			FileVersionInfo info = FileVersionInfo.GetVersionInfo(Application.ExecutablePath);
+			FileVersionInfo info = FileVersionInfo.GetVersionInfo(typeof(ATRCommon).Assembly.Location); // under mono-service the executable is mono-service.exe
 			if(boFull)
 			{
 				return String.Format("{0}.{1}.{2}.{3}", info.FileMajorPart, info.FileMinorPart, info.FilePrivatePart, info.FileBuildPart);
