@@ -1,5 +1,6 @@
 -- Common's dialogs and pick lists: the tables and etuser procedures they call (DBSet's rights check, the pick lists,
--- the car status and history windows, distance corrections, the private-drive repair, the saved filter groups).
+-- the orders, the cars' samples (their status and history readers are samples.sql's), distance corrections, the
+-- private-drive repair, the saved filter groups).
 
 -- Some of Common's calls name a procedure without its schema ("execute Sped_RightsGet …"): the login's default
 -- schema is etuser, as on SQL Server.
@@ -86,10 +87,21 @@ RETURNS TABLE (id int, name text, ic text, dic text, id_external text, relation 
   SELECT c.id, c.name, c.ic, c.dic, c.id_external, '', 0, -1, 0, 0, -1, '', -1 FROM etuser.sped_customer c
   WHERE sped_customergetdata.id = -1 OR c.id = sped_customergetdata.id ORDER BY c.id $$;
 
--- Orders: a name, a customer and where and when they load and unload
+-- Orders (itineraries): a name, a customer and where and when they load and unload; the car and driver on it, its
+-- route (sped.sql) and line of outgoing orders; the number, version and term a unit's terminal knows it by (units.sql);
+-- who made it (a user), its status (OrderInfo.STATUS bits) and who changed that last and when (UTC)
 CREATE TABLE IF NOT EXISTS etuser.sped_order (id serial PRIMARY KEY, name text NOT NULL, note text NOT NULL DEFAULT '',
   customer text NOT NULL DEFAULT '', city_from text NOT NULL DEFAULT '', date_from timestamp NOT NULL DEFAULT now(),
   city_to text NOT NULL DEFAULT '', date_to timestamp NOT NULL DEFAULT now(), stamp timestamp NOT NULL DEFAULT now());
+ALTER TABLE etuser.sped_order ADD COLUMN IF NOT EXISTS id_car int NOT NULL DEFAULT -1,
+  ADD COLUMN IF NOT EXISTS id_route int NOT NULL DEFAULT -1, ADD COLUMN IF NOT EXISTS id_driver int NOT NULL DEFAULT -1,
+  ADD COLUMN IF NOT EXISTS id_order_out_line int NOT NULL DEFAULT -1, ADD COLUMN IF NOT EXISTS id_user int NOT NULL DEFAULT -1,
+  ADD COLUMN IF NOT EXISTS order_short int NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS order_version int NOT NULL DEFAULT 0,
+  ADD COLUMN IF NOT EXISTS order_term int NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS status int NOT NULL DEFAULT 0,
+  ADD COLUMN IF NOT EXISTS id_user_last_change int NOT NULL DEFAULT -1, ADD COLUMN IF NOT EXISTS last_changed timestamp;
+-- sk_nazev: the car's group (plan.sql's car_group); what no table holds comes as "none" (-1, '', 0). last_changed:
+-- the stamp until the order is changed.
+SET check_function_bodies = off; -- the routes are db/sped.sql's, the car groups db/plan.sql's
 CREATE OR REPLACE FUNCTION etuser.sped_orderget(id int, id_filter int DEFAULT -1, "all" int DEFAULT 0, id_user int DEFAULT -1)
 RETURNS TABLE (id int, id_route int, route text, id_car int, id_car_et int, name_car text, spz_car text, sk_nazev text, name text,
   note text, id_customer int, id_customers text, id_actions text, id_centres text, id_transportsystems text, id_cargroups text,
@@ -103,11 +115,17 @@ RETURNS TABLE (id int, id_route int, route text, id_car int, id_car_et int, name
   id_user int, name_user text, cid_user text, stamp timestamp, id_user_last_change int, name_last_user text,
   last_changed timestamp, postpone_sending timestamp, date_sending timestamp, "DVL_note" text, distance_planned float8,
   distance_planned_loaded float8, distance_planned_unloaded float8) LANGUAGE sql STABLE AS $$
-  SELECT o.id, -1, '', -1, -1, '', '', '', o.name, o.note, -1, '', '', '', '', '', '', 0, '', o.customer, 0, -1, '', '', 0, '',
-    0, -1, -1, 0, 0, '', '', -1, -1, -1, -1, -1, o.city_from, o.city_from, '', '', o.date_from, -1, -1, o.city_to, o.city_to,
-    '', '', o.date_to, -1, -1, -1, -1, '', -1, -1, -1, 0, -1, '', '', o.stamp, -1, '', o.stamp, NULL::timestamp,
-    NULL::timestamp, '', 0, 0, 0
-  FROM etuser.sped_order o WHERE sped_orderget.id = -1 OR o.id = sped_orderget.id ORDER BY o.id $$;
+  SELECT o.id, o.id_route, coalesce(r.name, ''), o.id_car, o.id_car, coalesce(c.nazev, ''), coalesce(c.spz, ''),
+    coalesce(g.name, ''), o.name, o.note, -1, '', '', '', '', '', '', 0, '', o.customer, 0, -1, '', '', 0, '', 0, o.order_term,
+    o.order_short, o.order_version, o.status, '', '', -1, o.id_driver, -1, -1, -1, o.city_from, o.city_from, '', '',
+    o.date_from, -1, -1, o.city_to, o.city_to, '', '', o.date_to, o.id_order_out_line, -1, -1, -1, '', -1, -1, -1, 0,
+    o.id_user, coalesce(u.nazev, ''), coalesce(u.cid, ''), o.stamp, o.id_user_last_change, coalesce(lu.nazev, ''),
+    coalesce(o.last_changed, o.stamp), NULL::timestamp, NULL::timestamp, '', 0, 0, 0
+  FROM etuser.sped_order o LEFT JOIN etuser.car c ON c.id = o.id_car LEFT JOIN etuser.sped_route r ON r.id = o.id_route
+  LEFT JOIN etuser.users u ON u.id = o.id_user LEFT JOIN etuser.users lu ON lu.id = o.id_user_last_change
+  LEFT JOIN LATERAL etuser.car_group(o.id_car) g ON true
+  WHERE sped_orderget.id = -1 OR o.id = sped_orderget.id ORDER BY o.id $$;
+RESET check_function_bodies;
 
 -- Colours of the car states: the first row whose status bits a car has set wins
 CREATE TABLE IF NOT EXISTS etuser.colors_status (id int PRIMARY KEY, status int NOT NULL, fore_color int NOT NULL,
@@ -127,7 +145,8 @@ RETURNS TABLE (cid text, cid2 text, nazev text) LANGUAGE sql STABLE AS $$
 -- The cars' samples (times in UTC, distances in metres); distance_corr and corr_type mark a distance correction.
 -- The decoders write them (etuser.cardata_add, chnl_gps*_add in protocols.sql): what the unit measured, and the driver,
 -- codriver and trailer (-1: none). speed_can and the like keep the unit's "not measured" values (0xFF, 0xFFFF, …).
--- car_phone: the phone in the car (UC_CarMobileList lists the cars that have one).
+-- car_phone: the phone in the car (UC_CarMobileList lists the cars that have one). The car_sample view of one sample
+-- with its car and people is samples.sql's (it joins the car's group and unit, which later files hold).
 ALTER TABLE etuser.car ADD COLUMN IF NOT EXISTS car_phone text NOT NULL DEFAULT '';
 CREATE TABLE IF NOT EXISTS etuser.car_data (id serial PRIMARY KEY);
 ALTER TABLE etuser.car_data ADD COLUMN IF NOT EXISTS id_car int NOT NULL, ADD COLUMN IF NOT EXISTS sample_time timestamp NOT NULL,
@@ -162,51 +181,6 @@ CREATE INDEX IF NOT EXISTS car_data_car_time ON etuser.car_data (id_car, sample_
 
 CREATE OR REPLACE FUNCTION etuser.oadate(t timestamp) RETURNS float8 LANGUAGE sql IMMUTABLE AS $$
   SELECT extract(epoch FROM t)::float8 / 86400 + 25569 $$;
-
--- One sample with the car and its driver, codriver and trailer: every column the status, history and correction
--- windows read ("date": the sample time again, as CarData_GetNextRecord's readers name it)
-DROP VIEW IF EXISTS etuser.car_sample CASCADE;
-CREATE VIEW etuser.car_sample AS SELECT d.id, d.id_car, 0 AS sk_id, d.status AS car_status, d.status, d.revolutions,
-  d.weight, d.gps_valid, ''::text AS sim_tel, c.spz, c.nazev, ''::text AS model, ''::text AS sk_nazev,
-  d.loc_country_code, d.loc_country_code AS loc_country, d.locality, ''::text AS loc_point, -1 AS loc_point_id,
-  ''::text AS loc_street, d.locality AS loc_city, coalesce(t.cid, '') AS trailer_ident, coalesce(t.nazev, '') AS trailer_nazev,
-  coalesce(t.spz, '') AS trailer_spz, d.id_trailer AS trailer_id, coalesce(dr.card, '') AS driver_ident,
-  coalesce(trim(dr.surname || ' ' || dr.firstname), '') AS driver_nazev, d.id_driver AS driver_id,
-  coalesce(co.card, '') AS codriver_ident, coalesce(trim(co.surname || ' ' || co.firstname), '') AS codriver_nazev,
-  d.id_codriver AS codriver_id, coalesce(trim(dr.surname || ' ' || dr.firstname), '') AS driver_name,
-  coalesce(trim(co.surname || ' ' || co.firstname), '') AS codriver_name, coalesce(t.nazev, '') AS trailer_name,
-  d.id_driver, d.id_codriver, d.id_trailer, coalesce(dr.card, '') AS driver_cid, coalesce(co.card, '') AS codriver_cid,
-  d.sample_time, d.sample_time AS "date", coalesce(d.sample_send, d.sample_time) AS sample_send,
-  coalesce(d.sample_saved, d.sample_time) AS sample_saved, etuser.oadate(coalesce(d.gps_time, d.sample_time)) AS gps_time,
-  d.elevation, d.azimuth, 0::float8 AS fuel, d.power_main, d.power_bak, d.temperature,
-  d.consumption, d.distance + coalesce(d.distance_corr, 0) AS tachograph, d.distance + coalesce(d.distance_corr, 0) AS distance,
-  d.distance AS distance_gps, d.distance AS distance_tach, -1 AS id_mj, -1 AS id_protocol, 0 AS terminal_info_status,
-  NULL::timestamp AS terminal_info_time, ''::text AS mu_firmware, d.sample_time AS last_communication, d.speed,
-  d.speed_can, d.engine_status, d.engine_load, d.transmission, d.critical_braking, d.accelerator, d.pto_time,
-  d.braking_count, d.engine_temperature, d.adblue, d.speed_change_counter, d.accelerator_counter, d.motootacky,
-  d.cooling_temperature, d.fuel_temperature, d.oil_temperature, d.outside_temperature, d.outside_pressure, d.battery_can,
-  d.brake_pads, d.engine_brake_counter, d.wgs_x, d.wgs_y, d.bin_in, d.bin_out, d.ana_in_1, d.ana_in_2, d.ana_in_3,
-  d.ana_in_4, ''::text AS signals, ''::text AS signals_ana, 1::etuser.tinyint AS convert_fuel,
-  1::etuser.tinyint AS recalc_point, '0'::text AS "MAP_POINT_TYPE_ID_EXTERNAL"
-  FROM etuser.car_data d JOIN etuser.car c ON c.id = d.id_car LEFT JOIN etuser.driver dr ON dr.id = d.id_driver
-  LEFT JOIN etuser.driver co ON co.id = d.id_codriver LEFT JOIN etuser.trailer t ON t.id = d.id_trailer;
-
-CREATE FUNCTION etuser.cardata_getactualstatus(icar int, id_lang int DEFAULT 0) RETURNS SETOF etuser.car_sample
-LANGUAGE sql STABLE AS $$
-  SELECT * FROM etuser.car_sample s WHERE s.id_car = icar ORDER BY s.sample_time DESC LIMIT 1 $$;
-CREATE FUNCTION etuser.cardata_gethistoryrecord(id int, id_lang int DEFAULT 0) RETURNS SETOF etuser.car_sample
-LANGUAGE sql STABLE AS $$
-  SELECT * FROM etuser.car_sample s WHERE s.id = cardata_gethistoryrecord.id $$;
--- The car's last sample at or before date
-CREATE FUNCTION etuser.cardata_getprevrecord(id_car int, date timestamp, language int DEFAULT 0) RETURNS SETOF etuser.car_sample
-LANGUAGE sql STABLE AS $$
-  SELECT * FROM etuser.car_sample s WHERE s.id_car = cardata_getprevrecord.id_car AND s.sample_time <= cardata_getprevrecord."date"
-  ORDER BY s.sample_time DESC LIMIT 1 $$;
--- date_from, date_to: OLE Automation dates (UTC)
-CREATE FUNCTION etuser.cardata_gethistory(id_car int, date_from float8, date_to float8, step int DEFAULT 0, flags int DEFAULT 0,
-  id_lang int DEFAULT 0) RETURNS SETOF etuser.car_sample LANGUAGE sql STABLE AS $$
-  SELECT * FROM etuser.car_sample s WHERE s.id_car = cardata_gethistory.id_car
-    AND etuser.oadate(s.sample_time) BETWEEN date_from AND date_to ORDER BY s.sample_time $$;
 
 CREATE OR REPLACE FUNCTION etuser.getlastcarhistorysample(id_car int) RETURNS timestamp LANGUAGE sql STABLE AS $$
   SELECT coalesce(max(d.sample_time), '1900-01-01') FROM etuser.car_data d WHERE d.id_car = getlastcarhistorysample.id_car $$;

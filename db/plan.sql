@@ -14,6 +14,10 @@ CREATE TABLE IF NOT EXISTS etuser.dtdp_group (id serial PRIMARY KEY, id_group in
 -- files) and the car whose tachograph holds the card.
 ALTER TABLE etuser.car ADD COLUMN IF NOT EXISTS country text NOT NULL DEFAULT '';
 ALTER TABLE etuser.driver ADD COLUMN IF NOT EXISTS id_car int;
+-- A car's group (sk_…, "group" of the car lists): the first car group (type 2, GROUP_TYPE.Cars) holding it
+CREATE OR REPLACE FUNCTION etuser.car_group(id_car int) RETURNS TABLE (id int, name text) LANGUAGE sql STABLE AS $$
+  SELECT g.id, g.name FROM etuser.groups g JOIN etuser.group_item i ON i.id_group = g.id
+  WHERE g.type = 2 AND i.id_item = car_group.id_car ORDER BY g.id LIMIT 1 $$;
 
 -- One row per item of each group in the user's main group (id_item -1: a group without items); a user with a main
 -- group or a plan but no groups gets one row with type -1.

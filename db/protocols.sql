@@ -98,9 +98,9 @@ RETURNS TABLE (id int, id_sped int, id_mj int, id_protocol int, id_settings_grou
   spz text, model text, brand text, sk_nazev text, home_country text, id_blok int, id_model int, fuel_source etuser.tinyint,
   distance_method etuser.tinyint, fuel_source_analog text, mj_nazev text, sim_tel text, car_note text,
   settings_group_name text, settings_group_name2 text, lorlalor_centre text, car_phone text) LANGUAGE sql STABLE AS $$
-  SELECT c.id, -1, c.id_mj, c.id_protocol, -1, -1, c.nazev, c.spz, '', '', '', '', 0, 0, 0::etuser.tinyint,
+  SELECT c.id, -1, c.id_mj, c.id_protocol, -1, -1, c.nazev, c.spz, '', '', coalesce(g.name, ''), '', 0, 0, 0::etuser.tinyint,
     0::etuser.tinyint, '', coalesce(m.nazev, ''), coalesce(m.phone_number, ''), '', '', '', '', c.car_phone
-  FROM etuser.car c LEFT JOIN etuser.mj m ON m.id = c.id_mj
+  FROM etuser.car c LEFT JOIN etuser.mj m ON m.id = c.id_mj LEFT JOIN LATERAL etuser.car_group(c.id) g ON true
   WHERE car_getinfo.id IS NULL OR c.id = car_getinfo.id ORDER BY c.spz $$;
 CREATE OR REPLACE FUNCTION etuser.car_phone2id(phone text)
 RETURNS TABLE (id_car int, id_mj int, id_protocol int) LANGUAGE sql STABLE AS $$

@@ -117,12 +117,15 @@ CREATE TABLE IF NOT EXISTS etuser.alarm_car (id serial PRIMARY KEY, id_alarm int
 CREATE TABLE IF NOT EXISTS etuser.alarm_signal (id serial PRIMARY KEY, id_alarm int NOT NULL, id_signal int NOT NULL,
   relation etuser.tinyint NOT NULL, value float8 NOT NULL, param_1 text NOT NULL DEFAULT '');
 
--- name_point: the map points are not in db/ (yet), so the point has no name here
+-- name_point: the name of the map point (etuser.map_point, registers.sql; '' without one)
+SET check_function_bodies = off; -- db/registers.sql loads later
 CREATE OR REPLACE FUNCTION etuser.alarm_get()
 RETURNS TABLE (id int, type etuser.tinyint, action int, id_point int, date_from timestamp, date_to timestamp, name text,
   name_point text, email text, phone text, time_no_card int) LANGUAGE sql STABLE AS $$
-  SELECT a.id, a.type, a.action, a.id_point, a.date_from, a.date_to, a.name, '', a.email, a.phone, a.time_no_card
-  FROM etuser.alarm a ORDER BY a.name, a.id $$;
+  SELECT a.id, a.type, a.action, a.id_point, a.date_from, a.date_to, a.name, coalesce(p.name, ''), a.email, a.phone,
+    a.time_no_card
+  FROM etuser.alarm a LEFT JOIN etuser.map_point p ON p.id = a.id_point ORDER BY a.name, a.id $$;
+RESET check_function_bodies;
 -- The alarms of that type that watch the car
 CREATE OR REPLACE FUNCTION etuser.alarm_getcartype(type int, id_car int)
 RETURNS TABLE (id int, type etuser.tinyint, action int, id_point int, date_from timestamp, date_to timestamp, name text,

@@ -11,9 +11,10 @@ CREATE OR REPLACE FUNCTION etuser.commcommands_getinfo(id_log int)
 RETURNS TABLE (id_log int, id_car int, spz text, nazev text, sk_nazev text, command_label text, phone_number text,
   cid text, command_text text, command_data bytea, attempts etuser.tinyint, id_user int, id_msg int, id_event int,
   id_udalost int, id_protocol int, info text, lock_line int) LANGUAGE sql STABLE AS $$
-  SELECT c.id, c.id_car, coalesce(v.spz, ''), coalesce(v.nazev, ''), '', c.command_label, c.phone_number, c.command_type,
-    c.command_text, c.command_data, 0::etuser.tinyint, c.id_user, c.id_msg, 0, 0, 0, c.info, c.lock_line
-  FROM etuser.comm_commands c LEFT JOIN etuser.car v ON v.id = c.id_car WHERE c.id = commcommands_getinfo.id_log $$;
+  SELECT c.id, c.id_car, coalesce(v.spz, ''), coalesce(v.nazev, ''), coalesce(g.name, ''), c.command_label, c.phone_number,
+    c.command_type, c.command_text, c.command_data, 0::etuser.tinyint, c.id_user, c.id_msg, 0, 0, 0, c.info, c.lock_line
+  FROM etuser.comm_commands c LEFT JOIN etuser.car v ON v.id = c.id_car LEFT JOIN LATERAL etuser.car_group(c.id_car) g ON true
+  WHERE c.id = commcommands_getinfo.id_log $$;
 CREATE OR REPLACE FUNCTION etuser.commcommands_delete(id int) RETURNS void LANGUAGE sql AS $$
   DELETE FROM etuser.comm_commands c WHERE c.id = commcommands_delete.id $$;
 

@@ -1,7 +1,66 @@
--- Readers of the cars' samples (etuser.car_data and the car_sample view, common.sql) and of what the decoders write
--- besides (protocols.sql): the status in short, the history by driver, border crossings, run/stop points and the next
--- sample, the fuel statistics and pedal tables, the tachograph's and the terminal's records, the drivers' logons and
--- the works (drives and stands) of a car, of a driver and in the logbook. Times in UTC.
+-- Readers of the cars' samples (etuser.car_data, common.sql) and of what the decoders write besides (protocols.sql):
+-- the car_sample view, the status (now, at an earlier time, in short), the history (of a car, by driver, by load
+-- type), border crossings, run/stop points, the previous and next sample, the fuel statistics and pedal tables, the
+-- tachograph's and the terminal's records, the drivers' logons and the works (drives and stands) of a car, of a
+-- driver and in the logbook. Times in UTC.
+
+-- One sample with the car, its group (plan.sql's car_group; -1: none) and unit
+-- (protocols.sql: sim_tel its SIM), and its driver, codriver and trailer: every column the status, history and
+-- correction windows read ("date": the sample time again, as CarData_GetNextRecord's readers name it)
+DROP VIEW IF EXISTS etuser.car_sample CASCADE;
+CREATE VIEW etuser.car_sample AS SELECT d.id, d.id_car, coalesce(g.id, -1) AS sk_id, d.status AS car_status, d.status,
+  d.revolutions, d.weight, d.gps_valid, coalesce(m.phone_number, '') AS sim_tel, c.spz, c.nazev, ''::text AS model,
+  coalesce(g.name, '') AS sk_nazev,
+  d.loc_country_code, d.loc_country_code AS loc_country, d.locality, ''::text AS loc_point, -1 AS loc_point_id,
+  ''::text AS loc_street, d.locality AS loc_city, coalesce(t.cid, '') AS trailer_ident, coalesce(t.nazev, '') AS trailer_nazev,
+  coalesce(t.spz, '') AS trailer_spz, d.id_trailer AS trailer_id, coalesce(dr.card, '') AS driver_ident,
+  coalesce(trim(dr.surname || ' ' || dr.firstname), '') AS driver_nazev, d.id_driver AS driver_id,
+  coalesce(co.card, '') AS codriver_ident, coalesce(trim(co.surname || ' ' || co.firstname), '') AS codriver_nazev,
+  d.id_codriver AS codriver_id, coalesce(trim(dr.surname || ' ' || dr.firstname), '') AS driver_name,
+  coalesce(trim(co.surname || ' ' || co.firstname), '') AS codriver_name, coalesce(t.nazev, '') AS trailer_name,
+  d.id_driver, d.id_codriver, d.id_trailer, coalesce(dr.card, '') AS driver_cid, coalesce(co.card, '') AS codriver_cid,
+  d.sample_time, d.sample_time AS "date", coalesce(d.sample_send, d.sample_time) AS sample_send,
+  coalesce(d.sample_saved, d.sample_time) AS sample_saved, etuser.oadate(coalesce(d.gps_time, d.sample_time)) AS gps_time,
+  d.elevation, d.azimuth, 0::float8 AS fuel, d.power_main, d.power_bak, d.temperature,
+  d.consumption, d.distance + coalesce(d.distance_corr, 0) AS tachograph, d.distance + coalesce(d.distance_corr, 0) AS distance,
+  d.distance AS distance_gps, d.distance AS distance_tach, c.id_mj, c.id_protocol, 0 AS terminal_info_status,
+  NULL::timestamp AS terminal_info_time, ''::text AS mu_firmware, d.sample_time AS last_communication, d.speed,
+  d.speed_can, d.engine_status, d.engine_load, d.transmission, d.critical_braking, d.accelerator, d.pto_time,
+  d.braking_count, d.engine_temperature, d.adblue, d.speed_change_counter, d.accelerator_counter, d.motootacky,
+  d.cooling_temperature, d.fuel_temperature, d.oil_temperature, d.outside_temperature, d.outside_pressure, d.battery_can,
+  d.brake_pads, d.engine_brake_counter, d.wgs_x, d.wgs_y, d.bin_in, d.bin_out, d.ana_in_1, d.ana_in_2, d.ana_in_3,
+  d.ana_in_4, ''::text AS signals, ''::text AS signals_ana, 1::etuser.tinyint AS convert_fuel,
+  1::etuser.tinyint AS recalc_point, '0'::text AS "MAP_POINT_TYPE_ID_EXTERNAL"
+  FROM etuser.car_data d JOIN etuser.car c ON c.id = d.id_car LEFT JOIN etuser.driver dr ON dr.id = d.id_driver
+  LEFT JOIN etuser.driver co ON co.id = d.id_codriver LEFT JOIN etuser.trailer t ON t.id = d.id_trailer
+  LEFT JOIN etuser.mj m ON m.id = c.id_mj
+  LEFT JOIN LATERAL etuser.car_group(c.id) g ON true;
+
+CREATE FUNCTION etuser.cardata_getactualstatus(icar int, id_lang int DEFAULT 0) RETURNS SETOF etuser.car_sample
+LANGUAGE sql STABLE AS $$
+  SELECT * FROM etuser.car_sample s WHERE s.id_car = icar ORDER BY s.sample_time DESC LIMIT 1 $$;
+-- Every car's last sample (CarStatuses; every car is every user's, flag: nothing to choose here)
+CREATE FUNCTION etuser.cardata_getactualstatus(id_lang int, id_user int, flag int) RETURNS SETOF etuser.car_sample
+LANGUAGE sql STABLE AS $$
+  SELECT DISTINCT ON (s.id_car) * FROM etuser.car_sample s ORDER BY s.id_car, s.sample_time DESC, s.id DESC $$;
+-- The car's last sample at or before date_previous (CarStatuses of an earlier time)
+CREATE FUNCTION etuser.cardata_getpreviousstatus(id_car int, id_user int, date_previous timestamp, id_lang int DEFAULT 0)
+RETURNS SETOF etuser.car_sample LANGUAGE sql STABLE AS $$
+  SELECT * FROM etuser.car_sample s WHERE s.id_car = cardata_getpreviousstatus.id_car AND s.sample_time <= date_previous
+  ORDER BY s.sample_time DESC, s.id DESC LIMIT 1 $$;
+CREATE FUNCTION etuser.cardata_gethistoryrecord(id int, id_lang int DEFAULT 0) RETURNS SETOF etuser.car_sample
+LANGUAGE sql STABLE AS $$
+  SELECT * FROM etuser.car_sample s WHERE s.id = cardata_gethistoryrecord.id $$;
+-- The car's last sample at or before date
+CREATE FUNCTION etuser.cardata_getprevrecord(id_car int, date timestamp, language int DEFAULT 0) RETURNS SETOF etuser.car_sample
+LANGUAGE sql STABLE AS $$
+  SELECT * FROM etuser.car_sample s WHERE s.id_car = cardata_getprevrecord.id_car AND s.sample_time <= cardata_getprevrecord."date"
+  ORDER BY s.sample_time DESC LIMIT 1 $$;
+-- date_from, date_to: OLE Automation dates (UTC)
+CREATE FUNCTION etuser.cardata_gethistory(id_car int, date_from float8, date_to float8, step int DEFAULT 0, flags int DEFAULT 0,
+  id_lang int DEFAULT 0) RETURNS SETOF etuser.car_sample LANGUAGE sql STABLE AS $$
+  SELECT * FROM etuser.car_sample s WHERE s.id_car = cardata_gethistory.id_car
+    AND etuser.oadate(s.sample_time) BETWEEN date_from AND date_to ORDER BY s.sample_time $$;
 
 -- The car's last sample in short, with its driver and codriver
 CREATE OR REPLACE FUNCTION etuser.cardata_getactualstatusmini(id_car int)
@@ -26,6 +85,32 @@ CREATE OR REPLACE FUNCTION etuser.cardata_gethistorybydriver(id_driver int, date
   SELECT * FROM etuser.car_sample s
   WHERE (s.id_driver = cardata_gethistorybydriver.id_driver OR s.id_codriver = cardata_gethistorybydriver.id_driver)
     AND s.sample_time BETWEEN etuser.from_oadate(date_from) AND etuser.from_oadate(date_to) ORDER BY s.sample_time, s.id $$;
+
+-- The history of one LoadType but All (History.ReadData: CarData_History<LoadType> of a car,
+-- CarData_HistoryDriver<LoadType> of the cars a driver drove or codrove): the samples of the span, each LoadType's
+-- reader taking its columns of them
+CREATE OR REPLACE FUNCTION etuser.cardata_historyspan(id_car int, id_driver int, date_from timestamp, date_to timestamp)
+RETURNS SETOF etuser.car_sample LANGUAGE sql STABLE AS $$
+  SELECT * FROM etuser.car_sample s
+  WHERE (cardata_historyspan.id_car IS NULL OR s.id_car = cardata_historyspan.id_car)
+    AND (cardata_historyspan.id_driver IS NULL OR cardata_historyspan.id_driver IN (s.id_driver, s.id_codriver))
+    AND s.sample_time BETWEEN cardata_historyspan.date_from AND cardata_historyspan.date_to ORDER BY s.sample_time, s.id $$;
+CREATE OR REPLACE FUNCTION etuser.cardata_historydriveq(id_car int, date_from timestamp, date_to timestamp)
+RETURNS SETOF etuser.car_sample LANGUAGE sql STABLE AS $$ SELECT * FROM etuser.cardata_historyspan(id_car, NULL, date_from, date_to) $$;
+CREATE OR REPLACE FUNCTION etuser.cardata_historyscore(id_car int, date_from timestamp, date_to timestamp)
+RETURNS SETOF etuser.car_sample LANGUAGE sql STABLE AS $$ SELECT * FROM etuser.cardata_historyspan(id_car, NULL, date_from, date_to) $$;
+CREATE OR REPLACE FUNCTION etuser.cardata_historyfuel(id_car int, date_from timestamp, date_to timestamp)
+RETURNS SETOF etuser.car_sample LANGUAGE sql STABLE AS $$ SELECT * FROM etuser.cardata_historyspan(id_car, NULL, date_from, date_to) $$;
+CREATE OR REPLACE FUNCTION etuser.cardata_historyfuelentries(id_car int, date_from timestamp, date_to timestamp)
+RETURNS SETOF etuser.car_sample LANGUAGE sql STABLE AS $$ SELECT * FROM etuser.cardata_historyspan(id_car, NULL, date_from, date_to) $$;
+CREATE OR REPLACE FUNCTION etuser.cardata_historydriverdriveq(id_driver int, date_from timestamp, date_to timestamp)
+RETURNS SETOF etuser.car_sample LANGUAGE sql STABLE AS $$ SELECT * FROM etuser.cardata_historyspan(NULL, id_driver, date_from, date_to) $$;
+CREATE OR REPLACE FUNCTION etuser.cardata_historydriverscore(id_driver int, date_from timestamp, date_to timestamp)
+RETURNS SETOF etuser.car_sample LANGUAGE sql STABLE AS $$ SELECT * FROM etuser.cardata_historyspan(NULL, id_driver, date_from, date_to) $$;
+CREATE OR REPLACE FUNCTION etuser.cardata_historydriverfuel(id_driver int, date_from timestamp, date_to timestamp)
+RETURNS SETOF etuser.car_sample LANGUAGE sql STABLE AS $$ SELECT * FROM etuser.cardata_historyspan(NULL, id_driver, date_from, date_to) $$;
+CREATE OR REPLACE FUNCTION etuser.cardata_historydriverfuelentries(id_driver int, date_from timestamp, date_to timestamp)
+RETURNS SETOF etuser.car_sample LANGUAGE sql STABLE AS $$ SELECT * FROM etuser.cardata_historyspan(NULL, id_driver, date_from, date_to) $$;
 
 -- Border crossings: the samples whose country differs from the car's sample before (samples without a country left out)
 CREATE OR REPLACE FUNCTION etuser.cardata_gethistorybordercross(id_car int, date_from timestamp, date_to timestamp)

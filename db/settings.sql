@@ -119,6 +119,10 @@ ALTER TABLE etuser.groups ADD COLUMN IF NOT EXISTS fore_color int NOT NULL DEFAU
   ADD COLUMN IF NOT EXISTS back_color int NOT NULL DEFAULT 16777215;
 CREATE OR REPLACE FUNCTION etuser.car_savegroup(id int, nazev text, bc int, fc int, id_user int) RETURNS void LANGUAGE sql AS $$
   UPDATE etuser.groups g SET name = car_savegroup.nazev, back_color = bc, fore_color = fc WHERE g.id = car_savegroup.id $$;
+-- The car groups (type 2) with their colours (CarGroups); no note is kept (id_pozn -1)
+CREATE OR REPLACE FUNCTION etuser.car_getgroups()
+RETURNS TABLE ("ID" int, "NAZEV" text, "ForeColor" int, "BackColor" int, id_pozn int, note text) LANGUAGE sql STABLE AS $$
+  SELECT g.id, g.name, g.fore_color, g.back_color, -1, '' FROM etuser.groups g WHERE g.type = 2 ORDER BY g.name, g.id $$;
 
 -- A value the car's unit reported (BB params of db/protocols.sql, index 0); its edited value stays
 CREATE OR REPLACE FUNCTION etuser.car_setmjparams(id_car int, name text, type text, real_value text) RETURNS void

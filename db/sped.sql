@@ -152,7 +152,7 @@ RETURNS TABLE (id int, location text, postcode text, street text, street_number 
   WHERE l.wgs_x IS NULL $$;
 
 -- The works (loading, unloading, …) of an order (id_order: the order, also called itinerary) at a place; id_order_in:
--- the inbound order the work carries out (-1: none). The inbound orders' names are in sped_orders.sql (loads later).
+-- the inbound order the work carries out (-1: none). Read with their place and inbound order in sped_orders.sql.
 CREATE TABLE IF NOT EXISTS etuser.sped_order_work (id serial PRIMARY KEY, id_order int NOT NULL DEFAULT -1,
   id_order_in int NOT NULL DEFAULT -1, id_order_in_work int NOT NULL DEFAULT -1, work_code_order int NOT NULL DEFAULT 0,
   work_code text NOT NULL, code text NOT NULL DEFAULT '', date timestamp NOT NULL, id_place int NOT NULL DEFAULT -1,
@@ -161,21 +161,6 @@ CREATE TABLE IF NOT EXISTS etuser.sped_order_work (id serial PRIMARY KEY, id_ord
   commodity text NOT NULL DEFAULT '', id_commodity int NOT NULL DEFAULT -1, commodity_amount float8 NOT NULL DEFAULT 0,
   id_commodity_unit int NOT NULL DEFAULT -1, pallet float8 NOT NULL DEFAULT 0, id_load int NOT NULL DEFAULT -1,
   id_adr int NOT NULL DEFAULT -1);
-DROP VIEW IF EXISTS etuser.sped_order_work_place CASCADE;
-CREATE VIEW etuser.sped_order_work_place AS SELECT w.id, w.id_order, w.id_order_in, w.work_code_order, w.work_code, w.code,
-  w.date, w.id_place, coalesce(l.id_country, -1) AS id_country, coalesce(l.location, '') AS location, coalesce(l.city, '') AS city,
-  coalesce(l.street, '') AS street, coalesce(l.postcode, '') AS postcode, coalesce(c.cid, '') AS country_code, w.weight,
-  w.volume, w.note, w.temperature, w.temperature2, w.change_pallet, w.commodity, w.id_commodity, ''::text AS order_in_name,
-  ''::text AS order_in_customer, w.id_order_in_work, w.commodity_amount, w.id_commodity_unit, w.pallet, w.id_load, w.id_adr
-  FROM etuser.sped_order_work w LEFT JOIN etuser.sped_location l ON l.id = w.id_place LEFT JOIN etuser.country c ON c.id = l.id_country;
-CREATE OR REPLACE FUNCTION etuser.sped_ordergetworks(id_order int) RETURNS SETOF etuser.sped_order_work_place
-LANGUAGE sql STABLE AS $$
-  SELECT * FROM etuser.sped_order_work_place w WHERE w.id_order = sped_ordergetworks.id_order ORDER BY w.work_code_order, w.date, w.id $$;
--- An inbound order's works; id_iti: only those of that order (itinerary)
-CREATE OR REPLACE FUNCTION etuser.sped_orderingetworks(id_order int, id_iti int DEFAULT -1) RETURNS SETOF etuser.sped_order_work_place
-LANGUAGE sql STABLE AS $$
-  SELECT * FROM etuser.sped_order_work_place w WHERE w.id_order_in = sped_orderingetworks.id_order
-    AND (sped_orderingetworks.id_iti = -1 OR w.id_order = sped_orderingetworks.id_iti) ORDER BY w.date, w.id $$;
 
 -- The cars' jobs (JobEntry.Types: 1 other, 2/3 an order without/with a route, 4 a route, 5/6 a service, …); id_parent:
 -- the order or route the job is for; dates in UTC. A job row also carries its order (o_…, as sped_orderget gives it;
@@ -238,6 +223,14 @@ CREATE OR REPLACE FUNCTION etuser.sped_carupdatejobs(id int, id_car int, type in
   SELECT id_car, type, id_parent, date_from, date_to, name, note, flags, id_user
   WHERE NOT EXISTS (SELECT 1 FROM etuser.sped_car_job j WHERE j.id = sped_carupdatejobs.id) $$;
 
+-- A driver's jobs (DriverJobType 6, on a car): the car jobs of the orders he drives (sped_order's id_driver)
+CREATE OR REPLACE FUNCTION etuser.sped_drivergetjobs(id_driver int, id_user int)
+RETURNS TABLE (id int, id_driver int, flags int, type int, date_from timestamp, date_to timestamp, name text, note text,
+  id_car int, name_car text) LANGUAGE sql STABLE AS $$
+  SELECT j.id, o.id_driver, j.flags, 6, j.date_from, j.date_to, j.name, j.note, j.id_car, coalesce(c.nazev, '')
+  FROM etuser.sped_car_job j JOIN etuser.sped_order o ON o.id = j.id_parent LEFT JOIN etuser.car c ON c.id = j.id_car
+  WHERE j.type IN (2, 3) AND o.id_driver = sped_drivergetjobs.id_driver ORDER BY j.date_from, j.id $$;
+
 -- The cars' services booked in LODiS (valid 1: still valid); id_car -1: all
 CREATE TABLE IF NOT EXISTS etuser.car_service_lodis (id serial PRIMARY KEY, id_car int NOT NULL, date_from timestamp NOT NULL,
   date_to timestamp NOT NULL, note text NOT NULL DEFAULT '', place_info text NOT NULL DEFAULT '', valid int NOT NULL DEFAULT 1);
@@ -253,48 +246,64 @@ ALTER TABLE etuser.car ADD COLUMN IF NOT EXISTS terminal_info text NOT NULL DEFA
 CREATE OR REPLACE FUNCTION etuser.terminal_gettype(id_car int) RETURNS text LANGUAGE sql STABLE AS $$
   SELECT coalesce((SELECT split_part(c.terminal_info, '|', 4) FROM etuser.car c WHERE c.id = terminal_gettype.id_car), '') $$;
 
--- The cars as the forwarding lists show them (the car is its own ET car): group (the first car group, type 2,
--- holding it), drivers (those whose card is in its tachograph, plan.sql), unit, centre, the last sample (time
--- 1900-01-01 without one), the destination of the order it is on now (CarWithoutActiveOrder 1: none). No AETR
--- record (aetr_id -1) and no work report (td_work_code '') are joined. id -1: all; id_filter: a saved car filter
--- (type 11) or -1; flags: nothing to choose here.
-CREATE OR REPLACE FUNCTION etuser.sped_carget(id_user int, id int DEFAULT -1, flags int DEFAULT 0, id_filter int DEFAULT -1)
+-- The cars as the forwarding lists show them (the car is its own ET car): group (plan.sql's car_group), drivers
+-- (those whose card is in its tachograph, plan.sql), unit, centre, the last sample (time 1900-01-01 without one) and
+-- the trailer in it, the destination of the order it is on now (CarWithoutActiveOrder 1: none), its AETR record
+-- (records.sql, aetr_get's; aetr_id -1: none). No work report (td_work_code '') is kept.
+-- id -1: all; id_filter: a saved car filter (type 11) or -1; flags: nothing to choose here.
+DROP FUNCTION IF EXISTS etuser.sped_carget(int, int, int, int);
+CREATE FUNCTION etuser.sped_carget(id_user int, id int DEFAULT -1, flags int DEFAULT 0, id_filter int DEFAULT -1)
 RETURNS TABLE (id int, id_et int, id_group int, "group" text, id_et_driver_plan int, id_et_driver_real int,
   id_et_codriver_plan int, id_et_codriver_real int, driver text, driver_real text, codriver text, codriver_real text,
   id_mj int, id_protocol int, flags int, name text, note text, spz text, model text, variant text, trailer_name text,
   trailer_spz text, td_work_code text, td_date timestamp, td_params text, locality text, country_code text, "DATE" timestamp,
   phone text, car_phone text, id_car_centre int, car_centre text, "CarWithoutActiveOrder" int, id_country_to int,
   id_location_to int, city_to text, location_to text, postcode_to text, country_code_to text, date_to timestamp,
-  aetr_id int, terminal_info text, terminal_time_correction float8, terminal_hw text, terminal_firmware text)
+  aetr_id int, aetr_id_car int, aetr_id_driver int, aetr_id_last_driver int, aetr_id_last_codriver int,
+  aetr_remain_run int, aetr_remain_run2 int, aetr_remain_were1 int, aetr_remain_were2 int, aetr_last_sample timestamp,
+  aetr_last_work_begin timestamp, aetr_last_work_begin2 timestamp, aetr_actual_work int, aetr_actual_work2 int,
+  aetr_date_last_repare timestamp, terminal_info text, terminal_time_correction float8, terminal_hw text, terminal_firmware text)
 LANGUAGE sql STABLE AS $$
   SELECT c.id, c.id, coalesce(g.id, -1), coalesce(g.name, ''), -1, coalesce(d1.id, -1), -1, coalesce(d2.id, -1), '',
     coalesce(d1.surname || ' ' || d1.firstname, ''), '', coalesce(d2.surname || ' ' || d2.firstname, ''), c.id_mj,
-    c.id_protocol, 0, c.nazev, '', c.spz, '', '', '', '', '', NULL::timestamp, '', coalesce(s.locality, ''),
-    coalesce(s.loc_country_code, ''), coalesce(s.sample_time, '1900-01-01'), coalesce(m.phone_number, ''), c.car_phone,
-    c.id_car_centre, coalesce(cc.name, ''), (a.id IS NULL)::int, -1, -1, coalesce(a.city_to, ''), coalesce(a.city_to, ''), '',
-    '', coalesce(a.date_to, '1900-01-01'), -1, c.terminal_info, 0::float8, '', ''
+    c.id_protocol, 0, c.nazev, '', c.spz, '', '', coalesce(t.nazev, ''), coalesce(t.spz, ''), '', NULL::timestamp, '',
+    coalesce(s.locality, ''), coalesce(s.loc_country_code, ''), coalesce(s.sample_time, '1900-01-01'),
+    coalesce(m.phone_number, ''), c.car_phone, c.id_car_centre, coalesce(cc.name, ''), (a.id IS NULL)::int, -1, -1,
+    coalesce(a.city_to, ''), coalesce(a.city_to, ''), '', '', coalesce(a.date_to, '1900-01-01'), coalesce(r.id, -1), r.id_car,
+    r.id_driver, r.id_last_driver, r.id_last_codriver, r.remain_run, r.remain_run2, r.remain_were1, r.remain_were2,
+    r.last_sample, r.last_work_begin, r.last_work_begin2, r.actual_work, r.actual_work2, r.date_last_repare,
+    c.terminal_info, 0::float8, '', ''
   FROM etuser.car c
-  LEFT JOIN LATERAL (SELECT gr.id, gr.name FROM etuser.groups gr JOIN etuser.group_item i ON i.id_group = gr.id
-    WHERE gr.type = 2 AND i.id_item = c.id ORDER BY gr.id LIMIT 1) g ON true
+  LEFT JOIN LATERAL etuser.car_group(c.id) g ON true
   LEFT JOIN LATERAL (SELECT d.* FROM etuser.driver d WHERE d.id_car = c.id ORDER BY d.id LIMIT 1) d1 ON true
   LEFT JOIN LATERAL (SELECT d.* FROM etuser.driver d WHERE d.id_car = c.id ORDER BY d.id OFFSET 1 LIMIT 1) d2 ON true
   LEFT JOIN etuser.mj m ON m.id = c.id_mj
   LEFT JOIN etuser.car_centre cc ON cc.id = c.id_car_centre
-  LEFT JOIN LATERAL (SELECT x.locality, x.loc_country_code, x.sample_time FROM etuser.car_data x WHERE x.id_car = c.id
-    ORDER BY x.sample_time DESC LIMIT 1) s ON true
+  LEFT JOIN LATERAL (SELECT x.locality, x.loc_country_code, x.sample_time, x.id_trailer FROM etuser.car_data x
+    WHERE x.id_car = c.id ORDER BY x.sample_time DESC LIMIT 1) s ON true
+  LEFT JOIN etuser.trailer t ON t.id = s.id_trailer
   LEFT JOIN LATERAL (SELECT o.id, o.city_to, o.date_to FROM etuser.sped_car_job j JOIN etuser.sped_order o ON o.id = j.id_parent
     WHERE j.id_car = c.id AND j.type IN (2, 3) AND (now() AT TIME ZONE 'utc') BETWEEN j.date_from AND j.date_to
     ORDER BY j.date_from DESC LIMIT 1) a ON true
+  LEFT JOIN LATERAL etuser.aetr_get(id_car => c.id) r ON true
   WHERE (sped_carget.id = -1 OR c.id = sped_carget.id) AND (sped_carget.id_filter = -1
     OR c.id IN (SELECT f.id_item FROM etuser.sped_filter_item f WHERE f.id_group = sped_carget.id_filter))
   ORDER BY c.nazev, c.id $$;
 
 -- The drivers as the forwarding lists show them (names and cid as driver_get gives them); the real car is the one
--- whose tachograph holds the card. No planned car, holiday count or AETR record (aetr_id -1) is kept. id -1: all.
-CREATE OR REPLACE FUNCTION etuser.sped_driverget(id int, id_user int)
+-- whose tachograph holds the card; the driver's AETR record (records.sql; aetr_id -1: none). No planned car or
+-- holiday count is kept. id -1: all.
+DROP FUNCTION IF EXISTS etuser.sped_driverget(int, int);
+CREATE FUNCTION etuser.sped_driverget(id int, id_user int)
 RETURNS TABLE (id int, cid text, flags int, name text, location text, phone text, note text, id_car int, car text,
-  id_car_real int, car_real_name text, car_real_spz text, remain_holiday int, aetr_id int) LANGUAGE sql STABLE AS $$
+  id_car_real int, car_real_name text, car_real_spz text, remain_holiday int,
+  aetr_id int, aetr_id_car int, aetr_id_driver int, aetr_id_last_driver int, aetr_id_last_codriver int,
+  aetr_remain_run int, aetr_remain_run2 int, aetr_remain_were1 int, aetr_remain_were2 int, aetr_last_sample timestamp,
+  aetr_last_work_begin timestamp, aetr_last_work_begin2 timestamp, aetr_actual_work int, aetr_actual_work2 int,
+  aetr_date_last_repare timestamp) LANGUAGE sql STABLE AS $$
   SELECT d.id, d.id::text, 0, d.surname || ' ' || d.firstname, '', '', '', -1, '', coalesce(c.id, -1), coalesce(c.nazev, ''),
-    coalesce(c.spz, ''), 0, -1
-  FROM etuser.driver d LEFT JOIN etuser.car c ON c.id = d.id_car
+    coalesce(c.spz, ''), 0, coalesce(a.id, -1), a.id_car, a.id_driver, a.id_last_driver, a.id_last_codriver, a.remain_run,
+    a.remain_run2, a.remain_were1, a.remain_were2, a.last_sample, a.last_work_begin, a.last_work_begin2, a.actual_work,
+    a.actual_work2, a.date_last_repare
+  FROM etuser.driver d LEFT JOIN etuser.car c ON c.id = d.id_car LEFT JOIN LATERAL etuser.aetr_get(id_driver => d.id) a ON true
   WHERE sped_driverget.id = -1 OR d.id = sped_driverget.id ORDER BY d.surname, d.firstname, d.id $$;

@@ -2,31 +2,13 @@
 -- orders and the itineraries that carry them, their code lists, hauliers with their cars and trailers, clients, car
 -- lockouts, trip sheets (zpvnd) with their summaries and the drivers' evaluations. Times are UTC.
 
--- An order (itinerary, common.sql) is driven by a car and a driver along a route (sped.sql) and belongs to a line of
--- outgoing orders.
-ALTER TABLE etuser.sped_order ADD COLUMN IF NOT EXISTS id_car int NOT NULL DEFAULT -1,
-  ADD COLUMN IF NOT EXISTS id_route int NOT NULL DEFAULT -1, ADD COLUMN IF NOT EXISTS id_driver int NOT NULL DEFAULT -1,
-  ADD COLUMN IF NOT EXISTS id_order_out_line int NOT NULL DEFAULT -1;
--- sped_orderget of common.sql again, now with the order's car, driver, route and line
-CREATE OR REPLACE FUNCTION etuser.sped_orderget(id int, id_filter int DEFAULT -1, "all" int DEFAULT 0, id_user int DEFAULT -1)
-RETURNS TABLE (id int, id_route int, route text, id_car int, id_car_et int, name_car text, spz_car text, sk_nazev text, name text,
-  note text, id_customer int, id_customers text, id_actions text, id_centres text, id_transportsystems text, id_cargroups text,
-  id_adrs text, weight float8, names_external text, customer text, price_amount float8, price_currency_id int,
-  price_currency_code text, price_currency_abbrev text, price_type int, price_note text, flag int, order_term int,
-  order_short int, order_version int, status int, prinevo_order text, trailer text, id_centre int, id_driver int,
-  id_driver2 int, id_country_from int, id_location_from int, city_from text, location_from text, postcode_from text,
-  country_code_from text, date_from timestamp, id_country_to int, id_location_to int, city_to text, location_to text,
-  postcode_to text, country_code_to text, date_to timestamp, id_order_out_line int, id_haulier int, id_haulier_car int,
-  id_haulier_car_wrap int, spedition_spz text, id_spedition_type int, id_car_type int, id_trailer int, sending int,
-  id_user int, name_user text, cid_user text, stamp timestamp, id_user_last_change int, name_last_user text,
-  last_changed timestamp, postpone_sending timestamp, date_sending timestamp, "DVL_note" text, distance_planned float8,
-  distance_planned_loaded float8, distance_planned_unloaded float8) LANGUAGE sql STABLE AS $$
-  SELECT o.id, o.id_route, '', o.id_car, o.id_car, coalesce(c.nazev, ''), coalesce(c.spz, ''), '', o.name, o.note, -1, '',
-    '', '', '', '', '', 0, '', o.customer, 0, -1, '', '', 0, '', 0, -1, -1, 0, 0, '', '', -1, o.id_driver, -1, -1, -1, o.city_from,
-    o.city_from, '', '', o.date_from, -1, -1, o.city_to, o.city_to, '', '', o.date_to, o.id_order_out_line, -1, -1, -1, '', -1,
-    -1, -1, 0, -1, '', '', o.stamp, -1, '', o.stamp, NULL::timestamp, NULL::timestamp, '', 0, 0, 0
-  FROM etuser.sped_order o LEFT JOIN etuser.car c ON c.id = o.id_car
-  WHERE sped_orderget.id = -1 OR o.id = sped_orderget.id ORDER BY o.id $$;
+-- Orders (itineraries) and sped_orderget are common.sql's.
+-- The order's status (OrderInfo.SaveStatus) with the number its terminal knows it by: who changed it and when
+CREATE OR REPLACE FUNCTION etuser.sped_orderupdatemulti(id int, status_new int, order_short int, id_user int)
+RETURNS void LANGUAGE sql AS $$
+  UPDATE etuser.sped_order o SET status = status_new, order_short = sped_orderupdatemulti.order_short,
+    id_user_last_change = sped_orderupdatemulti.id_user, last_changed = now() AT TIME ZONE 'UTC'
+  WHERE o.id = sped_orderupdatemulti.id $$;
 -- The car's orders, by their start
 CREATE OR REPLACE FUNCTION etuser.sped_ordergetbycar(id_car int, id_user int)
 RETURNS TABLE (id int, id_route int, route text, id_car int, id_car_et int, name_car text, spz_car text, sk_nazev text, name text,
@@ -102,6 +84,24 @@ CREATE TABLE IF NOT EXISTS etuser.sped_order_in (id serial PRIMARY KEY, name tex
   id_cargroup int NOT NULL DEFAULT -1, id_spedition_type int NOT NULL DEFAULT -1, id_action int NOT NULL DEFAULT -1,
   id_adr int NOT NULL DEFAULT -1, id_client int NOT NULL DEFAULT -1, delete_reason text NOT NULL DEFAULT '',
   stamp timestamp NOT NULL DEFAULT (now() AT TIME ZONE 'UTC'));
+-- The works of orders (sped.sql) with their place and the inbound order they carry out (its name and customer)
+DROP VIEW IF EXISTS etuser.sped_order_work_place CASCADE;
+CREATE VIEW etuser.sped_order_work_place AS SELECT w.id, w.id_order, w.id_order_in, w.work_code_order, w.work_code, w.code,
+  w.date, w.id_place, coalesce(l.id_country, -1) AS id_country, coalesce(l.location, '') AS location, coalesce(l.city, '') AS city,
+  coalesce(l.street, '') AS street, coalesce(l.postcode, '') AS postcode, coalesce(c.cid, '') AS country_code, w.weight,
+  w.volume, w.note, w.temperature, w.temperature2, w.change_pallet, w.commodity, w.id_commodity,
+  coalesce(i.name, '') AS order_in_name, coalesce(cu.name, '') AS order_in_customer, w.id_order_in_work, w.commodity_amount,
+  w.id_commodity_unit, w.pallet, w.id_load, w.id_adr
+  FROM etuser.sped_order_work w LEFT JOIN etuser.sped_location l ON l.id = w.id_place LEFT JOIN etuser.country c ON c.id = l.id_country
+  LEFT JOIN etuser.sped_order_in i ON i.id = w.id_order_in LEFT JOIN etuser.sped_customer cu ON cu.id = i.id_customer;
+CREATE OR REPLACE FUNCTION etuser.sped_ordergetworks(id_order int) RETURNS SETOF etuser.sped_order_work_place
+LANGUAGE sql STABLE AS $$
+  SELECT * FROM etuser.sped_order_work_place w WHERE w.id_order = sped_ordergetworks.id_order ORDER BY w.work_code_order, w.date, w.id $$;
+-- An inbound order's works; id_iti: only those of that order (itinerary)
+CREATE OR REPLACE FUNCTION etuser.sped_orderingetworks(id_order int, id_iti int DEFAULT -1) RETURNS SETOF etuser.sped_order_work_place
+LANGUAGE sql STABLE AS $$
+  SELECT * FROM etuser.sped_order_work_place w WHERE w.id_order_in = sped_orderingetworks.id_order
+    AND (sped_orderingetworks.id_iti = -1 OR w.id_order = sped_orderingetworks.id_iti) ORDER BY w.date, w.id $$;
 -- A customer's terms of payment (maturity: days)
 CREATE TABLE IF NOT EXISTS etuser.sped_maturity (id serial PRIMARY KEY, id_customer int NOT NULL, maturity int NOT NULL,
   type text NOT NULL DEFAULT '', note text NOT NULL DEFAULT '');
@@ -214,7 +214,8 @@ LANGUAGE sql STABLE AS $$
 
 -- Incoming orders summed up (type 0: loaded, 1: unloaded from date_begin to date_end; -1 / NULL: any): the car and
 -- tachograph (km) of their itinerary, km driven empty since the car's previous itinerary ended, the price in the
--- home currency's terms (exchange -1: no rate here). Spedition: carried by a haulier. Nothing here invoices.
+-- home currency's terms (exchange: the rate registers.sql archived for the home country last before the loading, -1:
+-- none). Spedition: carried by a haulier. Nothing here invoices.
 CREATE OR REPLACE FUNCTION etuser.sped_orderinsummary(id_orderin int, date_begin timestamp DEFAULT NULL,
   date_end timestamp DEFAULT NULL, id_customer int DEFAULT -1, id_centre int DEFAULT -1, type int DEFAULT 0)
 RETURNS TABLE (order_name text, customer text, spedition int, date_load timestamp, date_unload timestamp, duzp timestamp,
@@ -226,7 +227,9 @@ RETURNS TABLE (order_name text, customer text, spedition int, date_load timestam
     coalesce(ce.name, ''), coalesce(c.spz, ''), coalesce(trim(d.surname || ' ' || d.firstname), ''), i.country_code_from,
     i.city_from, i.country_code_to, i.city_to, (b.tachograph / 1000)::int, (e.tachograph / 1000)::int,
     ((b.tachograph - coalesce(p.tachograph, b.tachograph)) / 1000)::int, ((e.tachograph - b.tachograph) / 1000)::int,
-    i.price_amount, i.price_currency, h.currency, CASE WHEN i.price_currency = h.currency THEN 1 ELSE -1 END,
+    i.price_amount, i.price_currency, h.currency, CASE WHEN i.price_currency = h.currency THEN 1 ELSE
+      coalesce((SELECT a.exchange FROM etuser.currency_archive a WHERE a.currency_code = i.price_currency
+        AND a.home_country = h.country AND a.date_from <= i.date_from ORDER BY a.date_from DESC LIMIT 1), -1) END,
     round(i.weight)::int, '', '1900-01-01'::timestamp, coalesce(u.nazev, ''), coalesce(m.nazev, ''), '', 0, 0
   FROM etuser.sped_order_in i
   LEFT JOIN etuser.sped_order o ON o.id = i.id_order_out LEFT JOIN etuser.car c ON c.id = o.id_car
@@ -237,8 +240,9 @@ RETURNS TABLE (order_name text, customer text, spedition int, date_load timestam
   CROSS JOIN LATERAL etuser.sped_carcounters(coalesce(o.id_car, -1), i.date_to) e
   LEFT JOIN LATERAL (SELECT k.tachograph FROM etuser.sped_order q, etuser.sped_carcounters(q.id_car, q.date_to) k
     WHERE q.id_car = o.id_car AND q.id <> o.id AND q.date_to <= i.date_from ORDER BY q.date_to DESC LIMIT 1) p ON true
-  CROSS JOIN (SELECT coalesce(max(x.currency), '') AS currency FROM etuser.currency_country x
-    JOIN etuser.system s ON s.name = 'HOME_COUNTRY_CODE' AND s.value_text = x.country) h
+  CROSS JOIN (SELECT coalesce(max(x.currency), '') AS currency, max(s.value_text) AS country
+    FROM etuser.system s LEFT JOIN etuser.currency_country x ON x.country = s.value_text
+    WHERE s.name = 'HOME_COUNTRY_CODE') h
   WHERE sped_orderinsummary.id_orderin IN (-1, i.id) AND i.flag & 8 = 0
     AND sped_orderinsummary.id_customer IN (-1, i.id_customer) AND sped_orderinsummary.id_centre IN (-1, i.id_centre)
     AND CASE WHEN sped_orderinsummary.type = 1 THEN i.date_to ELSE i.date_from END

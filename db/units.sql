@@ -3,9 +3,8 @@
 
 -- An order as a unit's terminal gets it: the short number and version the unit knows it by, its term, the dispatcher
 -- (a user: his name and phone go with it), the phone the unit answers to, the terminal's order protocol and flag.
-ALTER TABLE etuser.sped_order ADD COLUMN IF NOT EXISTS id_user int NOT NULL DEFAULT -1,
-  ADD COLUMN IF NOT EXISTS order_short int NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS order_version int NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS order_term int NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS modem_phone text NOT NULL DEFAULT '',
+-- (sped_order's id_user, order_short, order_version and order_term are common.sql's)
+ALTER TABLE etuser.sped_order ADD COLUMN IF NOT EXISTS modem_phone text NOT NULL DEFAULT '',
   ADD COLUMN IF NOT EXISTS commodity text NOT NULL DEFAULT '', ADD COLUMN IF NOT EXISTS code text NOT NULL DEFAULT '',
   ADD COLUMN IF NOT EXISTS work_order text NOT NULL DEFAULT '', ADD COLUMN IF NOT EXISTS protocol_version text NOT NULL DEFAULT '',
   ADD COLUMN IF NOT EXISTS order_flag text NOT NULL DEFAULT '';

@@ -61,6 +61,8 @@ namespace Tests
             Assert.Equal(new[] { "Pause a at 1", "Run1D b at 2" }, b.Messages.Select(x => $"{x.Code} {x.Msg}"));
             Assert.Empty(b.Messages2);
             Assert.Equal(TimeSpan.FromHours(4), new CAetrDataCollection(db)[car].RemainRun);
+            CAetr listed = new SpedUtils.CarInfo(db, new Localizer(), car, 0).Aetr;
+            Assert.Equal((a.Id, TimeSpan.FromHours(4), d.AddHours(10)), (listed.Id, listed.RemainRun, listed.LastSample));
 
             // The next evaluation: the last period grows, the duration is another, the car's last period and the
             // last message differ; the repair date is set.
@@ -88,7 +90,10 @@ namespace Tests
             DB_CP db = NewDb();
             int car = NewCar(), other = NewCar();
             DateTime t = DateTime.Now.Date.AddDays(-1);
-            CAlarm alarm = new CAlarm { AType = CAlarm.TYPE.NoTachoCard, Action = CAlarm.ACTION.Email, IdPoint = -1, Name = Unique("Alarm'"),
+            string point = Unique("Depot");
+            new ETSQLClass().Exec(db, "insert into etuser.map_point_type (type) values ('T') on conflict do nothing");
+            int idPoint = new ETSQLClass().GetScalar(db, $"insert into etuser.map_point (type, name, wgs_x, wgs_y) values ('T', '{point}', 16, 49) returning id").ToInt32();
+            CAlarm alarm = new CAlarm { AType = CAlarm.TYPE.NoTachoCard, Action = CAlarm.ACTION.Email, IdPoint = idPoint, Name = Unique("Alarm'"),
                 boFrom = true, From = t, Email = "a@b.cz", Phone = "", TimeNoCard = 15 };
             alarm.Cars = new[] { car, other }.Select(x => new CAlarmCar(x) { DateHistory = t, Active = 1 }).ToList();
             alarm.Signals = new[] {
@@ -98,8 +103,8 @@ namespace Tests
             alarm.Save(db);
 
             CAlarm read = new CAlarms(db).Single(x => x.Id == alarm.Id);
-            Assert.Equal(new object[] { alarm.Name, CAlarm.TYPE.NoTachoCard, CAlarm.ACTION.Email, true, t, false, "a@b.cz", 15 },
-                new object[] { read.Name, read.AType, read.Action, read.boFrom, read.From, read.boTo, read.Email, read.TimeNoCard });
+            Assert.Equal(new object[] { alarm.Name, CAlarm.TYPE.NoTachoCard, CAlarm.ACTION.Email, true, t, false, "a@b.cz", 15, point },
+                new object[] { read.Name, read.AType, read.Action, read.boFrom, read.From, read.boTo, read.Email, read.TimeNoCard, read.NamePoint });
             read.LoadItems(db, new Localizer());
             Assert.Equal(new[] { car, other }, read.Cars.Select(x => x.IdCar));
             Assert.Equal(new object[] { t, (byte)1, t }, new object[] { read.Cars[0].DateHistory, read.Cars[0].Active, read.Cars[0].DateLastAlarm });

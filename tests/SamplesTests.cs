@@ -48,6 +48,12 @@ namespace Tests
             CarStatusMini mini = new CarStatusMini(db, new Localizer(db), u.IdCar);
             Assert.Equal(new object[] { T.AddHours(2).ToLocalTime(), (byte)60, "NovakD" + u.IdMj + " Jan", "NovakC" + u.IdMj + " Jan" }, new object[] { mini.SampleTime, mini.SpeedCan, mini.Driver, mini.Codriver });
             Assert.Equal("0 60000", History.GetEntryN(db, u.IdCar, T.ToLocalTime()) is HistoryEntry n ? n.Speed + " " + n.Distance : null);
+            Assert.Equal(u.IdMj, new CarStatus(db, u.IdCar).IdMj);
+            // The cars' status now and at an earlier time
+            Assert.Contains(new CarStatuses(db, null, DateTime.MinValue), s => s.CarID == u.IdCar && s.SampleTime == T.AddHours(2).ToLocalTime());
+            CarStatuses earlier = new CarStatuses(db, null, T.AddHours(1.5).ToLocalTime());
+            earlier.LoadAdd(u.IdCar);
+            Assert.Equal(T.AddHours(1).ToLocalTime(), earlier.Single().SampleTime);
 
             // The same samples by the codriver; the car's data go on past the span's end.
             History h = new History();
@@ -68,6 +74,21 @@ namespace Tests
             Assert.False(new CCarsDriveQ(db).ContainsKey(u.IdCar));
             new BBParam(db, u.IdMj, "DriveQ_SaveInterval", "MISC", 0, "10", "").Save();
             Assert.True(new CCarsDriveQ(db).ContainsKey(u.IdCar));
+        }
+
+        [Fact]
+        public void DecodedSamplesAreTheHistoryOfEachLoadTypeOfTheCarAndOfItsCodriver()
+        {
+            DB_CP db = Db.DeepCopy();
+            var (u, driver, codriver) = Drive(db);
+            foreach (History.LOAD_TYPE type in Enum.GetValues(typeof(History.LOAD_TYPE)).Cast<History.LOAD_TYPE>().Where(t => t != History.LOAD_TYPE.All))
+            {
+                History h = new History();
+                h.ReadData(u.IdCar, -1, From.ToLocalTime(), To.ToLocalTime(), db, type, new CCarsDriveQ(db), false);
+                Assert.Equal(new[] { "50 10000", "0 60000", "60 60000" }, h.Select(e => e.Speed + " " + e.Distance));
+                h.ReadData(-1, codriver, From.ToLocalTime(), T.AddHours(1).ToLocalTime(), db, type, new CCarsDriveQ(db), false);
+                Assert.Equal(new[] { T.ToLocalTime(), T.AddHours(1).ToLocalTime() }, h.Where(e => !e.DataSkip).Select(e => e.SampleTime));
+            }
         }
 
         [Fact]

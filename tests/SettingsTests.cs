@@ -88,6 +88,13 @@ namespace Tests
             ETColors_Sped_CarStatus read = new ETColors_Sped_CarStatus(db);
             Assert.Equal((Color.FromArgb(255, 10, 20, 30).ToArgb(), Color.White.ToArgb(), defaultBack), (read[2].BC.ToArgb(), read[2].FC.ToArgb(), read[0].BC.ToArgb()));
 
+            string name = Unique("Cars");
+            int group = Insert($"insert into etuser.groups (type, name, id_user) values (2, '{name}', 0)");
+            CarGroups groups = new CarGroups(db);
+            groups.Single(g => g.ID == group).BC = Color.FromArgb(40, 50, 60);
+            groups.SaveColors();
+            Assert.Equal((name, Color.FromArgb(40, 50, 60).ToArgb()), new CarGroups(db).Where(g => g.ID == group).Select(g => (g.Name, g.BC.ToArgb())).Single());
+
             CarStatusColors states = new CarStatusColors(db, L);
             Color back = states[0].BC;
             try

@@ -28,14 +28,26 @@ namespace Tests
             int other = Insert($"insert into etuser.car (spz) values ('{name}x')");
             int inLine = Insert($"insert into etuser.sped_codelist (list, name, \"desc\") values ('orderinline', '{name}in', 'in')");
             int outLine = Insert($"insert into etuser.sped_codelist (list, name, \"desc\") values ('ordersline', '{name}out', 'out')");
-            int order = Insert("insert into etuser.sped_order (name, id_car, id_order_out_line, date_from, date_to) " +
-                $"values ('{name}', {car}, {outLine}, '2021-03-01 06:00', '2021-03-01 18:00')");
+            int admin = new ETSQLClass().GetScalar(db, "select id from etuser.users where cid = 'admin'").ToInt32();
+            int order = Insert("insert into etuser.sped_order (name, id_car, id_order_out_line, date_from, date_to, id_user) " +
+                $"values ('{name}', {car}, {outLine}, '2021-03-01 06:00', '2021-03-01 18:00', {admin})");
             Insert($"insert into etuser.sped_order (name, id_car) values ('{name}x', {other})");
-            int orderIn = Insert("insert into etuser.sped_order_in (name, id_order_out, id_order_in_line, date_from, date_to) " +
-                $"values ('{name}in', {order}, {inLine}, '2021-03-01 06:00', '2021-03-01 18:00')");
+            int customer = Insert($"insert into etuser.sped_customer (name) values ('{name}c')");
+            int orderIn = Insert("insert into etuser.sped_order_in (name, id_order_out, id_order_in_line, id_customer, date_from, date_to) " +
+                $"values ('{name}in', {order}, {inLine}, {customer}, '2021-03-01 06:00', '2021-03-01 18:00')");
+            Insert($"insert into etuser.sped_order_work (id_order, id_order_in, work_code, date) values ({order}, {orderIn}, 'L', '2021-03-01 06:00')");
 
             OrderInfo o = new Orders(db, L, car).Single();
-            Assert.Equal((order, name, car, name, outLine), (o.ID, o.Name, o.CarID, o.CarSpz, o.IdOrderOutLine));
+            Assert.Equal((order, name, car, name, outLine, "Administrator"), (o.ID, o.Name, o.CarID, o.CarSpz, o.IdOrderOutLine, o.UserName));
+            Assert.Equal((name + "in", name + "c"), new OrderWorks(db, L, order, false).Select(w => (w.OrderInName, w.OrderInCustomer)).Single());
+            // The status its terminal reported is saved with the order's short number, and who changed it
+            o.Status = OrderInfo.STATUS.SentOK_1 | OrderInfo.STATUS.Accepted_4;
+            o.IdOrderShort = 12;
+            DB_CP asAdmin = NewDb();
+            asAdmin.UserID = admin;
+            o.SaveStatus(asAdmin);
+            OrderInfo saved = new OrderInfo(db, L, order);
+            Assert.Equal((o.Status, 12, "Administrator"), (saved.Status, saved.IdOrderShort, saved.UserNameLastChange));
             foreach (COrdersIn list in new[] { new COrdersIn(db, L, null, -1, order), new COrdersIn(db, L, null, car) })
             {
                 COrderIn i = list.Single();

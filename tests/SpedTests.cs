@@ -75,7 +75,8 @@ namespace Tests
             DB_CP db = NewDb();
             string name = Unique("Job");
             int car = Insert($"insert into etuser.car (spz, nazev) values ('{name}', '{name}')");
-            int order = Insert($"insert into etuser.sped_order (name) values ('{name}')");
+            int driver = Insert($"insert into etuser.driver (surname) values ('{name}')");
+            int order = Insert($"insert into etuser.sped_order (name, id_driver) values ('{name}', {driver})");
             DateTime from = new DateTime(2021, 3, 1, 8, 0, 0, DateTimeKind.Local);
 
             JobEntry job = new JobEntry(db, L, -1) { CarID = car, Type = JobEntry.Types.Other, From = from, To = from.AddHours(5), Name = name, Note = "n" };
@@ -88,6 +89,9 @@ namespace Tests
             Assert.Equal(new[] { name, "order" }, jobs.Select(j => j.Name));
             Assert.Equal(new object[] { from, from.AddHours(5), "n", car }, new object[] { jobs[0].From, jobs[0].To, jobs[0].Note, jobs[0].CarID });
             Assert.Equal(name, new JobEntry(db, L, JobEntry.Types.OrderNoRoute, order).Order.Name);
+            // The order's driver is on the car for the order's job
+            Assert.Equal((DriverJobType.OnCar, car, name, "order", from.AddDays(1)),
+                new DriverJobs(db, driver).Select(j => (j.Type, j.CarID, j.CarName, j.Name, j.From)).Single());
 
             JobEntry again = new JobEntry(db, L, jobs[0].ID);
             again.Name = name + "2";
