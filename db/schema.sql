@@ -18,7 +18,8 @@ RETURNS TABLE (name text, value_text text, value_num float8) LANGUAGE sql STABLE
   SELECT s.name, s.value_text, s.value_num FROM etuser.system s WHERE system_get.name IS NULL OR s.name = system_get.name $$;
 
 CREATE TABLE etuser.currency_country (country text PRIMARY KEY, currency text NOT NULL);
-CREATE FUNCTION etuser.currencycountry_get(country text) RETURNS text LANGUAGE sql STABLE AS $$
+-- date: the day of an exchange-rate download (CCURRENCIES passes it; a country keeps one currency here)
+CREATE FUNCTION etuser.currencycountry_get(country text, date timestamp DEFAULT NULL) RETURNS text LANGUAGE sql STABLE AS $$
   SELECT c.currency FROM etuser.currency_country c WHERE c.country = currencycountry_get.country $$;
 
 -- ETSettings: a user's settings blob per device
