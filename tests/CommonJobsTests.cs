@@ -175,10 +175,6 @@ namespace Tests
         private static readonly Localizer L = new Localizer();
         private static readonly DateTime T0 = new DateTime(2021, 1, 11, 8, 0, 0, DateTimeKind.Utc);
 
-        private static DB_CP NewDb() { return Db.DeepCopy(); }
-        private static string Unique(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 10); }
-        private static void Exec(string sql) { new ETSQLClass().Exec(NewDb(), sql); }
-        private static int Insert(string sql) { return new ETSQLClass().GetScalar(NewDb(), sql + " returning id").ToInt32(); }
         private static Dictionary<int, object> One(int id) { return new Dictionary<int, object> { { id, null } }; }
 
         private static int NewCar(string name, string phone = "")

@@ -3,6 +3,7 @@ using System.Linq;
 using Common;
 using Xunit;
 using static Common.CommonObjects;
+using static Tests.WinFormsRunner;
 
 namespace Tests
 {
@@ -12,8 +13,6 @@ namespace Tests
     /// </summary>
     public class RecordsTests
     {
-        private static DB_CP NewDb() { return WinFormsRunner.Db.DeepCopy(); }
-        private static string Unique(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 10); }
         private static int NewCar()
         {
             return new ETSQLClass().GetScalar(NewDb(), $"insert into etuser.car (spz) values ('{Unique("Rec")}') returning id").ToInt32();

@@ -16,9 +16,6 @@ namespace Tests
     {
         private static readonly Localizer L = new Localizer();
 
-        private static DB_CP NewDb() { return Db.DeepCopy(); }
-        private static string Unique(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 10); }
-        private static int Insert(string sql) { return new ETSQLClass().GetScalar(NewDb(), sql + " returning id").ToInt32(); }
         // A user of its own, so that per-user settings of other tests don't meet these.
         private static DB_CP UserDb() { DB_CP db = NewDb(); db.UserID = (BitConverter.ToInt32(Guid.NewGuid().ToByteArray(), 0) & 0x3FFFFFFF) + 100000; return db; }
 

@@ -4,6 +4,7 @@ using Common;
 using Xunit;
 using static Common.CommonObjects;
 using static Common.SpedUtils;
+using static Tests.WinFormsRunner;
 
 namespace Tests
 {
@@ -15,9 +16,6 @@ namespace Tests
     {
         private static readonly Localizer L = new Localizer();
 
-        private static DB_CP NewDb() { return WinFormsRunner.Db.DeepCopy(); }
-        private static string Unique(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 10); }
-        private static int Insert(string sql) { return new ETSQLClass().GetScalar(NewDb(), sql + " returning id").ToInt32(); }
 
         [Fact]
         public void ACarsOrderCarriesAnIncomingOrderWithTheirLines()

@@ -14,9 +14,6 @@ namespace Tests
     public class SpedTests
     {
         private static readonly Localizer L = new Localizer();
-        private static DB_CP NewDb() { return Db.DeepCopy(); }
-        private static string Unique(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 10); }
-        private static int Insert(string sql) { return new ETSQLClass().GetScalar(NewDb(), sql + " returning id").ToInt32(); }
 
         [Fact]
         public void LocationsAreListedForLocatingAndReadAsPlants()

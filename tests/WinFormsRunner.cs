@@ -20,6 +20,12 @@ namespace Tests
             DB_UserName = "ETUser", DB_UserPassword = "atr", Lang = "CSY"
         };
 
+        // A connection of a test's own, a name no other row has, and SQL run through the product's DB layer
+        public static Common.CommonObjects.DB_CP NewDb() { return Db.DeepCopy(); }
+        public static string Unique(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 10); }
+        public static void Exec(string sql) { new Common.ETSQLClass().Exec(NewDb(), sql); }
+        public static int Insert(string sql) { return new Common.ETSQLClass().GetScalar(NewDb(), sql + " returning id").ToInt32(); }
+
         public static int RunMain(string mode, Type window, Action<Form> check, List<string> messages = null, Action<Form> answer = null)
         {
             return Run(() => (int)typeof(ATR.ATR).Assembly.EntryPoint.Invoke(null, new object[] { new[] { mode } }), window, check, messages, answer);
