@@ -102,8 +102,10 @@ ALTER TABLE etuser.sped_order ADD COLUMN IF NOT EXISTS id_car int NOT NULL DEFAU
 -- sk_nazev: the car's group (plan.sql's car_group); what no table holds comes as "none" (-1, '', 0). last_changed:
 -- the stamp until the order is changed.
 SET check_function_bodies = off; -- the routes are db/sped.sql's, the car groups db/plan.sql's
-CREATE OR REPLACE FUNCTION etuser.sped_orderget(id int, id_filter int DEFAULT -1, "all" int DEFAULT 0, id_user int DEFAULT -1)
-RETURNS TABLE (id int, id_route int, route text, id_car int, id_car_et int, name_car text, spz_car text, sk_nazev text, name text,
+-- An order as sped_orderget and sped_ordergetbycar (sped_orders.sql) give it
+DROP TYPE IF EXISTS etuser.sped_order_row CASCADE;
+CREATE TYPE etuser.sped_order_row AS (
+  id int, id_route int, route text, id_car int, id_car_et int, name_car text, spz_car text, sk_nazev text, name text,
   note text, id_customer int, id_customers text, id_actions text, id_centres text, id_transportsystems text, id_cargroups text,
   id_adrs text, weight float8, names_external text, customer text, price_amount float8, price_currency_id int,
   price_currency_code text, price_currency_abbrev text, price_type int, price_note text, flag int, order_term int,
@@ -114,7 +116,9 @@ RETURNS TABLE (id int, id_route int, route text, id_car int, id_car_et int, name
   id_haulier_car_wrap int, spedition_spz text, id_spedition_type int, id_car_type int, id_trailer int, sending int,
   id_user int, name_user text, cid_user text, stamp timestamp, id_user_last_change int, name_last_user text,
   last_changed timestamp, postpone_sending timestamp, date_sending timestamp, "DVL_note" text, distance_planned float8,
-  distance_planned_loaded float8, distance_planned_unloaded float8) LANGUAGE sql STABLE AS $$
+  distance_planned_loaded float8, distance_planned_unloaded float8);
+CREATE OR REPLACE FUNCTION etuser.sped_orderget(id int, id_filter int DEFAULT -1, "all" int DEFAULT 0, id_user int DEFAULT -1)
+RETURNS SETOF etuser.sped_order_row LANGUAGE sql STABLE AS $$
   SELECT o.id, o.id_route, coalesce(r.name, ''), o.id_car, o.id_car, coalesce(c.nazev, ''), coalesce(c.spz, ''),
     coalesce(g.name, ''), o.name, o.note, -1, '', '', '', '', '', '', 0, '', o.customer, 0, -1, '', '', 0, '', 0, o.order_term,
     o.order_short, o.order_version, o.status, '', '', -1, o.id_driver, -1, -1, -1, o.city_from, o.city_from, '', '',

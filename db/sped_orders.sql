@@ -11,18 +11,7 @@ RETURNS void LANGUAGE sql AS $$
   WHERE o.id = sped_orderupdatemulti.id $$;
 -- The car's orders, by their start
 CREATE OR REPLACE FUNCTION etuser.sped_ordergetbycar(id_car int, id_user int)
-RETURNS TABLE (id int, id_route int, route text, id_car int, id_car_et int, name_car text, spz_car text, sk_nazev text, name text,
-  note text, id_customer int, id_customers text, id_actions text, id_centres text, id_transportsystems text, id_cargroups text,
-  id_adrs text, weight float8, names_external text, customer text, price_amount float8, price_currency_id int,
-  price_currency_code text, price_currency_abbrev text, price_type int, price_note text, flag int, order_term int,
-  order_short int, order_version int, status int, prinevo_order text, trailer text, id_centre int, id_driver int,
-  id_driver2 int, id_country_from int, id_location_from int, city_from text, location_from text, postcode_from text,
-  country_code_from text, date_from timestamp, id_country_to int, id_location_to int, city_to text, location_to text,
-  postcode_to text, country_code_to text, date_to timestamp, id_order_out_line int, id_haulier int, id_haulier_car int,
-  id_haulier_car_wrap int, spedition_spz text, id_spedition_type int, id_car_type int, id_trailer int, sending int,
-  id_user int, name_user text, cid_user text, stamp timestamp, id_user_last_change int, name_last_user text,
-  last_changed timestamp, postpone_sending timestamp, date_sending timestamp, "DVL_note" text, distance_planned float8,
-  distance_planned_loaded float8, distance_planned_unloaded float8) LANGUAGE sql STABLE AS $$
+RETURNS SETOF etuser.sped_order_row LANGUAGE sql STABLE AS $$
   SELECT g.* FROM etuser.sped_orderget(-1, id_user => sped_ordergetbycar.id_user) g JOIN etuser.sped_order o ON o.id = g.id
   WHERE o.id_car = sped_ordergetbycar.id_car ORDER BY o.date_from, o.id $$;
 -- The order whose route has the route result
