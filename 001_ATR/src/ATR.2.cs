@@ -461,6 +461,7 @@ namespace ATR
                         // real bytes arrive.
                         while (receiveBytes == null)
                         {
+                            MessageDelivered.Reset();
                             ReceiveCallbackThread = m_UdpClient.BeginReceive(new AsyncCallback(ReceiveCallback), null);
 
                             // The 200 ms wait lets a stop request interrupt a receive that never
@@ -507,7 +508,7 @@ namespace ATR
                                 ATR_Packet = new ATRPacket();
                                 ATR_Packet.Packet = receiveBytes;
                             }
-                            catch (Exception ex) { Trace_Listner.WriteLineError("Chyba ve struktuře přijatého paketu: " + ex.Message); break; }
+                            catch (Exception ex) { Trace_Listner.WriteLineError("Chyba ve struktuře přijatého paketu: " + ex.Message); continue; }
 
                             Trace_Listner.WriteLine("Packet structure OK!");
 
