@@ -106,6 +106,12 @@ namespace Tests
                 ComboBox groups = (ComboBox)Find(f, "LB_CarGroup");
                 groups.SelectedItem = groups.Items.Cast<DownloadPlan.CGroup>().Single(g => g.Name == "cars " + tag);
                 Assert.Equal("30", Find(f, "T_CarPeriodHome").Text);
+                // While either period is not a number the group can't be changed (its periods are read back then)
+                Find(f, "T_CarPeriodHome").Text = "x";
+                Find(f, "T_CarPeriodForeign").Text = "61";
+                Assert.False(groups.Enabled);
+                Find(f, "T_CarPeriodHome").Text = "30";
+                Find(f, "T_CarPeriodForeign").Text = "60";
                 AnswerYes yes = new AnswerYes();
                 Application.AddMessageFilter(yes);
                 ((Button)Find(f, "B_CarGroupDelete")).PerformClick();

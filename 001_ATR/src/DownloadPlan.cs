@@ -627,7 +627,7 @@ namespace ATR
 					if (m_Groups.Email != null) T_Email.Text = m_Groups.Email;
 				}
 			}
-			catch (Exception ex) { m_L.ShowException(ex); }
+			catch (Exception ex) { m_L.ShowException(ex); Close(); return; }
 			
 			LB_CarGroup.Items.AddRange(m_Groups.Car.ToArray());
 			LB_DriverGroup.Items.AddRange(m_Groups.Dri.ToArray());
@@ -886,7 +886,8 @@ namespace ATR
 				// are disabled, which keeps the selection handler from parsing bad text.
 				int.Parse(tb.Text);
 				tb.ForeColor = Color.Black;
-				B_Save.Enabled = LB_CarGroup.Enabled = true;
+				int n;
+				B_Save.Enabled = LB_CarGroup.Enabled = int.TryParse(T_CarPeriodHome.Text, out n) && int.TryParse(T_CarPeriodForeign.Text, out n);
 			}
 			catch (Exception) { tb.ForeColor = Color.Red; B_Save.Enabled = LB_CarGroup.Enabled = false; }
 		}
@@ -897,7 +898,8 @@ namespace ATR
 			{
 				int.Parse(tb.Text);
 				tb.ForeColor = Color.Black;
-				B_Save.Enabled = LB_DriverGroup.Enabled = true;
+				int n;
+				B_Save.Enabled = LB_DriverGroup.Enabled = int.TryParse(T_DriverPeriodHome.Text, out n) && int.TryParse(T_DriverPeriodForeign.Text, out n);
 			}
 			catch (Exception) { tb.ForeColor = Color.Red; B_Save.Enabled = LB_DriverGroup.Enabled = false; }
 		}
