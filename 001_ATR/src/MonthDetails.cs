@@ -139,7 +139,7 @@ namespace ATR
 
 			foreach( UC_ATR.CCarsHis his in m_Car.CarsHiss )
 			{
-				if( his.Type == 2 && his.Day.Month == m_dtStart.Month )
+				if( his.Type == 2 && his.Day.Month == m_dtStart.Month && his.Day.Year == m_dtStart.Year )
 				{
 					// Day 1 maps to row 0.
 					DataGridViewCell dataCell = LV.Rows[his.Day.Day - 1].Cells["Status"];
