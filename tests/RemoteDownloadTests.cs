@@ -120,14 +120,14 @@ namespace Tests
         }
 
         // As ATRService runs it, with the service's settings logging in as the test's user; the first pass starts at
-        // once, and the loop ends after it.
-        private static void RunScheduler(CommonObjects.DB_CP db)
+        // once, and the loop ends after it (once a download runs, or done holds).
+        private static void RunScheduler(CommonObjects.DB_CP db, Func<bool> done = null)
         {
             ETSettings settings = new ETSettings(true, "TachoTel.xml") { UserInfo = new ETSettings.CUserInfo(db.UserCID, "admin") };
             Scheduler scheduler = new Scheduler(settings.DBCP, settings, new Localizer(settings.DBCP), "ATR");
             Thread t = new Thread(scheduler.Run);
             t.Start();
-            for (DateTime end = DateTime.Now.AddSeconds(30); !TachoReading.Working && DateTime.Now < end;)
+            for (DateTime end = DateTime.Now.AddSeconds(30); !TachoReading.Working && !(done != null && done()) && DateTime.Now < end;)
                 Thread.Sleep(100);
             scheduler.Stop = true;
             Assert.True(t.Join(180000));
@@ -149,6 +149,19 @@ namespace Tests
             Assert.Equal(0, Sql.GetScalar(db, $"select count(*)::int from etuser.comm_commands_ddd where id = {cmd}").ToInt32());
             // The service's state names ATR's version, not the host process's
             Assert.StartsWith("VER: 1.0.0.0,", Sql.GetScalar(db, $"select info from etuser.service_ddd where id_user = {db.UserID}").ToString());
+        }
+
+        [Fact]
+        public void ServiceDeletesAQueuedCommandWhoseDatesAreCutShort()
+        {
+            CommonObjects.DB_CP db = Login();
+            int car = AddCar(db, NewSpz());
+            Func<int> queued = () => Sql.GetScalar(db, $"select count(*)::int from etuser.comm_commands_ddd where id_car = {car}").ToInt32();
+            Sql.Exec(db, $"insert into etuser.comm_commands_ddd (id_user, id_car, command) values ({db.UserID}, {car}, '1220240101')");
+
+            RunScheduler(db, () => queued() == 0);
+
+            Assert.Equal(0, queued());
         }
 
         [Fact]

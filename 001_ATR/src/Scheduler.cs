@@ -129,6 +129,8 @@ namespace ATR
                             car.DownloadConfig = new TachoDownloadConfig();
                             car.DownloadConfig.IdCar = idCar;
 
+                            try
+                            {
                             // The command is a run of type codes: single digits 1, 3, 4 and 5, "6"
                             // plus one digit for the card slot, and "2" plus two yyyyMMdd dates
                             // (from, then to).
@@ -186,11 +188,14 @@ namespace ATR
                             }
 
                             TachoReading.RemoteTachoDownload(new CCar[] { car }, true, m_Settings, m_DBCP, m_L);
-
-                            // The command is deleted with flag 2 whatever RemoteTachoDownload
-                            // returned, so a failed command is not retried.
-                            szSql = String.Format("execute ETUser.CommCommandsDdd_Delete @id={0}, @flag={1}", id, 2);
-                            SQLCls.Exec(m_DBCP, szSql);
+                            }
+                            finally
+                            {
+                                // The command is deleted with flag 2 whatever RemoteTachoDownload
+                                // returned, so a failed command is not retried.
+                                szSql = String.Format("execute ETUser.CommCommandsDdd_Delete @id={0}, @flag={1}", id, 2);
+                                SQLCls.Exec(m_DBCP, szSql);
+                            }
 
                             // Jumps back to the one-minute gate, so the hourly work only runs once
                             // the command queue is empty.
