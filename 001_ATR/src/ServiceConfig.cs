@@ -98,7 +98,8 @@ namespace ATR
 			}
 			catch( Exception ex )
 			{
-				m_L.ShowException( ex );
+				if( m_L != null ) m_L.ShowException( ex );
+				else MessageBox.Show( ex.Message );
 				Close();
 			}
 		}
