@@ -149,6 +149,8 @@ namespace Tests
             Assert.Equal(0, Sql.GetScalar(db, $"select count(*)::int from etuser.comm_commands_ddd where id = {cmd}").ToInt32());
             // The service's state names ATR's version, not the host process's
             Assert.StartsWith("VER: 1.0.0.0,", Sql.GetScalar(db, $"select info from etuser.service_ddd where id_user = {db.UserID}").ToString());
+            // and the car it was downloading
+            Assert.Equal(car, Sql.GetScalar(db, $"select id_car from etuser.service_ddd where id_user = {db.UserID}").ToInt32());
         }
 
         [Fact]

@@ -610,7 +610,10 @@ namespace ATR
                 return;
             }
 
-            m_IdCar = -1;
+            if (boStopped)
+            {
+                m_IdCar = -1;
+            }
         }
 
         /// <summary>
