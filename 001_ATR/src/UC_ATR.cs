@@ -469,7 +469,7 @@ namespace ATR
       // when modal, and ShowDialog blocks until it closes.
       if (wind == null)
       {
-        string sFile = Path.GetFileName(Application.ExecutablePath);
+        string sFile = Application.ExecutablePath;
         System.Diagnostics.FileVersionInfo info = System.Diagnostics.FileVersionInfo.GetVersionInfo(sFile);
 
         UCSettings.WinType = WindSetType.Window;
@@ -778,11 +778,11 @@ namespace ATR
           switch (dc.Name)
           {
             case "Select": row[dc.Name] = false;
-              if (car.TCO.Length > 0)
+              if (!string.IsNullOrEmpty(car.TCO))
                 gs.aBC[i] = Color.LightGreen;
               break;
             case "Spz": row[dc.Name] = car.Spz;
-              if (car.TCO.Length > 0)
+              if (!string.IsNullOrEmpty(car.TCO))
                 gs.aBC[i] = Color.LightGreen;
               break;
             case "DateTo":
