@@ -347,9 +347,9 @@ namespace Common {
 				    }, 0);
                 else if (this._bytes.Length == 3) {
                     byte[] b = new byte[4];
-                    b[1] = this._bytes[0];
-                    b[2] = this._bytes[1];
-                    b[3] = this._bytes[2];
+                    b[0] = this._bytes[0];
+                    b[1] = this._bytes[1];
+                    b[2] = this._bytes[2];
                     return BitConverter.ToUInt32(b, 0);
                 } else if (this._bytes.Length == 4)
                     return BitConverter.ToUInt32(new byte[] {                       
@@ -359,30 +359,30 @@ namespace Common {
                         this._bytes[3]},0);
                 else if (this._bytes.Length == 5) {
                     byte[] b = new byte[8];
-                    b[3] = this._bytes[0];
-                    b[4] = this._bytes[1];
-                    b[5] = this._bytes[2];
-                    b[6] = this._bytes[3];
-                    b[7] = this._bytes[4];
+                    b[0] = this._bytes[0];
+                    b[1] = this._bytes[1];
+                    b[2] = this._bytes[2];
+                    b[3] = this._bytes[3];
+                    b[4] = this._bytes[4];
                     return BitConverter.ToUInt64(b, 0);
                 } else if (this._bytes.Length == 6) {
                     byte[] b = new byte[8];
-                    b[2] = this._bytes[0];
-                    b[3] = this._bytes[1];
-                    b[4] = this._bytes[2];
-                    b[5] = this._bytes[3];
-                    b[6] = this._bytes[4];
-                    b[7] = this._bytes[5];
+                    b[0] = this._bytes[0];
+                    b[1] = this._bytes[1];
+                    b[2] = this._bytes[2];
+                    b[3] = this._bytes[3];
+                    b[4] = this._bytes[4];
+                    b[5] = this._bytes[5];
                     return BitConverter.ToUInt64(b, 0);
                 } else if (this._bytes.Length == 7) {
                     byte[] b = new byte[8];
-                    b[1] = this._bytes[0];
-                    b[2] = this._bytes[1];
-                    b[3] = this._bytes[2];
-                    b[4] = this._bytes[3];
-                    b[5] = this._bytes[4];
-                    b[6] = this._bytes[5];
-                    b[7] = this._bytes[6];
+                    b[0] = this._bytes[0];
+                    b[1] = this._bytes[1];
+                    b[2] = this._bytes[2];
+                    b[3] = this._bytes[3];
+                    b[4] = this._bytes[4];
+                    b[5] = this._bytes[5];
+                    b[6] = this._bytes[6];
                     return BitConverter.ToUInt64(b, 0);
                 } else if (this._bytes.Length == 8)
                     return BitConverter.ToUInt64(
@@ -411,9 +411,9 @@ namespace Common {
                           this._bytes[0]}, 0);
                 else if (this._bytes.Length == 3) {
                     byte[] b = new byte[4];                    
-                    b[1] = this._bytes[2];
-                    b[2] = this._bytes[1];
-                    b[3] = this._bytes[0];
+                    b[0] = this._bytes[2];
+                    b[1] = this._bytes[1];
+                    b[2] = this._bytes[0];
                     return BitConverter.ToUInt32(b, 0);
                 } else if (this._bytes.Length == 4)
                     return BitConverter.ToUInt32(
@@ -424,30 +424,30 @@ namespace Common {
                           this._bytes[0]}, 0);
                 else if (this._bytes.Length == 5) {
                     byte[] b = new byte[8];                                 
-                    b[3] = this._bytes[4];
-                    b[4] = this._bytes[3];
-                    b[5] = this._bytes[2];
-                    b[6] = this._bytes[1];
-                    b[7] = this._bytes[0];
+                    b[0] = this._bytes[4];
+                    b[1] = this._bytes[3];
+                    b[2] = this._bytes[2];
+                    b[3] = this._bytes[1];
+                    b[4] = this._bytes[0];
                     return BitConverter.ToUInt64(b, 0);
                 } else if (this._bytes.Length == 6) {
                     byte[] b = new byte[8];                    
-                    b[2] = this._bytes[5];
-                    b[3] = this._bytes[4];
-                    b[4] = this._bytes[3];
-                    b[5] = this._bytes[2];
-                    b[6] = this._bytes[1];
-                    b[7] = this._bytes[0];
+                    b[0] = this._bytes[5];
+                    b[1] = this._bytes[4];
+                    b[2] = this._bytes[3];
+                    b[3] = this._bytes[2];
+                    b[4] = this._bytes[1];
+                    b[5] = this._bytes[0];
                     return BitConverter.ToUInt64(b, 0);
                 } else if (this._bytes.Length == 7) {
                     byte[] b = new byte[8];
-                    b[1] = this._bytes[6];
-                    b[2] = this._bytes[5];
-                    b[3] = this._bytes[4];
-                    b[4] = this._bytes[3];
-                    b[5] = this._bytes[2];
-                    b[6] = this._bytes[1];
-                    b[7] = this._bytes[0];
+                    b[0] = this._bytes[6];
+                    b[1] = this._bytes[5];
+                    b[2] = this._bytes[4];
+                    b[3] = this._bytes[3];
+                    b[4] = this._bytes[2];
+                    b[5] = this._bytes[1];
+                    b[6] = this._bytes[0];
                     return BitConverter.ToUInt64(b, 0);
                 } else if (this._bytes.Length == 8)
                     return BitConverter.ToUInt64(
@@ -611,7 +611,10 @@ namespace Common {
         /// </summary>
         /// <returns>hash code</returns>
         public override int GetHashCode() {
-            return _bytes.GetHashCode();
+            int hash = 17;
+            foreach (byte by in _bytes)
+                hash = unchecked(hash * 31 + by);
+            return hash;
         }
 
         #endregion "Public Methods"
