@@ -669,9 +669,10 @@ namespace Common {
                             break;
                         case CCurrencyURL.TYPES.Norway:
 
-                            // The first two lines, date and header, are skipped; ValidFrom is not
-                            // set from this source.
+                            // The first line gives ValidFrom from its leading date; the header
+                            // line after it is skipped.
                             sLine = readStream.ReadLine(); // obsahuje datum ve tvaru "01.06.2010"
+                            ValidFrom = DateTime.ParseExact(sLine.Substring(0, 10), "dd.MM.yyyy", System.Globalization.CultureInfo.InvariantCulture);
                             sLine = readStream.ReadLine(); // hlavicka
                             while ((sLine = readStream.ReadLine()) != null) {
                                 sSplit = sLine.Split(',');
@@ -705,7 +706,7 @@ namespace Common {
                                 break;
                             case "SK":
                                 if (!sc.IsNull) sCode = sc.ToString();
-                                else sCode = "CZK";
+                                else sCode = "EUR";
                                 Add(sCode, new CCURRENCY_ITEM("Slovensko", CurrencyAbbrev(sCode), sCode, 1, 1));
                                 break;
                         }
@@ -910,6 +911,7 @@ namespace Common {
                     }
                     return m_PriceVat;
                 } catch (Exception x) {
+                    m_PriceVat = float.NaN;
                     Localizer.ShowExceptionS("CFuels.PriceVat: ", x, true);
                     return 0f;
                 }
