@@ -206,11 +206,12 @@ namespace Common
                             for (; iData < ci.Data.Count; iData++)
                             {
                                 // Finds the first sample at or after the terminal time, to get the
-                                // odometer there. If none exists, iData ends equal to Data.Count
-                                // and the index below goes out of range.
+                                // odometer there. If none exists, the last sample is used.
                                 if (ci.Data[iData].SampleTime >= ci.TerminalData[j].Date)
                                     break;
                             }
+                            if (iData == ci.Data.Count)
+                                iData--;
 
                             // The entry belongs to this event or an earlier time when it is no
                             // later than FcMinutesAfter past the event and no further than
@@ -271,6 +272,8 @@ namespace Common
                             if (ci.Data[iData].SampleTime >= fa.Date)
                                 break;
                         }
+                        if (iData == ci.Data.Count)
+                            iData--;
 
                         if 
                             (
