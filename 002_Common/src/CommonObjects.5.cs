@@ -613,6 +613,8 @@ namespace Common
                 // still leave the series not rising.
                 for (int i = 1; i < Count; i++)
                 {
+                    if (base[i].DataSkip)
+                        continue;
                     if (base[i - 1].Distance > base[i].Distance)
                         base[i - 1].Distance = base[i].Distance;
                     if (base[i - 1].Consumption > base[i].Consumption)
