@@ -468,7 +468,7 @@ namespace Common
             }
 
             /// <summary>
-            /// Time and TType are not copied, so the clone contributes zero to CTab1DSum.Time.
+            /// Time and TType are copied, so the clone contributes its period to CTab1DSum.Time.
             /// </summary>
             public CTab1D Clone(TimeSpan ts)
             {
@@ -477,6 +477,8 @@ namespace Common
                 t1.Id = -1;
                 t1.IdCar = IdCar;
                 t1.Count = Count + 1;
+                t1.Time = Time;
+                t1.TType = TType;
                 t1.Data = new TimeSpan[Data.Length];
                 for (int i1 = 0; i1 < Data.Length; ++i1)
                     t1.Data[i1] = Data[i1];
