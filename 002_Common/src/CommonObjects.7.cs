@@ -21,8 +21,7 @@ namespace Common
       }
       /// <summary>
       /// Merges another set into this one. Unknown keys take the other set's SignalInfo object
-      /// itself. Known keys add up their durations, counts and DistanceOn. DistanceOff and the
-      /// consumption totals are not summed.
+      /// itself. Known keys add up their durations, counts, distances and consumption totals.
       /// </summary>
       public void Add(Signals s)
       {
@@ -47,6 +46,9 @@ namespace Common
             this[si.Key].CountRunOn        += si.Value.CountRunOn;
             this[si.Key].CountRunOff       += si.Value.CountRunOff;
             this[si.Key].DistanceOn        += si.Value.DistanceOn;
+            this[si.Key].DistanceOff       += si.Value.DistanceOff;
+            this[si.Key].ConsumptionOn     += si.Value.ConsumptionOn;
+            this[si.Key].ConsumptionOff    += si.Value.ConsumptionOff;
           }
         }
       }
