@@ -81,8 +81,7 @@ namespace Common
 
         /// <summary>
         /// Driver list that also keeps two lookup tables, from ID and from CID, to the position in
-        /// the list; these positions are only right while the list keeps the order in which entries
-        /// were added.
+        /// the list; these positions are rebuilt after SortName and after a removal.
         /// </summary>
         public class Drivers : List<DriverInfo>, IColumnDefinition
         {
@@ -105,8 +104,20 @@ namespace Common
             
             public void SortName()
             {
-                // Sort reorders the list but does not rebuild the ID and CID lookup tables.
+                // Sort reorders the list, so the ID and CID lookup tables are rebuilt.
                 Sort(CompareName);
+                RebuildLookup();
+            }
+
+            private void RebuildLookup()
+            {
+                datah.Clear();
+                datah2.Clear();
+                for (int i = 0; i < Count; i++)
+                {
+                    datah[this[i].ID] = i;
+                    datah2[this[i].CID] = i;
+                }
             }
 
             public DriverInfo ByID(int ID)
@@ -162,13 +173,14 @@ namespace Common
             }
             /// <summary>
             /// Hides List.RemoveAt so the lookup entries for the removed driver are dropped. The
-            /// stored indices of later drivers are not shifted.
+            /// stored indices of later drivers are rebuilt.
             /// </summary>
             public new void RemoveAt(int i)
             {
                 datah.Remove(this[i].ID);
                 datah2.Remove(this[i].CID);
                 base.RemoveAt(i);
+                RebuildLookup();
             }
 
             public Drivers()
