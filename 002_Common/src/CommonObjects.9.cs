@@ -671,7 +671,7 @@ namespace Common
                 // Durations are sorted by start, so dropping from the front removes only those
                 // starting 28 days or more before now; the loop stops at the first newer one.
                 while (Durations.Count > 0) {
-                    if (Durations[0].From > DateTime.UtcNow.AddDays(-28))
+                    if (Durations[0].From.ToUniversalTime() > DateTime.UtcNow.AddDays(-28))
                         break;
                     Durations.RemoveAt(0);
                 }
