@@ -719,10 +719,8 @@ namespace Common
         public partial class Cars : List<CarInfo>, IColumnDefinition
         {
             /// <summary>
-            /// Maps car Id to its index in the list. Add, RemoveAt and Clear keep it in step. Sort,
-            /// Insert and base-list removal bypass it, so after SortSpz or SortName, ByID and
-            /// GetIndexById return indexes from before the sort. RemoveAt does not shift the
-            /// indexes stored for later cars.
+            /// Maps car Id to its index in the list. Add, RemoveAt, Clear, SortSpz and SortName
+            /// keep it in step. Base-list Sort, Insert and base-list removal bypass it.
             /// </summary>
             private Dictionary<int, int> datah;
 
@@ -761,15 +759,22 @@ namespace Common
             {
                 datah.Remove(this[i].Id);
                 base.RemoveAt(i);
+                this.RebuildIndex();
             }
 
             private static int CompareSpz(CarInfo a, CarInfo b)
             {
                 return a.SPZ.CompareTo(b.SPZ);
             }
+            private void RebuildIndex()
+            {
+                datah.Clear();
+                for (int j = 0; j < this.Count; j++) datah[this[j].Id] = j;
+            }
             public void SortSpz()
             {
                 this.Sort(Cars.CompareSpz);
+                this.RebuildIndex();
             }
 
             private static int CompareName(CarInfo a, CarInfo b)
@@ -779,6 +784,7 @@ namespace Common
             public void SortName()
             {
                 this.Sort(Cars.CompareName);
+                this.RebuildIndex();
             }
 
             private int m_iSelected = -1;
