@@ -332,6 +332,8 @@ namespace Tests
             ok("127.0.0.1,1", "RB_CZ");
             Assert.Single(messages);
             Assert.False(File.Exists(file));
+            // and the connection in use stays as it was
+            Assert.Equal(Db.DB_Host, settings.DBCP.DB_Host);
 
             // With the company's "save DB on right" flag, a user without the AllowSetDb right may not save.
             Exec($"update etuser.system set value_text = '{ulong.Parse(flag) | 0x400}' where name = 'APPFLAG'");

@@ -84,6 +84,9 @@ namespace Common
 
         private void B_OK_Click(object sender, EventArgs e)
         {
+            // The connection and storage before this press, put back when the change is refused.
+            DB_CP old = this.m_DBCP.DeepCopy();
+            ETSettings.SETTINGS_STORAGE oldStorage = (this.m_Settings != null) ? this.m_Settings.SettingsStorage : ETSettings.SETTINGS_STORAGE.Global;
             try
             {
                 string lang;
@@ -129,8 +132,8 @@ namespace Common
                 {
                     changed = true;
                     // The new values go into m_DBCP before the open and the rights check, because
-                    // both run on m_DBCP and so test the entered connection. If the check throws,
-                    // the values stay in m_DBCP and m_Settings, but SaveDb is not reached.
+                    // both run on m_DBCP and so test the entered connection. If anything below
+                    // throws, the catch puts the earlier values back and the dialog stays open.
                     this.m_DBCP.Lang = lang;
                     this.m_DBCP.DB_Host = this.cmbDBServer.Text;
                     this.m_DBCP.DB_DBName = this.cmbDB.Text;
@@ -165,6 +168,9 @@ namespace Common
             }
             catch (Exception exception)
             {
+                foreach (System.Reflection.FieldInfo fi in typeof(DB_CP).GetFields())
+                    fi.SetValue(this.m_DBCP, fi.GetValue(old));
+                if (this.m_Settings != null) this.m_Settings.SettingsStorage = oldStorage;
                 LShowException(this.m_L, exception);
             }
         }
@@ -252,7 +258,7 @@ namespace Common
                     break;
             }
             // Any other storage value shows as Global.
-            switch (this.m_Settings.SettingsStorage)
+            switch ((this.m_Settings != null) ? this.m_Settings.SettingsStorage : ETSettings.SETTINGS_STORAGE.Global)
             {
                 case ETSettings.SETTINGS_STORAGE.Global:
                     this.RB_ConfigGlobal.Checked = true;
@@ -362,7 +368,7 @@ namespace Common
             this.B_Cancel.Text = "Cancel";
             this.B_Cancel.UseVisualStyleBackColor = true;
 
-            this.B_OK.DialogResult = DialogResult.OK;
+            this.B_OK.DialogResult = DialogResult.None;
             this.B_OK.Location = new Point(318, 172);
             this.B_OK.Name = "B_OK";
             this.B_OK.Size = new Size(75, 23);
