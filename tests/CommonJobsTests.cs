@@ -75,7 +75,7 @@ namespace Tests
             Bytes events = new Bytes();
             events.N(0x04, 1).D(Day.AddHours(5)).D(Day.AddHours(6)).Spz("1AB 2345").Z(24 * 5);
             Bytes vehicles = new Bytes();
-            vehicles.N(0, 2).N(1000, 3).N(1250, 3).D(Day).D(Day.AddHours(12)).N(12, 1).S("1AB 2345", 14).N(0x0001, 2).Z(31);
+            vehicles.N(0, 2).N(1000, 3).N(1250, 3).D(Day).D(Day.AddHours(12)).Spz("1AB 2345").N(0x0001, 2).Z(31);
             Bytes b = new Bytes();
             b.N(0x7606, 2)
                 .Block(0x0501, new Bytes().N(1, 1).N(0x0100, 2).N(1, 1).N(1, 1).N(38, 2).N(2, 2).N(2, 1))

@@ -1655,7 +1655,8 @@ namespace Common
                     VehicleFirstUse = GetDate(ba, ref i);
                     VehicleLastUse = GetDate(ba, ref i);
                     VehicleRegistrationNation = GetByte(ba, ref i);
-                    VehicleRegistrationNumber = GetString(ba, ref i, 14);
+                    i++;
+                    VehicleRegistrationNumber = GetString(ba, ref i, 13);
                     DataBlockCounter = GetTwoBcd(ba, ref i);
                 }
             }
@@ -1723,7 +1724,8 @@ namespace Common
                 {
                     SessionOpenTime = GetDate(ba, ref i);
                     VehicleRegistrationNation = GetByte(ba, ref i);
-                    VehicleRegistrationNumber = GetString(ba, ref i, 14);
+                    i++;
+                    VehicleRegistrationNumber = GetString(ba, ref i, 13);
                 }
             }
 
