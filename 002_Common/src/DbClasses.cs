@@ -450,7 +450,7 @@ namespace Common
     /// <summary>
     /// Reads typed values in the same way for Oracle and SQL Server. Oracle numbers are read
     /// through OracleDecimal and converted, and booleans count as true when the number is non-zero.
-    /// Close must be called, because Dispose does nothing.
+    /// Close or Dispose must be called to release the reader.
     /// </summary>
     public class ETDataReader 
         : IDisposable
@@ -806,6 +806,7 @@ namespace Common
         #region IDisposable Members
         public void Dispose()
         {
+            Close();
         }
 
         #endregion
