@@ -206,8 +206,8 @@ namespace Common
                 switch (sName)
                 {
                     case "DB_VERSION":
-                        // The stored version is scaled by 100 and truncated, so 4.25 becomes 425.
-                        DBVersion = (int)(rd.GetDouble(2) * 100);
+                        // The stored version is scaled by 100 and rounded, so 4.25 becomes 425.
+                        DBVersion = (int)Math.Round(rd.GetDouble(2) * 100);
                         break;
                     case "HISTORYFROMZPVND":
                         HistoryFromZPVND = (rd.GetString(1) == "1");
