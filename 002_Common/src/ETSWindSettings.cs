@@ -349,8 +349,8 @@ namespace Common
 
         public CSetWindow(string sInit)
         {
-            // Null becomes "|" so that sa[1] exists. It is empty and falls to the defaults.
-            if (sInit == null) sInit = "|";
+            // Null or empty becomes "|" so that sa[1] exists. It is empty and falls to the defaults.
+            if (string.IsNullOrEmpty(sInit)) sInit = "|";
             string[] sa = sInit.Split('|');
             // Layout is Name|v1.0|state|x|y|width|height, matching ToString.
             switch (sa[1])
@@ -415,8 +415,8 @@ namespace Common
 
         public CSetFilter(string sInit)
         {
-            // Null becomes "|", giving IdGroup = GroupType = -1 and Name = null.
-            if (sInit == null) sInit = "|";
+            // Null or empty becomes "|", giving IdGroup = GroupType = -1 and Name = null.
+            if (string.IsNullOrEmpty(sInit)) sInit = "|";
             string[] sa = sInit.Split('|');
             // Only the version field is checked, so the first field may be any text. ToString
             // writes "Filter" there.
