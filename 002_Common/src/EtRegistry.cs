@@ -459,8 +459,9 @@ namespace Common
             {
                 RegistryKey reg = OpenRegistry(LineNumber);
                 if (reg == null) return false;
-                // A missing Active value throws a NullReferenceException here, unlike the other
-                // readers, which check for null first.
+                // A missing Active value gives false, as in the other readers, which check for
+                // null first.
+                if (reg.GetValue(Keys.Active.ToString()) == null) return false;
                 if (reg.GetValue(Keys.Active.ToString()).ToString().Trim().Equals("1"))
                     return true;
                 else return false;
