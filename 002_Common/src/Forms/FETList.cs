@@ -340,7 +340,10 @@ namespace Common.Forms
             }
             // Select the clicked cell first, so the selection matches the row handed to the
             // callback.
-            LV.Rows[e.RowIndex].Cells[e.ColumnIndex].Selected = true;
+            if (e.ColumnIndex >= 0)
+            {
+                LV.Rows[e.RowIndex].Cells[e.ColumnIndex].Selected = true;
+            }
             // The callback receives {this form, mouse position in form client coordinates, row
             // Tag}.
             ParentFunctionCellMouseClick(new object[] { this, this.PointToClient(Control.MousePosition), LV.Rows[e.RowIndex].Tag });
@@ -348,7 +351,7 @@ namespace Common.Forms
 
         private void LV_CellMouseEnter(object sender, DataGridViewCellEventArgs e)
         {
-            if (e.RowIndex < 0)
+            if (e.RowIndex < 0 || e.ColumnIndex < 0)
             {
                 return;
             }
