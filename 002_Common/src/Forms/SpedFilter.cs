@@ -85,6 +85,7 @@ namespace Common.Forms
       try
         {
         // Order matters: LoadItemsChecked needs both the selected group and the full item list.
+        EnableButtons();
         LoadGroups();
         LoadItemsAll();
         LoadItemsChecked();
@@ -254,7 +255,8 @@ namespace Common.Forms
 
         // Runs only if every statement succeeded. After an exception the group stays marked as
         // changed.
-        m_boChange = m_boChanging = false;
+        m_boChange = false;
+        m_boChanging = true;
         }
       catch (Exception ex)
         {
@@ -303,6 +305,7 @@ namespace Common.Forms
         // The "all" entry cannot be edited or deleted.
         B_GroupDelete.Enabled = B_GroupSave.Enabled = B_ItemAll.Enabled = B_ItemNone.Enabled = LB_Item.Enabled =
           ((CommonObjects.Simple)LB_Group.SelectedItem).Id != -1;
+        if (((CommonObjects.Simple)LB_Group.SelectedItem).Id != -1) { EnableButtons(); }
         m_oldGroup = LB_Group.SelectedIndex;
         LoadItemsChecked();
         }
