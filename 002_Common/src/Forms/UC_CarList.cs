@@ -193,10 +193,13 @@ namespace Common.Forms
             {
                 if (SelectedCars != null)
                 {
-                    // A dictionary holding only the key -1 is routed to B_All_Click with a null
-                    // sender instead of matching rows by Id.
+                    // A dictionary holding only the key -1 ticks every row instead of matching
+                    // rows by Id.
                     if (SelectedCars.Count == 1 && SelectedCars.ContainsKey(-1))
-                        B_All_Click(null, null);
+                    {
+                        foreach (DataGridViewRow aDGV_Row in LV_Info.Rows)
+                            aDGV_Row.Cells["select"].Value = true;
+                    }
                     else
                         foreach (DataGridViewRow aDGV_Row in LV_Info.Rows)
                             if (SelectedCars.ContainsKey(((CommonObjects.CarInfo)aDGV_Row.Tag).Id))
@@ -329,7 +332,11 @@ namespace Common.Forms
             }
 
             foreach (KeyValuePair<int, bool> aKVP in dicChecked)
-                ((ToolStripMenuItem)m_GroupMenu.Items[aKVP.Key.ToString()]).Checked = aKVP.Value;
+            {
+                ToolStripMenuItem tsMI = m_GroupMenu.Items[aKVP.Key.ToString()] as ToolStripMenuItem;
+                if (tsMI != null)
+                    tsMI.Checked = aKVP.Value;
+            }
         }
 
         /// <summary>
@@ -386,13 +393,17 @@ namespace Common.Forms
             }
 
             foreach (KeyValuePair<int, bool> aKVP in dicChecked)
-                ((ToolStripMenuItem)m_ModelMenu.Items[aKVP.Key.ToString()]).Checked = aKVP.Value;
+            {
+                ToolStripMenuItem tsMI = m_ModelMenu.Items[aKVP.Key.ToString()] as ToolStripMenuItem;
+                if (tsMI != null)
+                    tsMI.Checked = aKVP.Value;
+            }
         }
 
         private void B_All_Click(object sender, EventArgs e)
         {
             // With a null sender, no rows are ticked here; only the menus, IsChanged and the
-            // notification run. SetSelected and LV_Info_CheckAll call it this way.
+            // notification run. LV_Info_CheckAll calls it this way.
             if (sender != null)
                 foreach (DataGridViewRow aDGV_Row in LV_Info.Rows)
                     aDGV_Row.Cells["select"].Value = true;
