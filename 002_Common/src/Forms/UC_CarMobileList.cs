@@ -336,8 +336,8 @@ namespace Common.Forms
         {
             DataGridViewColumn oldDataGridViewColumnSorted = LV_Info.SortedColumn;
             SortOrder oldSortOrder = LV_Info.SortOrder;
-            Drivers Drivers = new Drivers(m_DBCP, m_DBCP.UserID, 2 | (m_boMultiSelect ? 1 : 0) | (m_iSettingsGroup == 2 ? 4 : 0));
-            LV_Info.InitFilters(m_L, Drivers, false, null);
+            CarMobiles CarMobiles = new CarMobiles(m_DBCP, m_DBCP.UserID, 2 | (m_boMultiSelect ? 1 : 0) | (m_iSettingsGroup == 2 ? 4 : 0) | (m_iSettingsGroup == 3 ? 8 : 0));
+            LV_Info.InitFilters(m_L, CarMobiles, false, null);
             SetSelected(SelectedCars, Phones);
             LV_Info.Sort(oldDataGridViewColumnSorted, (oldSortOrder == SortOrder.Ascending ? System.ComponentModel.ListSortDirection.Ascending : System.ComponentModel.ListSortDirection.Descending));
         }
