@@ -161,11 +161,10 @@ namespace Common.Forms
             {
                 if (SelectedCustomers != null)
                 {
-                    // A dictionary holding only the key -1 is passed on to B_All_Click with a null
-                    // sender.
+                    // A dictionary holding only the key -1 checks every row through B_All_Click.
                     if ((SelectedCustomers.Count == 1) && (SelectedCustomers.ContainsKey(-1)))
                     {
-                        B_All_Click(null, null);
+                        B_All_Click(B_All, EventArgs.Empty);
                     }
                     else
                     {
