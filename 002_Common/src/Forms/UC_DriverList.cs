@@ -119,10 +119,10 @@ namespace Common.Forms {
             int iRowIndex = -1;
             if (this.m_boMultiSelect) {
                 if (SelectedDrivers != null) {
-                    // A dictionary holding only key -1 is routed to B_All_Click(null, null)
+                    // A dictionary holding only key -1 ticks every row through B_All_Click
                     // instead of being matched against IDs.
                     if (SelectedDrivers.Count == 1 && SelectedDrivers.ContainsKey(-1)) {
-                        B_All_Click(null, null);
+                        B_All_Click(B_All, EventArgs.Empty);
                     } else {
                         foreach (DataGridViewRow row in this.LV_Info.Rows) {
                             if (SelectedDrivers.ContainsKey(((CommonObjects.DriverInfo)row.Tag).ID)) {
@@ -172,7 +172,7 @@ namespace Common.Forms {
             // applied again afterwards. Reload raises no SelectionChanged.
             DataGridViewColumn oldSortCol = this.LV_Info.SortedColumn;
             SortOrder sortOrder = this.LV_Info.SortOrder;
-            CommonObjects.Drivers Drivers = new CommonObjects.Drivers(this.m_DBCP, this.m_DBCP.UserID, 2 | (this.m_boMultiSelect ? 1 : 0) | (this.m_iSettingsGroup == 2 ? 4 : 0));
+            CommonObjects.Drivers Drivers = new CommonObjects.Drivers(this.m_DBCP, this.m_DBCP.UserID, 2 | (this.m_boMultiSelect ? 1 : 0) | (this.m_iSettingsGroup == 2 ? 4 : 0) | (this.m_iSettingsGroup == 3 ? 8 : 0));
             this.LV_Info.InitFilters(this.m_L, Drivers, false, null);
             this.SetSelected(SelectedCars, Phones);
             this.LV_Info.Sort(oldSortCol, sortOrder == SortOrder.Ascending ? ListSortDirection.Ascending : ListSortDirection.Descending);
@@ -229,15 +229,16 @@ namespace Common.Forms {
                 }
             }
             foreach (KeyValuePair<int, bool> kv in Checked) {
-                ((ToolStripMenuItem)(this.m_GroupMenu.Items[kv.Key.ToString()])).Checked = kv.Value;
+                ToolStripMenuItem tsi = this.m_GroupMenu.Items[kv.Key.ToString()] as ToolStripMenuItem;
+                if (tsi != null) tsi.Checked = kv.Value;
             }
         }
         #endregion
 
         #region handler tlacitek
         private void B_All_Click(object sender, EventArgs e) {
-            // A null sender comes from SetSelected and from the grid's CheckAll event. In that
-            // case the rows are not touched, and only the group menu and the notification run.
+            // A null sender comes from the grid's CheckAll event, which has already ticked the
+            // rows, so only the group menu and the notification run.
             if (sender != null) {
                 foreach (DataGridViewRow row in this.LV_Info.Rows)
                     row.Cells["select"].Value = true;
