@@ -91,7 +91,7 @@ namespace Common.Forms
                 {
                     if (SelectedTrailers.Count == 1 && SelectedTrailers.ContainsKey(-1))
                     {
-                        this.B_All_Click(null, null);
+                        this.B_All_Click(this, null);
                     }
                     else
                     {
