@@ -177,7 +177,7 @@ namespace Common.Forms
                     #region vsichni
                     if (SelectedUsers.Count == 1 && SelectedUsers.ContainsKey(-1))
                     {
-                        B_All_Click(null, null);
+                        B_All_Click(B_All, EventArgs.Empty);
                     }
                     #endregion
                     #region konkretni
