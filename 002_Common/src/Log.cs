@@ -65,12 +65,10 @@ namespace Common
 			}
 			catch 
 			{
-                // Without a LogFileName setting, the path is taken from the command line by
-                // removing the first character and the last two. This assumes the command line is
-                // a quoted executable path followed by a quote and a space. The log is named after
-                // the app domain and placed beside the executable.
-                FileName = Environment.CommandLine.Remove(0, 1);
-                FileName = FileName.Remove(FileName.Length - 2, 2);
+                // Without a LogFileName setting, the directory is taken from the path of the
+                // running executable. The log is named after the app domain and placed beside the
+                // executable.
+                FileName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, AppDomain.CurrentDomain.FriendlyName);
                 FileName = Path.GetDirectoryName(FileName);
 				FileName = FileName + @"\" +
 					Path.GetFileNameWithoutExtension(AppDomain.CurrentDomain.FriendlyName) + ".log";
@@ -172,7 +170,7 @@ namespace Common
 					{
 						sb.Append("\r\nException.Message : " + ex.Message);
 						sb.Append("\r\nException.Source  : " + ex.Source);                        
-                        sb.Append("\r\nException.Source  : " + ex.TargetSite.Name);                        
+                        sb.Append("\r\nException.Source  : " + (ex.TargetSite != null ? ex.TargetSite.Name : string.Empty));                        
 					}
 
 					switch (msg_type)
