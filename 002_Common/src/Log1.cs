@@ -180,7 +180,7 @@ namespace Common
                     exception.InnerText = (ex as Exception).Message;
                     exception_source.InnerText = (ex as Exception).Source;
                     exception_stackTrace.InnerText = (ex as Exception).StackTrace;
-                    exception_TargetSite.InnerText = (ex as Exception).TargetSite.ToString();
+                    exception_TargetSite.InnerText = Convert.ToString((ex as Exception).TargetSite);
 
                     xml_message.AppendChild(exception);
                     xml_message.AppendChild(exception_source);
@@ -214,9 +214,11 @@ namespace Common
                 // advanced so this branch runs once per day.
                 if (DateTime.Today != Today)
                 {
-                    this.filename = this.filename + DateTime.Today;
-                    CreateXMLFile(this.filename);
+                    string stem = Path.GetFileNameWithoutExtension(this.filename);
                     this.Today = DateTime.Today;
+                    this.filename = Path.GetDirectoryName(this.filename) + "\\" + stem.Remove(stem.Length - 8) + GetStrDate() + Path.GetExtension(this.filename);
+                    if (!File.Exists(this.filename))
+                        CreateXMLFile(this.filename);
                 }
 
                 if (!ValidXMLFile(filename))
@@ -284,7 +286,10 @@ namespace Common
                                 return false;
                             }
                         }
-                        AppendItemToXMLFile(msg_type, FunctionStack, error_message, information_message, exception);
+                        if (!AppendItemToXMLFile(msg_type, FunctionStack, error_message, information_message, exception))
+                        {
+                            return false;
+                        }
                     }
                     if (type == EventType.EventLog)
                     {
@@ -293,7 +298,8 @@ namespace Common
                         EL.Source = this.event_name;
                         try
                         {
-                            string function_name = FunctionStack.SelectNodes("//" + FunctionName)[0].InnerText;
+                            XmlNode function_node = FunctionStack.SelectSingleNode("//" + FunctionName);
+                            string function_name = function_node == null ? "" : function_node.InnerText;
                             string write_string = GetWriteString(msg_type, function_name, error_message, information_message, exception);
                             // The event log has no exception entry type, so exceptions are logged
                             // as Error entries.
@@ -391,11 +397,9 @@ namespace Common
             }
             catch
             {
-                // Drops the first character and the last two of the command line before taking its
-                // directory. The log is then named after the application domain with an ".xml"
-                // extension.
-                this.filename = System.Environment.CommandLine.Remove(0, 1);
-                this.filename = filename.Remove(filename.Length - 2, 2);
+                // The directory is taken from the path of the running executable. The log is then
+                // named after the application domain with an ".xml" extension.
+                this.filename = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, AppDomain.CurrentDomain.FriendlyName);
                 this.filename = System.IO.Path.GetDirectoryName(filename);
                 this.filename = filename + "\\" +
                     Path.GetFileNameWithoutExtension(System.AppDomain.CurrentDomain.FriendlyName) + ".xml";
@@ -403,7 +407,7 @@ namespace Common
 
             // Inserts a space and the eight-digit yyyyMMdd stamp before the extension, so
             // "app.xml" in a folder becomes "app <stamp>.xml" there. Month and day are
-            // zero-padded, and the stamp is fixed when the instance is built.
+            // zero-padded, and the stamp moves on at the first write of each new day.
             filename = Path.GetDirectoryName(filename) +
             "\\" +
             Path.GetFileNameWithoutExtension(filename) +
@@ -526,7 +530,8 @@ namespace Common
 
         public static string GetFunctionName(string StackTrace)
         {
-            return Log1.GetFunctionStack(new System.Collections.Stack(1).ToString()).SelectSingleNode(FunctionName).InnerText;
+            XmlNode function_node = Log1.GetFunctionStack(StackTrace).SelectSingleNode(FunctionName);
+            return function_node == null ? "" : function_node.InnerText;
         }
     }
 }
