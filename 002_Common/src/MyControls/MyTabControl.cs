@@ -41,6 +41,7 @@ namespace MyControls
                 if (boHeader == value) 
                     return;
                 boHeader = value;
+                this.RecreateHandle();
                 this.Invalidate();
             }
         }
