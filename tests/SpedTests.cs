@@ -134,6 +134,10 @@ namespace Tests
             rights.Save();
             rights = new UserRights(db, L, -1, rightsGroup);
             Assert.Equal(new[] { false, true }, new[] { rights.Is(USER_RIGHT.CarEdit), rights.Is(USER_RIGHT.CarDetailes) });
+            // With every right turned off, none stays stored
+            rights[(int)USER_RIGHT.CarDetailes].Active = false;
+            rights.Save();
+            Assert.False(new UserRights(db, L, -1, rightsGroup).Is(USER_RIGHT.CarDetailes));
 
             Changes changes = new Changes(db);
             changes.Load();

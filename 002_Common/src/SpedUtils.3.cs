@@ -218,11 +218,10 @@ namespace Common
                         q.Exec(m_DBCP, sQ, ProcType.None);
                     }
                 }
-                // If no right is active, the delete call is not made, so rights already stored for
-                // the group stay in place.
-                if (sItems.Length > 0)
+                // If no right is active, the keep list is empty, so all rights stored for the
+                // group are removed.
                 {
-                    string sQ = string.Format("execute Sped_RightsDeleteItems @items_keep = '{0}', @id_group = {1}", sItems.Substring(2), m_GroupID);
+                    string sQ = string.Format("execute Sped_RightsDeleteItems @items_keep = '{0}', @id_group = {1}", sItems.Length > 0 ? sItems.Substring(2) : string.Empty, m_GroupID);
                     q.Exec(m_DBCP, sQ, ProcType.None);
                 }
             }
@@ -862,6 +861,16 @@ namespace Common
                 datah.Remove(this[i].ID);
                 if (datahET.ContainsKey(this[i].ID_ET)) datahET.Remove(this[i].ID_ET);
                 base.RemoveAt(i);
+                ShiftIndexes(datah, i);
+                ShiftIndexes(datahET, i);
+            }
+
+            private static void ShiftIndexes(Hashtable h, int i)
+            {
+                foreach (object key in new ArrayList(h.Keys))
+                {
+                    if ((int)h[key] > i) h[key] = (int)h[key] - 1;
+                }
             }
 
             public new bool Remove(CarInfo o)
