@@ -104,10 +104,10 @@ namespace Common
                 Replace(ref s2, GlobalKeys.Note.ToString(), Order.Note);
                 Replace(ref s1, GlobalKeys.OrderName.ToString(), Order.Name);
                 Replace(ref s2, GlobalKeys.OrderName.ToString(), Order.Name);
-                Replace(ref s1, GlobalKeys.Price.ToString(), Order.PriceAmount);
-                Replace(ref s2, GlobalKeys.Price.ToString(), Order.PriceAmount);
                 Replace(ref s1, GlobalKeys.PriceAbbrev.ToString(), Order.PriceCurrencyAbbrev);
                 Replace(ref s2, GlobalKeys.PriceAbbrev.ToString(), Order.PriceCurrencyAbbrev);
+                Replace(ref s1, GlobalKeys.Price.ToString(), Order.PriceAmount);
+                Replace(ref s2, GlobalKeys.Price.ToString(), Order.PriceAmount);
                 Replace(ref s1, GlobalKeys.UserName.ToString(), Order.UserName);
                 Replace(ref s2, GlobalKeys.UserName.ToString(), Order.UserName);
                 Replace(ref s1, GlobalKeys.CarName.ToString(), Order.CarName);
@@ -184,10 +184,9 @@ namespace Common
                     int indexEnd = source.Substring(index).IndexOf('>');
                     if (indexEnd == -1)
                         throw new Exception(String.Format("Error parsing order definition - no end mark: '{0}'", key));
-                    // Rebuilds the string as a format string. The text before the placeholder,
-                    // then "{0" plus the spec plus "}", then the text after the '>'. The whole
-                    // result is then formatted with value.
-                    source = String.Format(source.Substring(0, index) + "{0" + source.Substring(index + key.Length + 1, indexEnd - key.Length - 1) + "}" + source.Substring(index + indexEnd + 1), value);
+                    // Rebuilds the string from the text before the placeholder, then value
+                    // formatted with "{0" plus the spec plus "}", then the text after the '>'.
+                    source = source.Substring(0, index) + String.Format("{0" + source.Substring(index + key.Length + 1, indexEnd - key.Length - 1) + "}", value) + source.Substring(index + indexEnd + 1);
                 }
             }
         }
