@@ -357,6 +357,8 @@ namespace Common
                     {
                         if (i == m_iSelected)
                             m_iSelected = -1;
+                        else if (i < m_iSelected)
+                            m_iSelected--;
                         this.RemoveAt(i);
                         return;
                     }
