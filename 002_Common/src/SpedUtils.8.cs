@@ -232,9 +232,11 @@ namespace Common
           if (this[i].Id == id)
           {
             // Removing the selected row clears the selection; rows after the removed one shift
-            // down by one, while a selection above them keeps its old index.
+            // down by one, and a selection among them shifts with them.
             if (i == this.m_iSelected)
               this.m_iSelected = -1;
+            else if (i < this.m_iSelected)
+              this.m_iSelected--;
             this.RemoveAt(i);
             return;
           }
@@ -419,6 +421,8 @@ namespace Common
           {
             if (i == this.m_iSelected)
               this.m_iSelected = -1;
+            else if (i < this.m_iSelected)
+              this.m_iSelected--;
             this.RemoveAt(i);
             return;
           }
@@ -580,6 +584,8 @@ namespace Common
           {
             if (i == this.m_iSelected)
               this.m_iSelected = -1;
+            else if (i < this.m_iSelected)
+              this.m_iSelected--;
             this.RemoveAt(i);
             return;
           }
@@ -794,6 +800,8 @@ namespace Common
           {
             if (i == this.m_iSelected)
               this.m_iSelected = -1;
+            else if (i < this.m_iSelected)
+              this.m_iSelected--;
             this.RemoveAt(i);
             return;
           }
@@ -983,6 +991,8 @@ namespace Common
           {
             if (i == this.m_iSelected)
               this.m_iSelected = -1;
+            else if (i < this.m_iSelected)
+              this.m_iSelected--;
             this.RemoveAt(i);
             return;
           }
