@@ -198,11 +198,10 @@ namespace Common
             /// <param name="L"></param>
             public void Load(CommonObjects.DB_CP DBCP, Localizer L)
             {
-                // Clear here empties only the list. Unlike CCentres and CCarTypes, m_datah is not
-                // cleared, so calling Load a second time keeps the old ids and Add throws on the
-                // first id that repeats.
+                // Both the list and the id map are emptied, as in CCentres and CCarTypes.
                 m_iSelected = -1;
                 Clear();
+                m_datah.Clear();
 
                 ETSQLClass os = new ETSQLClass();
 
@@ -235,6 +234,8 @@ namespace Common
                 {
                     m_datah.Remove(this[i].Id);
                     base.RemoveAt(i);
+                    for (int j = i; j < Count; j++)
+                        m_datah[this[j].Id] = j;
                 }
             }
 
@@ -249,6 +250,8 @@ namespace Common
                     int i = m_datah[id];
                     if (i == m_iSelected)
                         m_iSelected = -1;
+                    else if (i < m_iSelected)
+                        m_iSelected--;
                     RemoveAt(i);
                 }
             }
@@ -752,6 +755,8 @@ namespace Common
                 {
                     m_datah.Remove(this[i].Id);
                     base.RemoveAt(i);
+                    for (int j = i; j < Count; j++)
+                        m_datah[this[j].Id] = j;
                 }
             }
 
@@ -762,6 +767,8 @@ namespace Common
                     int i = m_datah[id];
                     if (i == m_iSelected)
                         m_iSelected = -1;
+                    else if (i < m_iSelected)
+                        m_iSelected--;
                     RemoveAt(i);
                 }
             }
@@ -964,6 +971,8 @@ namespace Common
                     {
                         if (i == m_iSelected)
                             m_iSelected = -1;
+                        else if (i < m_iSelected)
+                            m_iSelected--;
                         RemoveAt(i);
                         break;
                     }
@@ -1221,6 +1230,8 @@ namespace Common
                 {
                     m_datah.Remove(this[i].Id);
                     base.RemoveAt(i);
+                    for (int j = i; j < Count; j++)
+                        m_datah[this[j].Id] = j;
                 }
             }
 
@@ -1231,6 +1242,8 @@ namespace Common
                     int i = m_datah[id];
                     if (i == m_iSelected)
                         m_iSelected = -1;
+                    else if (i < m_iSelected)
+                        m_iSelected--;
                     RemoveAt(i);
                 }
             }
