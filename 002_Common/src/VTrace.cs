@@ -114,6 +114,15 @@ namespace Common
 						continue;
 					}
 				}
+				catch (DirectoryNotFoundException)
+				{
+				}
+				catch (DriveNotFoundException)
+				{
+				}
+				catch (PathTooLongException)
+				{
+				}
 				catch (IOException)
 				{
 					if (iRetry > 0)
