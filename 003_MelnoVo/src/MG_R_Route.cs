@@ -191,11 +191,10 @@ namespace MelnoVo
                         {
                             // The error text is compared literally, so a change in the server's
                             // wording makes this fallback stop working.
-                            if (e.Message.IndexOf("accessing roadeditor layer failed") != -1)
+                            if (calc_Standard_Route && e.Message.IndexOf("accessing roadeditor layer failed") != -1)
                             {
                                 // Retries once without vehicle options in the routing options. A
-                                // second road editor error with this flag already false would
-                                // retry again.
+                                // second road editor error falls through to the checks below.
                                 calc_Standard_Route = false;
                                 continue;
                             }
