@@ -53,6 +53,7 @@ namespace Tests
             Exception e = Assert.Throws<Exception>(() => new ATRPacket { Packet = bytes.Take(14).ToArray() });
             Assert.Equal("Bad packet structure", e.Message);
             Assert.Throws<ArgumentException>(() => new ATRPacket { Messages_Byte = new byte[256] });
+            Assert.Equal(13 + 255 + 4, new ATRPacket { Messages_Byte = new byte[255] }.Packet.Length);
         }
 
         [Fact]

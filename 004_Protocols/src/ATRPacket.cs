@@ -105,8 +105,8 @@ namespace Protocols
         public byte PacketLength
         {
             // The header is 13 bytes, so a 255-byte message gives 268. The cast to byte wraps that
-            // to 12, and the Packet getter would then size its buffer too small and go out of
-            // range. Only messages up to 242 bytes fit this byte result.
+            // to 12, so the Packet getter sizes its buffer from an int sum instead of this value.
+            // Only messages up to 242 bytes fit this byte result.
             get { return (byte)(
                 _Flag.Length +
                 _Type.Length +
@@ -128,7 +128,8 @@ namespace Protocols
                 int i = 0;
                 // The buffer has no room for the checksum; AddCrcToPacketEnd returns a new, longer
                 // array.
-                byte[] res = new byte[PacketLength];
+                byte[] res = new byte[_Flag.Length + _Type.Length + _Ack.Length + _Time.Length +
+                    _IdCmd.Length + _Length.Length + _Messages.Length];
 
                 res[i++] = _Flag[0];
                 res[i++] = _Type[0];
