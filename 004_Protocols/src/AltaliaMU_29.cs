@@ -632,9 +632,9 @@ namespace Protocols
 				dgvWork[i] = new DataGridViewRow();
 				supCol = new DataGridViewCheckBoxCell();
 				supCol.Value = supCol.TrueValue = supCol.FalseValue = false;
-				// The active cell is taken from the grid row itself; the name is copied by value
-				// into a new text cell.
-				dgvWork[i].Cells.Add(dgvAsync.Rows[i].Cells[0]);
+				// The active value and the name are copied by value into new cells.
+				supCol.Value = dgvAsync.Rows[i].Cells[0].Value;
+				dgvWork[i].Cells.Add(supCol);
 				// ze seznamu akt. udalosti nastaveni aktivity udalosti
 
 				dgvWork[i].Cells.Add(new DataGridViewTextBoxCell());
@@ -667,6 +667,8 @@ namespace Protocols
 			XmlNodeList NodeList;
 			XmlElement Element, nItem;
 			XmlNode Node;
+			// values are read from a copy taken before the document is cleared
+			XmlDocument xmlOld = (XmlDocument)xmlCfg.Clone();
 			// locate active elements in the configuration DOM
 			Node = xmlCfg.SelectSingleNode("/" + Common.startTag);
 			// Every child of the root is removed before the rebuild, so each event is produced
@@ -683,69 +685,69 @@ namespace Protocols
 				
 				// create button - update buttons view
 				Element = xmlCfg.CreateElement("" + ConstStrButtonPrefix + ConstStrAsyncInput + event_no);
-				// The event element was appended just above, so index event_no finds it in this
-				// list.
-				NodeList = xmlCfg.SelectNodes("//" + Common.startTag + "/" + ConstStrAsyncEvent);
+				// The copy holds the events as they were before the rebuild, so index event_no
+				// finds the matching event in this list.
+				NodeList = xmlOld.SelectNodes("//" + Common.startTag + "/" + ConstStrAsyncEvent);
 				Common.GetButtonText(NodeList[event_no], Element);
 				Node.AppendChild(Element);
 
 				Element = xmlCfg.CreateElement("" + ConstStrTrackBarPrefix + ConstStrAsyncDuration + event_no);
-				NodeList = xmlCfg.SelectNodes("//" + Common.startTag + "/" +ConstStrAsyncEvent + "/" +  ConstStrAsyncDuration);
+				NodeList = xmlOld.SelectNodes("//" + Common.startTag + "/" +ConstStrAsyncEvent + "/" +  ConstStrAsyncDuration);
 				Common.GetElementData(NodeList[event_no], Element);
 				Node.AppendChild(Element);
 
 				Element = xmlCfg.CreateElement("" + ConstStrCheckBoxPrefix + ConstStrAsyncActive + event_no);
-				NodeList = xmlCfg.SelectNodes("//" + Common.startTag + "/" + ConstStrAsyncEvent + "/" + ConstStrAsyncActive);
+				NodeList = xmlOld.SelectNodes("//" + Common.startTag + "/" + ConstStrAsyncEvent + "/" + ConstStrAsyncActive);
 				Common.GetElementData(NodeList[event_no], Element);
 				Node.AppendChild(Element);
 
 				Element = xmlCfg.CreateElement("" + ConstStrTextBoxPrefix + ConstStrAsyncName + event_no);
-				NodeList = xmlCfg.SelectNodes("//" + Common.startTag + "/" + ConstStrAsyncEvent + "/" + ConstStrAsyncName);
+				NodeList = xmlOld.SelectNodes("//" + Common.startTag + "/" + ConstStrAsyncEvent + "/" + ConstStrAsyncName);
 				Common.GetElementData(NodeList[event_no], Element);
 				Node.AppendChild(Element);
 
 				Element = xmlCfg.CreateElement("" + ConstStrRadioButtonPrefix + ConstStrAsyncInput + 1 + '_' + event_no);
-				NodeList = xmlCfg.SelectNodes("//" + Common.startTag + "/" + ConstStrAsyncEvent + "/" + ConstStrAsyncInput + 1);
+				NodeList = xmlOld.SelectNodes("//" + Common.startTag + "/" + ConstStrAsyncEvent + "/" + ConstStrAsyncInput + 1);
 				Common.GetElementData(NodeList[event_no], Element);
 				Node.AppendChild(Element);
 
 				Element = xmlCfg.CreateElement("" + ConstStrRadioButtonPrefix + ConstStrAsyncInput + 2 + '_' + event_no);
-				NodeList = xmlCfg.SelectNodes("//" + Common.startTag + "/" + ConstStrAsyncEvent + "/" + ConstStrAsyncInput + 2);
+				NodeList = xmlOld.SelectNodes("//" + Common.startTag + "/" + ConstStrAsyncEvent + "/" + ConstStrAsyncInput + 2);
 				Common.GetElementData(NodeList[event_no], Element);
 				Node.AppendChild(Element);
 
 				Element = xmlCfg.CreateElement("" + ConstStrRadioButtonPrefix + ConstStrAsyncInput + 3 + '_' + event_no);
-				NodeList = xmlCfg.SelectNodes("//" + Common.startTag + "/" + ConstStrAsyncEvent + "/" + ConstStrAsyncInput + 3);
+				NodeList = xmlOld.SelectNodes("//" + Common.startTag + "/" + ConstStrAsyncEvent + "/" + ConstStrAsyncInput + 3);
 				Common.GetElementData(NodeList[event_no], Element);
 				Node.AppendChild(Element);
 
 				Element = xmlCfg.CreateElement("" + ConstStrRadioButtonPrefix + ConstStrAsyncInput + 4 + '_' + event_no);
-				NodeList = xmlCfg.SelectNodes("//" + Common.startTag + "/" + ConstStrAsyncEvent + "/" + ConstStrAsyncInput + 4);
+				NodeList = xmlOld.SelectNodes("//" + Common.startTag + "/" + ConstStrAsyncEvent + "/" + ConstStrAsyncInput + 4);
 				Common.GetElementData(NodeList[event_no], Element);
 				Node.AppendChild(Element);
 
 				Element = xmlCfg.CreateElement("" + ConstStrRadioButtonPrefix + ConstStrAsyncInput + 5 + '_' + event_no);
-				NodeList = xmlCfg.SelectNodes("//" + Common.startTag + "/" + ConstStrAsyncEvent + "/" + ConstStrAsyncInput + 5);
+				NodeList = xmlOld.SelectNodes("//" + Common.startTag + "/" + ConstStrAsyncEvent + "/" + ConstStrAsyncInput + 5);
 				Common.GetElementData(NodeList[event_no], Element);
 				Node.AppendChild(Element);
 
 				Element = xmlCfg.CreateElement("" + ConstStrRadioButtonPrefix + ConstStrAsyncInput + 6 + '_' + event_no);
-				NodeList = xmlCfg.SelectNodes("//" + Common.startTag + "/" + ConstStrAsyncEvent + "/" + ConstStrAsyncInput + 6);
+				NodeList = xmlOld.SelectNodes("//" + Common.startTag + "/" + ConstStrAsyncEvent + "/" + ConstStrAsyncInput + 6);
 				Common.GetElementData(NodeList[event_no], Element);
 				Node.AppendChild(Element);
 
 				Element = xmlCfg.CreateElement("" + ConstStrRadioButtonPrefix + ConstStrAsyncInput + 7 + '_' + event_no);
-				NodeList = xmlCfg.SelectNodes("//" + Common.startTag + "/" + ConstStrAsyncEvent + "/" + ConstStrAsyncInput + 7);
+				NodeList = xmlOld.SelectNodes("//" + Common.startTag + "/" + ConstStrAsyncEvent + "/" + ConstStrAsyncInput + 7);
 				Common.GetElementData(NodeList[event_no], Element);
 				Node.AppendChild(Element);
 
 				Element = xmlCfg.CreateElement("" + ConstStrRadioButtonPrefix + ConstStrAsyncInput + 8 + '_' + event_no);
-				NodeList = xmlCfg.SelectNodes("//" + Common.startTag + "/" + ConstStrAsyncEvent + "/" + ConstStrAsyncInput + 8);
+				NodeList = xmlOld.SelectNodes("//" + Common.startTag + "/" + ConstStrAsyncEvent + "/" + ConstStrAsyncInput + 8);
 				Common.GetElementData(NodeList[event_no], Element);
 				Node.AppendChild(Element);
 
 				// odchytne poslednej, a ulozi konfiguraci do cfg
-				NodeList = xmlCfg.SelectNodes("//" + Common.startTag + "/" + ConstStrAsyncEvent + "[" + ConstStrAsyncActive + "=\"true\"]");
+				NodeList = xmlOld.SelectNodes("//" + Common.startTag + "/" + ConstStrAsyncEvent + "[" + ConstStrAsyncActive + "=\"true\"]");
 				Element = xmlCfg.CreateElement("" + ConstStrCheckBoxPrefix + ConstStrAsyncActive + '_' + event_no);
 				if (NodeList.Count > 0)
 				{
@@ -758,6 +760,13 @@ namespace Protocols
 					Element.InnerText = Common.GenerateStrBool(false);
 				}
 				Node.AppendChild(Element);	// asynchronni na akt. udalost
+			}
+			// settings other than the rebuilt elements are carried over from the copy
+			XmlNode Rebuilt = Node.Clone();
+			foreach (XmlNode Old in xmlOld.SelectSingleNode("/" + Common.startTag).ChildNodes)
+			{
+				if (Rebuilt[Old.Name] == null)
+					Node.AppendChild(xmlCfg.ImportNode(Old, true));
 			}
 		}
 
@@ -1009,6 +1018,15 @@ namespace Protocols
 		private void btnAsyncAdd_Click(object sender, EventArgs e)
 		{
 			dgvAsync.Rows.Add();
+			// keep one working row per grid row
+			int cOld = dgvWork.Length;
+			Array.Resize(ref dgvWork, dgvAsync.Rows.Count);
+			for (int i = cOld; i < dgvWork.Length; i++)
+			{
+				dgvWork[i] = new DataGridViewRow();
+				dgvWork[i].Cells.Add(new DataGridViewCheckBoxCell());
+				dgvWork[i].Cells.Add(new DataGridViewTextBoxCell());
+			}
 		}
 
 		private void btnAsyncDelete_Click(object sender, EventArgs e)
@@ -1017,7 +1035,14 @@ namespace Protocols
 			{
 				return;
 			}
+			int index = dgvAsync.SelectedRows[0].Index;
 			dgvAsync.Rows.Remove(dgvAsync.SelectedRows[0]);
+			// the working rows follow the grid rows
+			if (index < dgvWork.Length)
+			{
+				Array.Copy(dgvWork, index + 1, dgvWork, index, dgvWork.Length - index - 1);
+				Array.Resize(ref dgvWork, dgvWork.Length - 1);
+			}
 		}
 
 		private void btnAsyncEdit_Click(object sender, EventArgs e)
