@@ -90,7 +90,7 @@ namespace Protocols
 
             // Nothing is deleted for an unnamed or unsaved parameter. The row is identified by
             // unit, name and index, not by Id.
-            if ((this.Name.Length != 0) && (this.Id != -1))
+            if (!string.IsNullOrEmpty(this.Name) && (this.Id != -1))
             {
                 string SQLTxt = $"execute etuser.BB_DeleteMJParams @id_mj = {this.IdMj}, @name = N'{SqlEscape(this.Name)}', @ndx = {this.Index}";
                 class2.Exec(this.m_DBCP, SQLTxt, ProcType.None);
@@ -131,7 +131,7 @@ namespace Protocols
         {
             ETSQLClass class2 = new ETSQLClass();
 
-            if (this.Name.Length != 0)
+            if (!string.IsNullOrEmpty(this.Name))
             {
                 // Each time is sent only when its year is after 2000, so MinValue times are left
                 // out and the procedure receives no time for them. The placeholders {5} and {7}
