@@ -420,7 +420,7 @@ namespace Protocols
         string sql = "exec etuser.CardData_Add @id_car = {0}, @sample_time = {1}, @sample_data = '{2}', @sample_source = {3}, @id = {4}, @size = {5}, @packet = {6}, @data = {7}";
         object[] args = new object[]{ 
             IdCar, SampleTime.ToOADate().ToString().Replace(',', '.'), SampleData, SampleSource,
-            IdCardRecord, Size, Index, Data.Length > 0 ? "0x" + BitConverter.ToString(Data).Replace("-", "") : ""
+            IdCardRecord, Size, Index, Data.Length > 0 ? "0x" + BitConverter.ToString(Data).Replace("-", "") : "0x"
             };
         return String.Format(sql, args);
       }
