@@ -169,6 +169,7 @@ namespace Tests
             Assert.Equal(t, GetTime(mj));
             Assert.Equal(mj + 1, GetTimeMJ(t.AddMilliseconds(500)));
             Assert.Equal(mj, GetTimeMJ(t.AddMilliseconds(499)));
+            Assert.Equal(t.AddSeconds(14), GetTime(GetTimeMJ(t.AddSeconds(14.6))));
             Assert.Equal(DateTime.MinValue, GetTime(0));
         }
 

@@ -387,14 +387,13 @@ namespace Protocols
       try
       {
         // Inverse of GetTime; a year of 2000 or earlier is not offset and overflows the 6-bit
-        // field, and 500 ms or more rounds the second up, so 59.6 s becomes 60 and spills into the
-        // minute bits.
+        // field, and 500 ms or more rounds the second up, capped at 59.
         TimeMJ = (uint)(((Time.Year > 2000 ? Time.Year - 2000 : Time.Year) << 26)
          | (Time.Month << 22)
          | (Time.Day << 17)
          | (Time.Hour << 12)
          | (Time.Minute << 6)
-         | (Time.Second + (Time.Millisecond > 499 ? 1 : 0)));
+         | Math.Min(Time.Second + (Time.Millisecond > 499 ? 1 : 0), 59));
       }
       catch
       { }
