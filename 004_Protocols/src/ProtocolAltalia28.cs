@@ -1715,8 +1715,8 @@ namespace Protocols
 						rec.SubType = Data[16];
 						i = 4;
 						rec.GpsAge = GetUShort(Data, ref i);
-						rec.WgsX = (int) Data[6];
-						rec.WgsY = (int) Data[10];
+						rec.WgsX = GetInt(Data, ref i);
+						rec.WgsY = GetInt(Data, ref i);
 						i = 17;
 						DecodeDRTerminalParams(rec, Data, ref i);
 						break;
