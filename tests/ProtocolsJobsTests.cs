@@ -114,8 +114,8 @@ namespace Tests
                 replies.Add((Protocol50Type)p.ProtocolType + ":" + p.Content_Byte.Length);
             }
             Assert.Equal(new[] { "LoginResponse:10", "HeartbeatResponse:0", "AlarmChangeResponse:4" }, replies);
-            // Position packets are the car's samples; the sleeping tracker's fix is stored while decoding and again as the packet.
-            Assert.Equal("4", Sql(db, "select count(*)::text from etuser.car_data where id_car = " + u.IdCar));
+            // Position packets are the car's samples; the sleeping tracker's fix is stored once, as the packet.
+            Assert.Equal("3", Sql(db, "select count(*)::text from etuser.car_data where id_car = " + u.IdCar));
             HistoryEntry first = History.GetEntryN(db, u.IdCar, T.AddSeconds(-1).ToLocalTime());
             Assert.Equal("1500 50.0833 14.4167 52 90", string.Join(" ", first.Revolutions, first.Wgs.y, first.Wgs.x, first.Speed, first.Azimuth));
         }

@@ -145,9 +145,8 @@ namespace Protocols
                     {
                         throw new Exception("Záznam typu GpsDataSleep (0x" + GpsDataSleep.ProtocolType.ToString("X") + ") se nepodařilo úspešně dekódovat");
                     }
-                    // During Decode, the sleep record's GPS item is already stored and logged
-                    // through its constructor with boSave true. Save then stores the record
-                    // through its own GetSp.
+                    // During Decode, the sleep record's GPS item is only decoded, with boSave
+                    // false. Save then stores the record through its own GetSp.
                     GpsDataSleep.Save();
                     GpsDataSleep.Save2Log(true);
                     break;
@@ -2114,7 +2113,7 @@ namespace Protocols
                                      SampleTime, gps_data.gps.SampleTime,
                                      gps_data.gps.lat.ToString().Replace(',', '.'), gps_data.gps.lon.ToString().Replace(',', '.'), gps_data.gps.speed,
                                      gps_data.gps.dir, gps_data.gps.valflag,
-                                     rpm_data.rpm,
+                                     rpm_data.rpm.ToString().Replace(',', '.'),
                                      stat_data.total_trip_mileage, stat_data.current_trip_mileage, stat_data.total_fuel,
                                      stat_data.current_fuel, stat_data.vstate.vstate, gps_data.gps.Jtsk.x.ToString().Replace(',', '.'), gps_data.gps.Jtsk.y.ToString().Replace(',', '.'), SampleData);
             }
@@ -2201,9 +2200,9 @@ namespace Protocols
                 try
                 {
                     UTC_time = GetSharpUnixTime(data, ref i);
-                    // boSave is true, so this fix is stored and logged through CHNL_GpsItem_Add
-                    // during decoding.
-                    gps_item = new GPS_ITEM(m_DBCP, m_Log, m_CI, data, ref i, true);
+                    // boSave is false because this record stores the fix through its own
+                    // CHNL_GpsItem_Add call in Save.
+                    gps_item = new GPS_ITEM(m_DBCP, m_Log, m_CI, data, ref i, false);
                     sampleData = new byte[data.Length - (data.Length - (i - startPos))];
                     Buffer.BlockCopy(data, startPos, sampleData, 0, data.Length - (data.Length - (i - startPos)));
                     SampleData = GetHexData(sampleData);
