@@ -233,6 +233,7 @@ namespace Tests
             Assert.Equal("HELLO", back.Message.String);
             Assert.True(back.SmsFinished);
             Assert.Equal(1, new Term_To_MJ_SMS().NewMessage(new byte[] { 1 }, "1")[1]);
+            Assert.Equal(new string('A', 150), new Term_To_MJ_SMS().TryParseMessage(new Term_To_MJ_SMS().NewMessage(new string('A', 150), "1")).Message.String);
         }
 
         [Fact]

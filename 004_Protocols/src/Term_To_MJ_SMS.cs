@@ -177,12 +177,12 @@ namespace Protocols
                 Array.Copy(BA.Bytes, ind, timeBytes.Bytes, 0, TSMS_Time.Length);
                 outSMS.SMS_time.OutputBytes = timeBytes;
                 ind += TSMS_Time.Length;
-                // Skips the stored length byte. The message then takes everything up to byte 128:
-                // 128 - (5 + 17 + 7 + 1) = 98 bytes.
-                ind++;
-                outSMS.len_mess[0] = (byte)(128 - ind);
-                outSMS.message = new ByteArr(outSMS.len_mess[0]);
-                Array.Copy(BA.Bytes, ind, outSMS.message.Bytes, 0, outSMS.len_mess[0]);
+                // Reads the stored length byte. The message then takes the whole message field,
+                // or as much of it as BA holds.
+                outSMS.len_mess[0] = BA[ind++];
+                int count = Math.Min((int)Max_Message_Length, BA.Length - ind);
+                outSMS.message = new ByteArr(count);
+                Array.Copy(BA.Bytes, ind, outSMS.message.Bytes, 0, count);
                 // A zero byte marks the end of the text. SmsFinished is set only when one is
                 // found, and the text is cut there.
                 int z = outSMS.message.String.IndexOf('\0');
