@@ -418,7 +418,7 @@ namespace Protocols
                     DataToSend = (ushort)(bytes.Length - SendBytes);
                     PacketLength = (ushort)(zbytek - 4+DataToSend);
                     if(numberRecOfRecSend>1)
-                        numberRecOfRecSend =(ushort)( DataToSend / LenRec +1);
+                        numberRecOfRecSend =(ushort)( (DataToSend + LenRec - 1) / LenRec);
                 }
                 int ind = 0;
                 ByteArr outBytes = new ByteArr(PacketLength);
