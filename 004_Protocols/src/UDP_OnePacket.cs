@@ -298,8 +298,9 @@ namespace Protocols
 
         public void SetAnswerPhoneNumber(string PhoneNumber)
         {
-            // A string longer than 17 characters throws IndexOutOfRangeException. A shorter one
-            // leaves earlier characters in the tail, so the field should be clean before reuse.
+            // A string longer than 17 characters throws IndexOutOfRangeException. The field is
+            // cleared first, so a shorter one leaves no earlier characters in the tail.
+            Array.Clear(_PhoneNumber, 0, _PhoneNumber.Length);
             for (int i = 0; i < PhoneNumber.Length; i++)
             {
                 _PhoneNumber[i] = PhoneNumber[i];
