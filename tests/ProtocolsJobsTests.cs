@@ -56,6 +56,13 @@ namespace Tests
             return ci;
         }
 
+        // A terminal's message with the unit's position (id 0x67: GPS age, then x and y as 4-byte integers), as stored.
+        private static string TerminalPosition(DB_CP db, DemoUnit u)
+        {
+            Receive(db, u, new byte[] { 2, (byte)(u.Protocol % 10), 0x67, 0, 0, 10, 1, 2, 3, 4, 5, 6, 7, 8, 0x80, 7, 1, 2, (byte)'O', (byte)'K' });
+            return Sql(db, "select wgs_x || ' ' || wgs_y from etuser.terminal_data where id_car = " + u.IdCar + " order by id desc limit 1");
+        }
+
         [Fact]
         public void Type28SmsBecomesSamplesAndItsLastPositionTheCarsState()
         {
@@ -72,6 +79,7 @@ namespace Tests
             CStatStruct drive = st.aValue[(int)CStatistic.VALUES.jizda];
             Assert.Equal("2 3600 0.05 20", string.Join(" ", st.Count, drive.Duration.TotalSeconds, drive.Distance, drive.Consumption));
             Assert.Equal(new[] { "128 0 OK", "128 1 zruseno" }, new TerminalDataCollection(db, u.IdCar, From, To).Select(t => t.type + " " + t.subtype + " " + t.Params2));
+            Assert.Equal("16909060 84281096", TerminalPosition(db, u));
             Assert.Equal("cafebabe", Stored(db, u, "card_data", "encode(data, 'hex')"));
             // An SMS the unit sent (not read from its memory) reports its state; Icp 0x10: the configuration is written.
             Assert.Equal("SMS", Sql(db, "select string_agg(event_type, ' ') from etuser.event_log where id_car = " + u.IdCar));
@@ -95,6 +103,7 @@ namespace Tests
             Assert.Equal("0x01020304", Stored(db, u, "tab2d", "data"));
             Assert.Equal("0", Sql(db, "select count(*)::text from etuser.event_log where id_car = " + u.IdCar));
             Assert.Equal("2024-03-05 10:20:30", Sql(db, "select mem_load_last_sample::text from etuser.mj_gprs where id_mj = " + u.IdMj));
+            Assert.Equal("16909060 84281096", TerminalPosition(db, u));
         }
 
         [Fact]

@@ -1755,17 +1755,16 @@ namespace Protocols
 						i = 7;
 						DecodeDRTerminalParams(rec, Data, ref i);
 						break;
-					// Layout: GPS age at bytes 4 and 5, then position bytes, then type, order and
-					// subtype at 14 to 16, with parameters from byte 17. Only bytes 6 and 10 are
-					// copied into WgsX and WgsY, not full integers.
+					// Layout: GPS age at bytes 4 and 5, then the two 4-byte position integers, then
+					// type, order and subtype at 14 to 16, with parameters from byte 17.
 					case 0x67: // BaseX event z terminalu
 						rec.Type = Data[14];
 						rec.IdOrderShort = Data[15];
 						rec.SubType = Data[16];
 						i = 4;
 						rec.GpsAge = GetUShort(Data, ref i);
-						rec.WgsX = Data[6];
-						rec.WgsY = Data[10];
+						rec.WgsX = GetInt(Data, ref i);
+						rec.WgsY = GetInt(Data, ref i);
 						i = 17;
 						DecodeDRTerminalParams(rec, Data, ref i);
 						break;
