@@ -66,6 +66,15 @@ namespace MelnoVo
                         continue;
                     }
                 }
+                catch (DirectoryNotFoundException)
+                {
+                }
+                catch (DriveNotFoundException)
+                {
+                }
+                catch (PathTooLongException)
+                {
+                }
                 catch (IOException)
                 {
                     if (Counter > 0)
