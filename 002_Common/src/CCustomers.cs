@@ -130,8 +130,8 @@ namespace Common
 
             /// <summary>
             /// Removes only the first match. The selection is cleared if it pointed at the removed
-            /// row. Indices of the following rows shift down, so a selection after the removed row
-            /// then points at the next customer.
+            /// row. Indices of the following rows shift down, and a selection after the removed row
+            /// shifts with them.
             /// </summary>
             public void RemoveById(int id)
             {
@@ -140,6 +140,8 @@ namespace Common
                     {
                         if (i == m_iSelected)
                             m_iSelected = -1;
+                        else if (i < m_iSelected)
+                            m_iSelected--;
                         this.RemoveAt(i);
                         return;
                     }
