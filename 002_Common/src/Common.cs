@@ -626,6 +626,8 @@ namespace Common {
 	  			if(base[i].Id == id){
 	  				if(i == m_iSelected){
 	  					m_iSelected = -1;
+	  				} else if(i < m_iSelected){
+	  					m_iSelected--;
 	  				}
 	  				RemoveAt(i);
 	  				return;
