@@ -524,9 +524,11 @@ namespace Common
           if (this[i].IdIti == id)
           {
             // The selection is cleared only when the removed row was the selected one; a selection
-            // after it keeps its old index, which now points at the next row.
+            // after it shifts down with its row.
             if (i == m_iSelected)
               m_iSelected = -1;
+            else if (i < m_iSelected)
+              m_iSelected--;
             RemoveAt(i);
             return;
           }
@@ -610,9 +612,11 @@ namespace Common
           if (this[i].IdOrder == id)
           {
             // The selection is cleared only when the removed row was the selected one; a selection
-            // after it keeps its old index, which now points at the next row.
+            // after it shifts down with its row.
             if (i == m_iSelected)
               m_iSelected = -1;
+            else if (i < m_iSelected)
+              m_iSelected--;
             RemoveAt(i);
             return;
           }
