@@ -609,8 +609,7 @@ namespace Common
 
             /// <summary>
             /// Only the first route with this id is removed. If it was the selected one, the
-            /// selection is cleared. Indexes after it shift down without the selection being
-            /// adjusted.
+            /// selection is cleared. Indexes after it shift down, and the selection with them.
             /// </summary>
             public void RemoveById(int id)
             {
@@ -621,6 +620,10 @@ namespace Common
                         if (i == m_iSelected)
                         {
                             m_iSelected = -1;
+                        }
+                        else if (i < m_iSelected)
+                        {
+                            m_iSelected--;
                         }
                         RemoveAt(i);
                         return;
