@@ -186,11 +186,15 @@ namespace Common
 			public new void RemoveAt(int i)
 			{
 				datah.Remove(this[i].ID);
-				// Only a selection on the removed row is cleared; a selected row after it is not
+				// A selection on the removed row is cleared; a selected row after it is
 				// shifted down with the list.
 				if (i == m_iSelected)
 				{
 					m_iSelected = -1;
+				}
+				else if (i < m_iSelected)
+				{
+					m_iSelected--;
 				}
 				base.RemoveAt(i);
 				// Every driver after the removed one moves down by one position, so its stored
