@@ -44,6 +44,10 @@ namespace Common
                         {
                             m_iSelected = -1;
                         }
+                        else if (i < m_iSelected)
+                        {
+                            m_iSelected--;
+                        }
                         RemoveAt(i);
                         return;
                     }
@@ -230,6 +234,10 @@ namespace Common
                         if (i == m_iSelected)
                         {
                             m_iSelected = -1;
+                        }
+                        else if (i < m_iSelected)
+                        {
+                            m_iSelected--;
                         }
                         RemoveAt(i);
                         return;
@@ -439,8 +447,7 @@ namespace Common
             }
             /// <summary>
             /// Unknown ids are ignored. The selection is cleared only when the removed row is the
-            /// selected one; a selected row after it keeps its old number and so points one row
-            /// further on.
+            /// selected one; a selected row after it moves up one number with its row.
             /// </summary>
             public void RemoveById(int id)
             {
@@ -450,6 +457,10 @@ namespace Common
                     if (i == m_iSelected)
                     {
                         m_iSelected = -1;
+                    }
+                    else if (i < m_iSelected)
+                    {
+                        m_iSelected--;
                     }
                     RemoveAt(i);
                 }
@@ -622,6 +633,10 @@ namespace Common
                         if (i == m_iSelected)
                         {
                             m_iSelected = -1;
+                        }
+                        else if (i < m_iSelected)
+                        {
+                            m_iSelected--;
                         }
                         RemoveAt(i);
                         return;
@@ -826,6 +841,10 @@ namespace Common
                     {
                         m_iSelected = -1;
                     }
+                    else if (i < m_iSelected)
+                    {
+                        m_iSelected--;
+                    }
                     RemoveAt(i);
                 }
             }
@@ -1019,6 +1038,10 @@ namespace Common
                     if (i == m_iSelected)
                     {
                         m_iSelected = -1;
+                    }
+                    else if (i < m_iSelected)
+                    {
+                        m_iSelected--;
                     }
                     RemoveAt(i);
                 }
@@ -1333,6 +1356,10 @@ namespace Common
                         if (i == m_iSelected)
                         {
                             m_iSelected = -1;
+                        }
+                        else if (i < m_iSelected)
+                        {
+                            m_iSelected--;
                         }
                         RemoveAt(i);
                         return;
