@@ -53,6 +53,7 @@ namespace Tests
             Exception e = Assert.Throws<Exception>(() => new ATRPacket { Packet = bytes.Take(14).ToArray() });
             Assert.Equal("Bad packet structure", e.Message);
             Assert.Throws<ArgumentException>(() => new ATRPacket { Messages_Byte = new byte[256] });
+            Assert.Equal(13 + 255 + 4, new ATRPacket { Messages_Byte = new byte[255] }.Packet.Length);
         }
 
         [Fact]
@@ -168,6 +169,7 @@ namespace Tests
             Assert.Equal(t, GetTime(mj));
             Assert.Equal(mj + 1, GetTimeMJ(t.AddMilliseconds(500)));
             Assert.Equal(mj, GetTimeMJ(t.AddMilliseconds(499)));
+            Assert.Equal(t.AddSeconds(14), GetTime(GetTimeMJ(t.AddSeconds(14.6))));
             Assert.Equal(DateTime.MinValue, GetTime(0));
         }
 
@@ -231,6 +233,7 @@ namespace Tests
             Assert.Equal("HELLO", back.Message.String);
             Assert.True(back.SmsFinished);
             Assert.Equal(1, new Term_To_MJ_SMS().NewMessage(new byte[] { 1 }, "1")[1]);
+            Assert.Equal(new string('A', 150), new Term_To_MJ_SMS().TryParseMessage(new Term_To_MJ_SMS().NewMessage(new string('A', 150), "1")).Message.String);
         }
 
         [Fact]
