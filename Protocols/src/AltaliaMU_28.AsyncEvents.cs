@@ -24,77 +24,77 @@ namespace Protocols
                 @async.BinOutTime = 0xff;
                 // Mask bit n-1 is set for input n unless it is "Ignored". For example, input 1 On,
                 // input 3 Off and the rest ignored gives mask 0x05.
-                int num = 0;
+                int mask = 0;
                 if (!this.rbBinIn1Ignored.Checked)
                 {
-                    num |= 1;
+                    mask |= 1;
                 }
                 if (!this.rbBinIn2Ignored.Checked)
                 {
-                    num |= 2;
+                    mask |= 2;
                 }
                 if (!this.rbBinIn3Ignored.Checked)
                 {
-                    num |= 4;
+                    mask |= 4;
                 }
                 if (!this.rbBinIn4Ignored.Checked)
                 {
-                    num |= 8;
+                    mask |= 8;
                 }
                 if (!this.rbBinIn5Ignored.Checked)
                 {
-                    num |= 0x10;
+                    mask |= 0x10;
                 }
                 if (!this.rbBinIn6Ignored.Checked)
                 {
-                    num |= 0x20;
+                    mask |= 0x20;
                 }
                 if (!this.rbBinIn7Ignored.Checked)
                 {
-                    num |= 0x40;
+                    mask |= 0x40;
                 }
                 if (!this.rbBinIn8Ignored.Checked)
                 {
-                    num |= 0x80;
+                    mask |= 0x80;
                 }
-                @async.BinInMask = num;
+                @async.BinInMask = mask;
                 // Value bit n-1 is set only for inputs marked "On". With the example above, values
                 // is 0x01, so input 3 must be off. Value bits only count where the mask bit is
                 // also set.
-                int num2 = 0;
+                int values = 0;
                 if (this.rbBinIn1On.Checked)
                 {
-                    num2 |= 1;
+                    values |= 1;
                 }
                 if (this.rbBinIn2On.Checked)
                 {
-                    num2 |= 2;
+                    values |= 2;
                 }
                 if (this.rbBinIn3On.Checked)
                 {
-                    num2 |= 4;
+                    values |= 4;
                 }
                 if (this.rbBinIn4On.Checked)
                 {
-                    num2 |= 8;
+                    values |= 8;
                 }
                 if (this.rbBinIn5On.Checked)
                 {
-                    num2 |= 0x10;
+                    values |= 0x10;
                 }
                 if (this.rbBinIn6On.Checked)
                 {
-                    num2 |= 0x20;
+                    values |= 0x20;
                 }
                 if (this.rbBinIn7On.Checked)
                 {
-                    num2 |= 0x40;
+                    values |= 0x40;
                 }
                 if (this.rbBinIn8On.Checked)
                 {
-                    num2 |= 0x80;
+                    values |= 0x80;
                 }
-                @async.BinInValues = num2;
+                @async.BinInValues = values;
                 // FillAsync rebuilds the grid from m_Async, so the event must be in the list
                 // before the refill.
                 this.m_Async.Add(@async);
@@ -130,75 +130,75 @@ namespace Protocols
                 tag.Name = this.txtAsyncName.Text.Trim();
                 tag.Active = this.chbAsyncActive.Checked;
                 tag.BinInTime = Convert.ToInt32(this.nudAsyncDuration.Value);
-                int num = 0;
+                int mask = 0;
                 if (!this.rbBinIn1Ignored.Checked)
                 {
-                    num |= 1;
+                    mask |= 1;
                 }
                 if (!this.rbBinIn2Ignored.Checked)
                 {
-                    num |= 2;
+                    mask |= 2;
                 }
                 if (!this.rbBinIn3Ignored.Checked)
                 {
-                    num |= 4;
+                    mask |= 4;
                 }
                 if (!this.rbBinIn4Ignored.Checked)
                 {
-                    num |= 8;
+                    mask |= 8;
                 }
                 if (!this.rbBinIn5Ignored.Checked)
                 {
-                    num |= 0x10;
+                    mask |= 0x10;
                 }
                 if (!this.rbBinIn6Ignored.Checked)
                 {
-                    num |= 0x20;
+                    mask |= 0x20;
                 }
                 if (!this.rbBinIn7Ignored.Checked)
                 {
-                    num |= 0x40;
+                    mask |= 0x40;
                 }
                 if (!this.rbBinIn8Ignored.Checked)
                 {
-                    num |= 0x80;
+                    mask |= 0x80;
                 }
-                tag.BinInMask = num;
-                int num2 = 0;
+                tag.BinInMask = mask;
+                int values = 0;
                 if (this.rbBinIn1On.Checked)
                 {
-                    num2 |= 1;
+                    values |= 1;
                 }
                 if (this.rbBinIn2On.Checked)
                 {
-                    num2 |= 2;
+                    values |= 2;
                 }
                 if (this.rbBinIn3On.Checked)
                 {
-                    num2 |= 4;
+                    values |= 4;
                 }
                 if (this.rbBinIn4On.Checked)
                 {
-                    num2 |= 8;
+                    values |= 8;
                 }
                 if (this.rbBinIn5On.Checked)
                 {
-                    num2 |= 0x10;
+                    values |= 0x10;
                 }
                 if (this.rbBinIn6On.Checked)
                 {
-                    num2 |= 0x20;
+                    values |= 0x20;
                 }
                 if (this.rbBinIn7On.Checked)
                 {
-                    num2 |= 0x40;
+                    values |= 0x40;
                 }
                 if (this.rbBinIn8On.Checked)
                 {
-                    num2 |= 0x80;
+                    values |= 0x80;
                 }
 
-                tag.BinInValues = num2;
+                tag.BinInValues = values;
                 this.FillAsync();
             }
         }

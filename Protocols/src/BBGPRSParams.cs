@@ -59,10 +59,10 @@ namespace Protocols
         /// </summary>
         public bool Load(string ParamName)
         {
-            ETSQLClass class2 = new ETSQLClass();
+            ETSQLClass sql = new ETSQLClass();
             string SQLTxt = string.Format("execute etuser.BB_GPRSKALoad @id_mj = {0}, @name = '{1}'", this.m_IdMj, SqlEscape(ParamName));
 
-            ETDataReader dr = class2.GetDr(this.m_DBCP, SQLTxt, ProcType.OutputTable);
+            ETDataReader dr = sql.GetDr(this.m_DBCP, SQLTxt, ProcType.OutputTable);
             switch (ParamName.ToUpper())
             {
                 case "COMM_PROTOCOL":
@@ -109,7 +109,7 @@ namespace Protocols
         /// </summary>
         public bool Save()
         {
-            ETSQLClass class2 = new ETSQLClass();
+            ETSQLClass sql = new ETSQLClass();
 
             try
             {
@@ -118,7 +118,7 @@ namespace Protocols
                 string SQLTxt = "exec etuser.BB_GPRSKASave @id_mj = " + this.m_IdMj.ToString() + (this.boConfigSavedToMj ? (", @config_save_to_mj = '" + this.m_ConfigSavedToMj.ToString("yyyyMMdd HH:mm:ss") + "'") : "") + (this.boMemClear ? (", @mem_clear = '" + this.m_MemClear.ToString("yyyyMMdd HH:mm:ss") + "'") : "")
                                 + (this.boMemFill ? (", @mem_fill = " + this.m_MemFill.ToString()) : "") + (this.boMemLoad ? (", @mem_load = '" + this.m_MemLoad.ToString("yyyyMMdd HH:mm:ss") + "'") : "") + (this.boMemRecordCount ? (", @mem_record_count = " + this.m_MemRecordCount.ToString()) : "") + (this.boSMSCount ? (", @sms_count = " + this.m_SMSCount.ToString()) : "")
                                 + (this.boMemLoadLastSample ? (", @mem_load_last_sample = '" + this.m_MemLoadLastSample.ToString("yyyyMMdd HH:mm:ss") + "'") : "");
-                class2.Exec(this.m_DBCP, SQLTxt, ProcType.None);
+                sql.Exec(this.m_DBCP, SQLTxt, ProcType.None);
 
 
                 return true;

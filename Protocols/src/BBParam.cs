@@ -44,10 +44,10 @@ namespace Protocols
         /// </summary>
         public BBParam(Common.CommonObjects.DB_CP DBCP, int Id) : this(DBCP)
         {
-            ETSQLClass class2 = new ETSQLClass();
+            ETSQLClass sql = new ETSQLClass();
 
             string SQLTxt = string.Format("execute etuser.BB_GetMJParams @id = {0}", Id);
-            ETDataReader dr = class2.GetDr(DBCP, SQLTxt, ProcType.OutputTable);
+            ETDataReader dr = sql.GetDr(DBCP, SQLTxt, ProcType.OutputTable);
 
 
             if (dr.Read())
@@ -64,11 +64,11 @@ namespace Protocols
 
         public BBParam(Common.CommonObjects.DB_CP DBCP, int IdCar, string Name) : this(DBCP)
         {
-            ETSQLClass class2 = new ETSQLClass();
+            ETSQLClass sql = new ETSQLClass();
 
             // The N prefix keeps the name as a Unicode literal.
             string SQLTxt = $"execute etuser.BB_GetMJParams @id_car = {IdCar}, @name = N'{SqlEscape(Name)}'";
-            ETDataReader dr = class2.GetDr(DBCP, SQLTxt, ProcType.OutputTable);
+            ETDataReader dr = sql.GetDr(DBCP, SQLTxt, ProcType.OutputTable);
 
 
 
@@ -86,14 +86,14 @@ namespace Protocols
 
         public void Delete()
         {
-            ETSQLClass class2 = new ETSQLClass();
+            ETSQLClass sql = new ETSQLClass();
 
             // Nothing is deleted for an unnamed or unsaved parameter. The row is identified by
             // unit, name and index, not by Id.
             if (!string.IsNullOrEmpty(this.Name) && (this.Id != -1))
             {
                 string SQLTxt = $"execute etuser.BB_DeleteMJParams @id_mj = {this.IdMj}, @name = N'{SqlEscape(this.Name)}', @ndx = {this.Index}";
-                class2.Exec(this.m_DBCP, SQLTxt, ProcType.None);
+                sql.Exec(this.m_DBCP, SQLTxt, ProcType.None);
             }
         }
 
@@ -129,7 +129,7 @@ namespace Protocols
 
         public void Save()
         {
-            ETSQLClass class2 = new ETSQLClass();
+            ETSQLClass sql = new ETSQLClass();
 
             if (!string.IsNullOrEmpty(this.Name))
             {
@@ -137,7 +137,7 @@ namespace Protocols
                 // out and the procedure receives no time for them. The placeholders {5} and {7}
                 // carry their own comma placement.
                 string SQLTxt = string.Format("execute etuser.BB_SetMJParams @id_mj = {0}, @name = N'{1}', @type = '{2}', @ndx = {3}, @edit_value = N'{4}', {5} @real_value = N'{6}' {7}", new object[] { this.IdMj, SqlEscape(this.Name), SqlEscape(this.Type), this.Index, SqlEscape(this.EditValue), (this.EditTime.Year > 0x7d0) ? ("@edit_time = '" + this.EditTime.ToString("yyyyMMdd HH:mm:ss") + "', ") : string.Empty, SqlEscape(this.RealValue), (this.RealTime.Year > 0x7d0) ? (", @real_time = '" + this.RealTime.ToString("yyyyMMdd HH:mm:ss") + "'") : string.Empty });
-                class2.Exec(this.m_DBCP, SQLTxt, ProcType.None);
+                sql.Exec(this.m_DBCP, SQLTxt, ProcType.None);
             }
         }
 

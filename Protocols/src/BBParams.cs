@@ -19,11 +19,11 @@ namespace Protocols
 
         public BBParams(Common.CommonObjects.DB_CP DBCP, int IdMj) : this(DBCP)
         {
-            ETSQLClass class2 = new ETSQLClass();
+            ETSQLClass sql = new ETSQLClass();
 
             this.IdMJ = IdMj;
             string SQLTxt = $"execute etuser.BB_GetMJParams @id_mj = {this.IdMJ}";
-            ETDataReader dr = class2.GetDr(DBCP, SQLTxt, ProcType.OutputTable);
+            ETDataReader dr = sql.GetDr(DBCP, SQLTxt, ProcType.OutputTable);
 
 
 

@@ -39,17 +39,16 @@ namespace Protocols
             {
                 return false;
             }
-            byte[] array = new byte[bytes.Length - 4];
-            byte[] sourceArray = new byte[4];
-            byte[] buffer3 = new byte[4];
-            System.Array.Copy(bytes, 0, array, 0, bytes.Length - 4);
-            System.Array.Copy(bytes, bytes.Length - 4, sourceArray, 0, 4);
+            byte[] payload = new byte[bytes.Length - 4];
+            byte[] trailer = new byte[4];
+            System.Array.Copy(bytes, 0, payload, 0, bytes.Length - 4);
+            System.Array.Copy(bytes, bytes.Length - 4, trailer, 0, 4);
             MyAdler32 adler = new MyAdler32();
-            buffer3 = adler.GetBytes51(array);
+            byte[] checksum = adler.GetBytes51(payload);
             // Every byte of the computed checksum must equal the trailer.
-            for (int i = 0; i < buffer3.Length; i++)
+            for (int i = 0; i < checksum.Length; i++)
             {
-                if (buffer3[i] != sourceArray[i])
+                if (checksum[i] != trailer[i])
                 {
                     return false;
                 }
