@@ -128,7 +128,7 @@ namespace Common
                 // Nothing is applied, rights-checked or saved unless one of these differs from the
                 // current connection, storage or language. The comparison reads m_Settings, which
                 // only the first constructor sets.
-                if (((((((this.m_DBCP.DB_Host != this.cmbDBServer.Text) || (this.m_DBCP.DB_DBName != this.cmbDB.Text)) || (this.m_DBCP.DB_UserName != this.T_UID.Text)) || (this.m_DBCP.DB_UserPassword != this.T_PWD.Text)) || (this.m_DBCP.DB_Type != this.DbType)) || (settingsStorage != this.m_Settings.SettingsStorage)) || (this.m_DBCP.Lang != lang))
+                if (this.m_DBCP.DB_Host != this.cmbDBServer.Text || this.m_DBCP.DB_DBName != this.cmbDB.Text || this.m_DBCP.DB_UserName != this.T_UID.Text || this.m_DBCP.DB_UserPassword != this.T_PWD.Text || this.m_DBCP.DB_Type != this.DbType || settingsStorage != this.m_Settings.SettingsStorage || this.m_DBCP.Lang != lang)
                 {
                     changed = true;
                     // The new values go into m_DBCP before the open and the rights check, because

@@ -180,7 +180,7 @@ namespace Protocols
                 // Reads the stored length byte. The message then takes the whole message field,
                 // or as much of it as BA holds.
                 outSMS.len_mess[0] = BA[ind++];
-                int count = Math.Min((int)Max_Message_Length, BA.Length - ind);
+                int count = Math.Min(Max_Message_Length, BA.Length - ind);
                 outSMS.message = new ByteArr(count);
                 Array.Copy(BA.Bytes, ind, outSMS.message.Bytes, 0, count);
                 // A zero byte marks the end of the text. SmsFinished is set only when one is
