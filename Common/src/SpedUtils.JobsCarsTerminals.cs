@@ -236,7 +236,7 @@ namespace Common
             /// Indexed by the ordinal of Types, so the order of this array must follow the enum
             /// order.
             /// </summary>
-            public static int[] MessageIds = {40194, 40195, 40196, 40242, 40197, 40198, 40199};
+            public static int[] MessageIds = {40194, 40195, 40196, 40242, 40197, 40198, 40199, 40196, 40242};
 
             public Types Type;
             public int ID;
