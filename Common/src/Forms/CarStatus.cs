@@ -259,6 +259,11 @@ namespace Common.Forms
                     CB_BinIns[f].Text = si.SignalName;
                 }
             }            
+            // Binary Outputs
+            for (f = 0; f < 8; f++)
+            {
+                CB_BinOuts[f].Checked = cs.Inputs.IsBinOut(f);
+            }
             // Analogs
             for (f = 0; f < 4; f++)
             {
