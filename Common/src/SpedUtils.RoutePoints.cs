@@ -514,10 +514,11 @@ namespace Common
 
             private CRoutePoints m_Points;
             /// <summary>
-            /// Points, Waypoints and Invpoints load the whole route on first access when the field
-            /// is null; with IdRoute -1 Load returns at once and the getter still returns null.
+            /// Points, Waypoints and Invpoints load the route's big info on first access when the
+            /// field is null; with IdRoute -1 LoadBigInfo returns at once and the getter still
+            /// returns null.
             /// </summary>
-            public CRoutePoints Points { get { if (m_Points == null) Load(IdRoute); return m_Points; } set { m_Points = value; } }
+            public CRoutePoints Points { get { if (m_Points == null) LoadBigInfo(); return m_Points; } set { m_Points = value; } }
             public CAllPoints AllPoints;
 
             private CRouteWaypoints m_Waypoints;
@@ -526,7 +527,7 @@ namespace Common
 
             public CRouteWaypoints Waypoints
             {
-                get { if (m_Waypoints == null) Load(IdRoute); return m_Waypoints; }
+                get { if (m_Waypoints == null) LoadBigInfo(); return m_Waypoints; }
                 set { m_Waypoints = value; }
             }
 
@@ -577,7 +578,7 @@ namespace Common
             private CRouteInvpoints m_Invpoints;
             public CRouteInvpoints Invpoints
             {
-                get { if (m_Invpoints == null) Load(IdRoute); return m_Invpoints; }
+                get { if (m_Invpoints == null) LoadBigInfo(); return m_Invpoints; }
                 set { m_Invpoints = value; }
             }
 
@@ -650,6 +651,21 @@ namespace Common
                 {
                     throw new Exception("Record not found");
                 }
+                rd.Close();
+            }
+
+            /// <summary>
+            /// Reads only big_info, so the other fields, which the user may have edited, stay.
+            /// </summary>
+            private void LoadBigInfo()
+            {
+                if (IdRoute == -1)
+                    return;
+
+                ETSQLClass SQL = new ETSQLClass();
+                ETDataReader rd = SQL.GetDr(m_DBCP, string.Format("execute ETUser.Route_Get @id = {0}, @full = 1", IdRoute), ProcType.OutputTable);
+                if (rd.Read() && !rd.IsDBNull("big_info"))
+                    ImportBigInfo(rd.GetByteArray("big_info"));
                 rd.Close();
             }
 
