@@ -113,8 +113,11 @@ namespace Tests
             Assert.Equal("SMS_TEXT GPRS apn(internet) user() pwd() ip(10.1.2.3) port(5000)", ProtocolsJobsTests.Sql(db,
                 "select string_agg(command_type || ' ' || command_text, ', ') from etuser.comm_commands where id_car = " + u.IdCar));
             Assert.Equal("mobilni jednotka byla deaktivovana", ProtocolsJobsTests.Sql(db, "select string_agg(event_text, ', ') from etuser.event_log where id_car = " + u.IdCar));
-            // The unit's messages no longer find the car.
-            Assert.Equal("Record not found", Assert.Throws<Exception>(() => new KACarInfo(db, L, u.Phone)).Message);
+            // The unit's messages no longer find the car, and leave no connection open: with a pool of one, the second lookup gets it.
+            DB_CP one = db.DeepCopy();
+            one.DB_Host += ";Max Pool Size=1";
+            for (int i = 0; i < 2; i++)
+                Assert.Equal("Record not found", Assert.Throws<Exception>(() => new KACarInfo(one, L, u.Phone)).Message);
         }
     }
 }

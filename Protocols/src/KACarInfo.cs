@@ -32,8 +32,7 @@ namespace Protocols
             }
             else
             {
-                // When no car matches, this throws before Close, so the reader is left open on
-                // that path.
+                rd.Close();
                 throw new Exception("Record not found");
             }
             rd.Close();
