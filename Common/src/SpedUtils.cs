@@ -112,6 +112,7 @@ namespace Common
 
             public CTransportSystem()
             {
+                IdExternal = string.Empty;
             }
 
             /// <summary>
@@ -165,7 +166,7 @@ namespace Common
             public override string ToString()
             {
                 // IdExternal is prefixed with " - " only when it is non-empty, e.g. "12 - Rail" or
-                // just "Rail". A null IdExternal throws.
+                // just "Rail".
                 return string.Format("{0}{1}", IdExternal.Length > 0 ? IdExternal + " - " : "", Name);
             }
         }
