@@ -64,6 +64,11 @@ namespace Tests
             back.Save(db, new ETSQLClass());
             Assert.Equal(route.IdRoute, back.IdRoute);
             Assert.Equal(name + "2", new CRoute(db, route.IdRoute).Name);
+            // Renamed in the route list, which reads no points: the save keeps the new name
+            CRoute listed = new CRoutes(db, L).Single(r => r.IdRoute == route.IdRoute);
+            listed.Name = name + "3";
+            listed.Save(db, new ETSQLClass());
+            Assert.Equal(name + "3", new CRoute(db, route.IdRoute).Name);
         }
 
         [Fact]
@@ -86,6 +91,7 @@ namespace Tests
             Assert.Equal(new[] { name, "order" }, jobs.Select(j => j.Name));
             Assert.Equal(new object[] { from, from.AddHours(5), "n", car }, new object[] { jobs[0].From, jobs[0].To, jobs[0].Note, jobs[0].CarID });
             Assert.Equal(name, new JobEntry(db, L, JobEntry.Types.OrderNoRoute, order).Order.Name);
+            Assert.Equal(forOrder.MessageId, new JobEntry(db, L, -1) { Type = JobEntry.Types.OrderNoRouteReal }.MessageId);
             // The order's driver is on the car for the order's job
             Assert.Equal((DriverJobType.OnCar, car, name, "order", from.AddDays(1)),
                 new DriverJobs(db, driver).Select(j => (j.Type, j.CarID, j.CarName, j.Name, j.From)).Single());
@@ -116,12 +122,14 @@ namespace Tests
 
             int group = Insert($"insert into etuser.groups (type, name, id_user) values (2, '{name}', 0)");
             Insert($"insert into etuser.groups (type, name, id_user) values (3, '{name}', 0)");
-            new ETSQLClass().Exec(db, $"insert into etuser.group_item values ({group}, 5), ({group}, 7)");
+            // Items no car has, so that no other test's car joins the group
+            new ETSQLClass().Exec(db, $"insert into etuser.group_item values ({group}, 2000000005), ({group}, 2000000007)");
             Assert.Equal(new[] { group }, new CGroups(db, EtCommonConstants.GROUP_TYPE.Cars).Where(g => g.Name == name).Select(g => g.Id));
-            Assert.Equal(new[] { 5, 7 }, new CGroupItems(db, group).Select(i => i.IdItem));
+            Assert.Equal(new[] { 2000000005, 2000000007 }, new CGroupItems(db, group).Select(i => i.IdItem));
 
             int centre = Insert($"insert into etuser.car_centre (name, id_external) values ('{name}', 'X1')");
             Assert.Equal("X1 - " + name, new CCentre(db, L, centre).ToString());
+            Assert.Equal(string.Empty, new CTransportSystems(db, L).Find(-2).ToString());
 
             int rightsGroup = new Random().Next(1000000, int.MaxValue);
             UserRights rights = new UserRights(db, L, -1, rightsGroup);
