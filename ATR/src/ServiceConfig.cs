@@ -239,9 +239,8 @@ namespace ATR
 					using( new CommonObjects.WaitCursor() )
 					{
 						sc.Start();	
-						// This wait has no timeout and blocks the UI thread until the service is
-						// Running.
-						sc.WaitForStatus( ServiceControllerStatus.Running );
+						// A service that does not reach Running within 30 s counts as not started.
+						sc.WaitForStatus( ServiceControllerStatus.Running, TimeSpan.FromSeconds( 30 ) );
 						SetServiceStatus();
 					}
 				}
@@ -292,7 +291,7 @@ namespace ATR
 					if( sc.Status == ServiceControllerStatus.Stopped ) 
 					{
 						sc.Start();	
-						sc.WaitForStatus( ServiceControllerStatus.Running );
+						sc.WaitForStatus( ServiceControllerStatus.Running, TimeSpan.FromSeconds( 30 ) );
 					}
 					SetServiceStatus();
 				}
