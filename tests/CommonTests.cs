@@ -231,5 +231,27 @@ namespace Tests
                 System.IO.File.Delete(System.IO.Path.Combine(dir, name));
             }
         }
+
+        [Fact]
+        public void ConnectionSavedThroughTheDefaultOverloadHidesThePasswordAndReadsBack()
+        {
+            DB_CP cp = new DB_CP { DB_Host = "h", DB_DBName = "d", DB_UserName = "u", DB_UserPassword = "secret" };
+            System.IO.StringWriter sw = new System.IO.StringWriter();
+            using (System.Xml.XmlTextWriter wr = new System.Xml.XmlTextWriter(sw))
+                cp.SaveToXML(wr);
+            Assert.DoesNotContain("secret", sw.ToString());
+            System.Xml.XmlTextReader rd = new System.Xml.XmlTextReader(new System.IO.StringReader(sw.ToString()));
+            rd.MoveToContent();
+            DB_CP back = new DB_CP();
+            back.LoadFromXML(rd);
+            Assert.Equal("secret", back.DB_UserPassword);
+        }
+
+        [Fact]
+        public void EventLogEntryIsWritten()
+        {
+            Log1 log = new Log1(Log1.EventType.EventLog);
+            Assert.True(log.WriteInformation("test"), log.MyException?.Message);
+        }
     }
 }

@@ -358,7 +358,7 @@ namespace Common
 
             public void LoadFromXML(System.Xml.XmlTextReader rd)
             {
-                LoadFromXML(rd, false);
+                LoadFromXML(rd, true);
             }
 
             /// <summary>
@@ -398,7 +398,7 @@ namespace Common
 
             public void SaveToXML(System.Xml.XmlTextWriter wr)
             {
-                SaveToXML(wr, false);
+                SaveToXML(wr, true);
             }
 
             public void SaveToXML(System.Xml.XmlTextWriter wr, bool crypt)

@@ -45,7 +45,7 @@ namespace Common
             public Sort SortByDate = Sort.Descending;
             public string filename = "";
             private bool write_enabled = true;
-            private string event_name = "";
+            private string event_name = Path.GetFileNameWithoutExtension(AppDomain.CurrentDomain.FriendlyName);
             private EventType type = EventType.XmlFile;
             /// <summary>
             /// Captured at construction. It supplies the date stamp in the file name and the
