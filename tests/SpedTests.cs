@@ -69,6 +69,10 @@ namespace Tests
             listed.Name = name + "3";
             listed.Save(db, new ETSQLClass());
             Assert.Equal(name + "3", new CRoute(db, route.IdRoute).Name);
+            // A point added after the first save stays through the next, which reads the route's other stored parts
+            route.Points.Add(new CRoutePoint(-1, EtCommonConstants.TRASY_POINT_TYPE.SIMPLE, "P", 1, 1, 0.5, TimeSpan.Zero, TimeSpan.Zero, TimeSpan.Zero, new WGS(16.6, 49.2), -1));
+            route.Save(db, new ETSQLClass());
+            Assert.Equal("P", new CRoute(db, route.IdRoute).Points.Single().Name);
         }
 
         [Fact]

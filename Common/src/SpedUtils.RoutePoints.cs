@@ -655,18 +655,30 @@ namespace Common
             }
 
             /// <summary>
-            /// Reads only big_info, so the other fields, which the user may have edited, stay.
+            /// Reads only big_info, and only into the parts still unset, so the other fields and
+            /// what the user has already set stay.
             /// </summary>
             private void LoadBigInfo()
             {
                 if (IdRoute == -1)
                     return;
 
+                CRoutePoints points = m_Points;
+                CRouteInvpoints invpoints = m_Invpoints;
+                CRouteWaypoints waypoints = m_Waypoints;
+                CAllPoints allPoints = AllPoints;
+                DateTime datePlan = DatePlan;
                 ETSQLClass SQL = new ETSQLClass();
                 ETDataReader rd = SQL.GetDr(m_DBCP, string.Format("execute ETUser.Route_Get @id = {0}, @full = 1", IdRoute), ProcType.OutputTable);
                 if (rd.Read() && !rd.IsDBNull("big_info"))
                     ImportBigInfo(rd.GetByteArray("big_info"));
                 rd.Close();
+                m_Points = points ?? m_Points;
+                m_Invpoints = invpoints ?? m_Invpoints;
+                m_Waypoints = waypoints ?? m_Waypoints;
+                AllPoints = allPoints ?? AllPoints;
+                if (datePlan != DateTime.MinValue)
+                    DatePlan = datePlan;
             }
 
             public void Load(ETDataReader rd, CUsersId Users)
