@@ -273,7 +273,7 @@ namespace Common
 
             public Object Clone()
             {
-                return new DB_CP();
+                return DeepCopy();
             }
 
             public override bool Equals(object obj)
