@@ -111,6 +111,12 @@ namespace Tests
             // The car as the forwarding lists read it: every column up to the last (ActJob is set after all reads)
             SpedUtils.CarInfo info = new SpedUtils.CarInfo(db, L, car, 0);
             Assert.Equal(new object[] { name, car, true, -1 }, new object[] { info.SPZ, info.ID_ET, info.CarWithoutActiveOrder, info.ActJob });
+            // The car list still finds a car by id after an earlier car is removed
+            Insert($"insert into etuser.car (spz, nazev) values ('{name}B', '{name}B')");
+            SpedUtils.Cars cars = new SpedUtils.Cars(db, L);
+            SpedUtils.CarInfo lastCar = cars[cars.Count - 1];
+            cars.Remove(cars[0]);
+            Assert.Same(lastCar, cars.ByID(lastCar.ID));
         }
 
         [Fact]

@@ -875,9 +875,13 @@ namespace Common
 
             public new bool Remove(CarInfo o)
             {
+                int i = IndexOf(o);
                 datah.Remove(o.ID);
                 if (datahET.ContainsKey(o.ID_ET)) datahET.Remove(o.ID_ET);
-                return base.Remove(o);
+                if (!base.Remove(o)) return false;
+                ShiftIndexes(datah, i);
+                ShiftIndexes(datahET, i);
+                return true;
             }
 
             public int[] GetCarsID()
