@@ -460,18 +460,18 @@ namespace Tests
             Exec($"insert into etuser.car_signal values ({car}, 'BI_01', 'IGNITION', 'Zapalovani')");
             Exec($"update etuser.car_data set bin_out = 2 where id = {last}");
             List<string> messages = new List<string>();
-            Func<Form, string> ignition = f => f.Controls.Find("TP_BinIn", true)[0].Controls.OfType<CheckBox>().Single(c => c.Text == "Zapalovani").Checked.ToString()
+            Func<Form, string> binary = f => f.Controls.Find("TP_BinIn", true)[0].Controls.OfType<CheckBox>().Single(c => c.Text == "Zapalovani").Checked.ToString()
                 + string.Concat(f.Controls.Find("TP_BinOut", true)[0].Controls.OfType<CheckBox>().Select(c => c.Checked ? 1 : 0));
 
             RunForm(() => new Common.Forms.CarStatus(db, L, car, -1), f =>
             {
-                Assert.Equal(new[] { name, "72.00", "Brno", "True01000000" }, new[] { Find(f, "T_Name").Text, Find(f, "T_OSpeed").Text, Find(f, "T_OPlace").Text.Trim(), ignition(f) });
+                Assert.Equal(new[] { name, "72.00", "Brno", "True01000000" }, new[] { Find(f, "T_Name").Text, Find(f, "T_OSpeed").Text, Find(f, "T_OPlace").Text.Trim(), binary(f) });
                 Assert.Equal(T0.AddHours(2).ToLocalTime().ToString("dd.MM.yyyy HH:mm:ss"), Find(f, "T_LastSample").Text);
                 Assert.Equal("OK", Find(f, "T_Status").Text);
             }, messages);
             RunForm(() => new Common.Forms.CarStatus(db, L, car, first), f =>
             {
-                Assert.Equal(new[] { name, "50.00", "Praha", "False00000000" }, new[] { Find(f, "T_Name").Text, Find(f, "T_OSpeed").Text, Find(f, "T_OPlace").Text.Trim(), ignition(f) });
+                Assert.Equal(new[] { name, "50.00", "Praha", "False00000000" }, new[] { Find(f, "T_Name").Text, Find(f, "T_OSpeed").Text, Find(f, "T_OPlace").Text.Trim(), binary(f) });
                 Assert.Empty(f.Controls.Find("TP_Memory", true));
                 Assert.False(Find(f, "T_Status").Visible);
             }, messages);

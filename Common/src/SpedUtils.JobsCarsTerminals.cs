@@ -876,11 +876,8 @@ namespace Common
             public new bool Remove(CarInfo o)
             {
                 int i = IndexOf(o);
-                datah.Remove(o.ID);
-                if (datahET.ContainsKey(o.ID_ET)) datahET.Remove(o.ID_ET);
-                if (!base.Remove(o)) return false;
-                ShiftIndexes(datah, i);
-                ShiftIndexes(datahET, i);
+                if (i < 0) return false;
+                RemoveAt(i);
                 return true;
             }
 
